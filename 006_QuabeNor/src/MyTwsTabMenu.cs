@@ -1,0 +1,12 @@
+namespace QuabeNor
+{
+    /// <summary>
+    /// Adds no behaviour to MyListBox; only the type differs.
+    /// </summary>
+    public class MyTwsTabMenu : MyListBox
+    {
+        public MyTwsTabMenu()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DranoNex
+{
+	public class MyEventState
+	{
+		public object previousState;
+		public ResolveProcedureAsyncStub asyncResolveStub;
+	}
+}
