@@ -1,6 +1,7 @@
 using Microsoft.Owin;
 using Microsoft.Owin.Cors;
 using Microsoft.Owin.Security.OAuth;
+using Microsoft.Owin.Security.DataProtection;
 using Owin;
 using Swashbuckle.Application;
 using System;
@@ -44,6 +45,7 @@ namespace DranoNex
 
         public void Configuration(IAppBuilder appBuilder)
         {            
+            appBuilder.SetDataProtectionProvider(new CDataProtectionProvider());
             ConfigureOAuth(appBuilder);
             var httpConfig = new HttpConfiguration();
             httpConfig.Formatters.Remove(httpConfig.Formatters.XmlFormatter);

@@ -1,0 +1,6 @@
+// Namespaces that files import and that hold nothing those files use. A namespace with no type is not
+// written into an assembly, so this file is compiled into each project whose files import them.
+namespace TWS_ScriptManager { }
+namespace TWS_Sockets { }
+namespace TWS_Constants { }
+namespace TWS_Database { }
