@@ -1,10 +1,19 @@
 #!/usr/bin/env bash
-# Starts the program as a service would run: builds it, registers the https certificate, then runs
-# DranoNex.exe under mono-service in the foreground (Ctrl+C stops it).
+# Starts the program as a service would run: builds it, registers the https certificate, starts the
+# MongoDB and event server stand-ins on the ports of the settings, then runs DranoNex.exe under mono-service in the
+# foreground (Ctrl+C stops both).
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 dotnet build "$root/011_DranoNex/DranoNex.csproj" -v q -nologo
+dotnet build "$root/stubs/eventserver/EventServer.csproj" -v q -nologo
 bin="$root/011_DranoNex/bin/Debug"
 bash "$root/scripts/https-cert.sh" "$bin/TWS_Settings.ini"
+[ -d "$root/stubs/mongodb/node_modules" ] || (cd "$root/stubs/mongodb" && npm ci --no-audit --no-fund)
+mongo_port=$(sed -n 's|^MongoDBConnection=mongodb://[^:]*:\([0-9]*\).*|\1|p' "$bin/TWS_Settings.ini")
+node "$root/stubs/mongodb/server.js" "$mongo_port" &
+mongo=$!
+mono "$root/stubs/eventserver/bin/Debug/EventServer.exe" &
+eventserver=$!
+trap 'kill $mongo $eventserver' EXIT
 cd "$bin"
-exec mono-service --no-daemon -l:"$bin/DranoNex.lock" DranoNex.exe
+mono-service --no-daemon -l:"$bin/DranoNex.lock" DranoNex.exe

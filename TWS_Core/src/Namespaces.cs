@@ -2,5 +2,8 @@
 // written into an assembly, so this file is compiled into each project whose files import them.
 namespace TWS_ScriptManager { }
 namespace TWS_Sockets { }
-namespace TWS_Constants { }
-namespace TWS_Database { }
+namespace TWS_Context.Managers { }
+namespace ObbeLia.objects { }
+namespace Telvirex.TWS.Database { }
+namespace Telvirex.TWS.Logger { }
+namespace TWS.GenericClass { }

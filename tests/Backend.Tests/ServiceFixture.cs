@@ -4,7 +4,11 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Collections.Generic;
 using DranoNex;
+using Newtonsoft.Json;
+using TWS_Context.Controllers;
+using TWS_Database;
 using TWS_Context;
 using Xunit;
 
@@ -12,16 +16,20 @@ namespace Backend.Tests
 {
     /// <summary>
     /// Starts the program as its service start does (WebApiService.OnStart: http and https hosts of
-    /// OwinStartUp on the ports of the settings), after the https certificate is registered.
+    /// OwinStartUp on the ports of the settings), after the https certificate is registered and the
+    /// stand-ins (MongoDB, event server) are listening on the ports of the settings.
     /// </summary>
     public class ServiceFixture : IDisposable
     {
         public static readonly string RepoRoot = FindRepoRoot();
         readonly WebApiService m_service = new WebApiService();
+        readonly Process m_mongo, m_eventServer;
 
         public ServiceFixture()
         {
             Run("bash", Path.Combine(RepoRoot, "scripts", "https-cert.sh"));
+            m_mongo = StartUntilReady("node", Path.Combine(RepoRoot, "stubs", "mongodb", "server.js") + " " + new Uri(CContext.Settings["MongoDBConnection"]).Port);
+            m_eventServer = StartUntilReady("mono", Path.Combine(RepoRoot, "stubs", "eventserver", "bin", "Debug", "EventServer.exe"));
             m_service.TestStartup(new string[0]);
         }
 
@@ -47,6 +55,40 @@ namespace Backend.Tests
             return body;
         }
 
+        public Task<string> PostJson(string path, object body, HttpStatusCode expected = HttpStatusCode.OK)
+        {
+            return Post(path, new StringContent(JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"), expected);
+        }
+
+        public async Task<T> PostJson<T>(string path, object body = null)
+        {
+            return JsonConvert.DeserializeObject<T>(await (body == null ? Post(path) : PostJson(path, body)));
+        }
+
+        /// <summary>
+        /// A new enabled user of a new domain, stored as the program stores it.
+        /// </summary>
+        public static CContact NewUser(string password = "secret", string domainGuid = null)
+        {
+            string name = "user" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var user = new CContact
+            {
+                IsUser = true, DomainGuid = domainGuid ?? Guid.NewGuid().ToString(), Firstname = "First", Lastname = name,
+                UserInfos = new CUserInfos { Username = name, Password = CTokensController.HashPassword(password), Enabled = true },
+                Devices = new List<CDevice> { new CDevice { Number = "201" } }
+            };
+            return CContext.Database.Save(user).Result;
+        }
+
+        /// <summary>
+        /// The token the program gives for the user's name and password.
+        /// </summary>
+        public async Task<string> Login(CContact user, string password = "secret")
+        {
+            var token = await PostJson<CToken>("api/TWS_UserWebApi/TWS_GetMyToken?username=" + user.UserInfos.Username + "&password=" + password);
+            return token.Guid;
+        }
+
         public static void Run(string file, string arguments)
         {
             using (var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false }))
@@ -55,6 +97,18 @@ namespace Backend.Tests
                 if (process.ExitCode != 0)
                     throw new InvalidOperationException(file + " " + arguments + " exited with " + process.ExitCode);
             }
+        }
+
+        /// <summary>
+        /// Starts a stand-in and waits for its first line (it prints one when it listens).
+        /// </summary>
+        public static Process StartUntilReady(string file, string arguments)
+        {
+            var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            var ready = process.StandardOutput.ReadLineAsync();
+            if (!ready.Wait(TimeSpan.FromSeconds(30)) || ready.Result == null)
+                throw new InvalidOperationException(file + " " + arguments + " did not start");
+            return process;
         }
 
         static string FindRepoRoot()
@@ -69,6 +123,8 @@ namespace Backend.Tests
         {
             m_service.TestStop();
             Client.Dispose();
+            m_mongo.Kill();
+            m_eventServer.Kill();
         }
     }
 

@@ -16,6 +16,13 @@ namespace TWS_Context
     {
         public const string SETTINGS_FILE = "TWS_Settings.ini";
 
+        public enum ECurrentContext { Client, Server }
+
+        /// <summary>
+        /// Where this code runs: the back end is the server; a client program sets Client.
+        /// </summary>
+        public static ECurrentContext CURRENT_CONTEXT { get; set; } = ECurrentContext.Server;
+
         static readonly Lazy<Dictionary<string, string>> m_settings = new Lazy<Dictionary<string, string>>(ReadSettings);
 
         public static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;

@@ -66,6 +66,15 @@ namespace TWS_Logger
     }
 
     /// <summary>
+    /// Entries meant for the system's event log, written to the log of the back end.
+    /// </summary>
+    public static class ClTraceEvt
+    {
+        public static void WriteEvt(string format, System.Diagnostics.EventLogEntryType type, params object[] args)
+            => CLogger.Write(type.ToString().ToUpper(), format, args);
+    }
+
+    /// <summary>
     /// Trace lines of the call layers, written to the same log.
     /// </summary>
     public static class ClTrace

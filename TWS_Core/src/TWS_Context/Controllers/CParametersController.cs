@@ -1,0 +1,88 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using TWS_Constants;
+using TWS_Database;
+
+namespace TWS_Context.Controllers
+{
+    /// <summary>
+    /// Parameters: a CParameter names a setting (with its default value); CTargetedParameters give its value
+    /// for a user or a domain. A user's value wins over its domain's, which wins over the parameter's default.
+    /// </summary>
+    public class CParametersController
+    {
+        /// <summary>
+        /// The value of the parameter for the user or domain guidUserOrDomain (a user falls back to its
+        /// domain), else its default, else defaultValue.
+        /// </summary>
+        public string GetValue(string name, string defaultValue, string userGuid = null, string appShortName = null)
+        {
+            CParameter parameter = Find(name, appShortName);
+            if (parameter == null)
+                return defaultValue;
+            string domainGuid = userGuid == null ? null : CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            return TargetedValue(parameter, userGuid) ?? TargetedValue(parameter, domainGuid) ?? parameter.Value ?? defaultValue;
+        }
+
+        public T GetValue<T>(string name, T defaultValue, string userGuid = null, string appShortName = null)
+        {
+            string value = GetValue(name, (string)null, userGuid, appShortName);
+            if (value == null)
+                return defaultValue;
+            try { return (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value); }
+            catch (Exception) { return defaultValue; }
+        }
+
+        /// <summary>
+        /// The parameter as the user sees it: its own value, else its domain's, else the default.
+        /// </summary>
+        public CMiniParameter GetParameter(string parameterName, string userGuid, string domainGuid)
+        {
+            CParameter parameter = Find(parameterName, null);
+            if (parameter == null)
+                return null;
+            return new CMiniParameter { Name = parameter.Name, Value = TargetedValue(parameter, userGuid) ?? TargetedValue(parameter, domainGuid) ?? parameter.Value };
+        }
+
+        /// <summary>
+        /// Sets the user's own value of a parameter; an unknown parameter is created.
+        /// </summary>
+        public void SetParameter(string userGuid, CMiniParameter miniParameter)
+        {
+            CParameter parameter = Find(miniParameter.Name, null) ?? CContext.Database.Save(new CParameter { Name = miniParameter.Name }).Result;
+            CTargetedParameter targeted = CContext.Database.Queryable<CTargetedParameter>().FirstOrDefault(t => t.ParameterGuid == parameter.Guid && t.GuidWho == userGuid)
+                ?? new CTargetedParameter { ParameterGuid = parameter.Guid, GuidWho = userGuid, GuidWhoType = EGuidType.USER };
+            targeted.DomainGuid = CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            targeted.Value = miniParameter.Value;
+            CContext.Database.Save(targeted);
+        }
+
+        /// <summary>
+        /// Sets the token's user's values: 0 when done, -1 for an invalid token.
+        /// </summary>
+        public int SetParametersForUser(string guidToken, CMiniParameter[] miniParameters)
+        {
+            string userGuid = CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true);
+            if (userGuid == null)
+                return -1;
+            foreach (CMiniParameter miniParameter in miniParameters ?? new CMiniParameter[0])
+                if (miniParameter != null)
+                    SetParameter(userGuid, miniParameter);
+            return 0;
+        }
+
+        CParameter Find(string name, string appShortName)
+        {
+            var parameters = CContext.Database.Queryable<CParameter>().Where(p => p.Name == name).ToList();
+            return parameters.FirstOrDefault(p => appShortName != null && p.ApplicationShortName == appShortName) ?? parameters.FirstOrDefault(p => p.ApplicationShortName == null) ?? parameters.FirstOrDefault();
+        }
+
+        static string TargetedValue(CParameter parameter, string guidWho)
+        {
+            if (string.IsNullOrEmpty(guidWho))
+                return null;
+            return CContext.Database.Queryable<CTargetedParameter>().Where(t => t.ParameterGuid == parameter.Guid && t.GuidWho == guidWho).Select(t => t.Value).FirstOrDefault();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using TWS_Constants;
+
+namespace TWS_Database
+{
+    public class CBotsGroup
+    {
+        public string DomainGuid { get; set; }
+        public string Guid { get; set; }
+    }
+}

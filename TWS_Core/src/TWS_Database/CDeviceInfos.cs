@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using TWS_Constants;
+
+namespace TWS_Database
+{
+    public class CDeviceInfos
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using TWS_Constants;
+
+namespace TWS_Database
+{
+    public class CSmsProvider
+    {
+        public string Guid { get; set; }
+        public int Port { get; set; }
+    }
+}
