@@ -491,9 +491,9 @@ namespace DranoNex
             return res;
         }
 
-        private static string GetClientIpAddress()
+        private string GetClientIpAddress()
         {
-            return System.Web.HttpContext.Current.Request.UserHostAddress;
+            return Request.GetOwinContext().Request.RemoteIpAddress;
         }
 
         private bool isSoftphoneProfile(string userGuid)
@@ -1107,7 +1107,14 @@ namespace DranoNex
         /// <returns></returns>
         public CGenericConnection TWS_QueryConnectionActiveFromAllDomain(string szDevice)
         {
-            return (this.m_objMon.GetActiveConnection(szDevice));
+            foreach (CContact owner in CContext.Database.Queryable<CContact>().Where(c => c.IsUser).ToList().Where(c => c.Devices != null && c.Devices.Any(d => d.Number == szDevice)))
+            {
+                m_objMon = null;
+                InitDeviceContext(owner.DomainGuid, szDevice);
+                CGenericConnection connection = this.m_objMon?.GetActiveConnection(szDevice);
+                if (connection != null) return connection;
+            }
+            return null;
         }
 
         /// <summary>
@@ -1797,7 +1804,7 @@ namespace DranoNex
             if (String.IsNullOrEmpty(m_userDefaultDevice))
                 return ((int)CError.WS_RESOLVE_USER);
 
-            string szTo = string.Empty;
+            string szTo = TWS_GetBisNumber(tokenGuid, m_userDefaultDevice);
 
             szTo = NormalizeNumber(szTo);
             return ((int)this.m_objMon.MakeCall(m_userDefaultDevice, szTo));
@@ -2622,7 +2629,7 @@ namespace DranoNex
                             CPresenceInfo pres = resultPresence.Result.FirstOrDefault(p => p.Type == EPresenceType.Mobile);
                             if (pres != null && pres.StatusBusy == "CONNECTED")
                             {
-                                var message = new CGenericMessageEvent("MakeCall", "TWS-CAL", "<tokenGuid>" + tokenGuid + "</tokenGuid><szTo>" + szTo + "</szTo>)");
+                                var message = new CGenericMessageEvent("MakeCall", "TWS-CAL", "<tokenGuid>" + tokenGuid + "</tokenGuid><szTo>" + szTo + "</szTo>");
                                 var evt = new CGenericEvent(userLaunchMakeCall.Guid, CContext.Controllers.Tokens.MOBILE_TOKEN, String.Empty, message);
                                 m_genericEventProvider.sendGenericEvent(evt, false);
                                 return 20;
@@ -3410,9 +3417,9 @@ namespace DranoNex
             return ((int)this.m_objMon.setMyActiveDeviceSetByName(m_userDefaultDevice, szName));
         }
 
-        public int TWS_SetForwardByFacility(string szTo, string szType)
+        public int TWS_SetForwardByFacility(string tokenGuid, string szTo, string szType)
         {
-            CResult res = InitContext(szTo, true);
+            CResult res = InitContext(tokenGuid, true);
             string szF = String.Empty;
 
             if (szTo != "")

@@ -7,3 +7,4 @@ namespace ObbeLia.objects { }
 namespace Telvirex.TWS.Database { }
 namespace Telvirex.TWS.Logger { }
 namespace TWS.GenericClass { }
+namespace Telvirex.TWS.Sockets { }

@@ -6,7 +6,8 @@ namespace TWS_Database
 {
     public class CCallbackGroup
     {
-        public List<string> Devices { get; set; }
+        public string Guid { get; set; }
+        public List<CDevice> Devices { get; set; }
         public string DomainGuid { get; set; }
         public string Name { get; set; }
     }

@@ -6,6 +6,8 @@ namespace TWS_Database
 {
     public class CDeviceInfos
     {
-
+        public string Number { get; set; }
+        public bool Monitored { get; set; }
+        public bool Busy { get; set; }
     }
 }

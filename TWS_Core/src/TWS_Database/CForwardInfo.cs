@@ -7,5 +7,9 @@ namespace TWS_Database
     public class CForwardInfo
     {
         public bool IsSoftPhone { get; set; }
+        public string Device { get; set; }
+        public short ForwardType { get; set; }
+        public string Destination { get; set; }
+        public bool MessageLight { get; set; }
     }
 }

@@ -6,6 +6,8 @@ namespace TWS_Database
 {
     public class CProviderInfos
     {
-
+        public string PbxLinkGuid { get; set; }
+        public string Host { get; set; }
+        public string State { get; set; }
     }
 }

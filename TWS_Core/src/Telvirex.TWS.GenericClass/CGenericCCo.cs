@@ -7,7 +7,6 @@ namespace Telvirex.TWS.GenericClass
     /// <summary>
     /// A call (call control object) as a device sees it: its state and type and the connections in it.
     /// </summary>
-    [Serializable]
     public class CGenericCCo
     {
         public string m_ccoId;

@@ -5,7 +5,6 @@ namespace Telvirex.TWS.GenericClass
     /// <summary>
     /// A connection as a supervisor sees it, sent in supervision events.
     /// </summary>
-    [Serializable]
     public class CGenericConnectionSupervision : CGenericConnection
     {
         public CGenericConnectionSupervision() { }

@@ -8,7 +8,6 @@ namespace Telvirex.TWS.GenericClass
     /// A party of a call: the contact resolved from its number, with the number as the PBX gave it
     /// (raw) and as the user sees it (public).
     /// </summary>
-    [Serializable]
     public class CGenericUser : CContact
     {
         public string m_domainGuid;

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using TWS_Constants;
 using TWS_Database;
 
 namespace TWS_Context.Controllers
@@ -17,6 +19,20 @@ namespace TWS_Context.Controllers
                 return null;
             string hash = CTokensController.HashPassword(password);
             return CContext.Database.Queryable<CAdminUser>().FirstOrDefault(a => a.Username == username && a.Password == hash);
+        }
+
+        /// <summary>
+        /// The device of the domain with that number (the devices are those of its users).
+        /// </summary>
+        public CDevice GetDeviceByNumber(string deviceNumber, string domainGuid, EGuidType deviceType = EGuidType.DEVICE)
+        {
+            return CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid && c.IsUser).ToList()
+                .SelectMany(c => c.Devices ?? new List<CDevice>()).FirstOrDefault(d => d.Number == deviceNumber);
+        }
+
+        public CPbxLink[] GetPbxLinksByDomain(string domainGuid)
+        {
+            return CContext.Database.Queryable<CPbxLink>().Where(p => p.DomainGuid == domainGuid).ToArray();
         }
 
         public string[] GetGroupsGuidsByUser(string userGuid)

@@ -33,6 +33,14 @@ namespace TWS_Context.Controllers
         public bool IsUserAuthorizedToApplication(string applicationGuid, string userGuid) => IsUserAuthorizedTo(userGuid, applicationGuid);
 
         /// <summary>
+        /// Whether the user may use the call applications (make calls), or the "open make call" one.
+        /// </summary>
+        public bool IsUserAuthorizedToClientApplications(string userGuid, bool isOpenMakeCall)
+        {
+            return IsUserAuthorizedToApplication(isOpenMakeCall ? CTwsApplicationsGuids.OMK : CTwsApplicationsGuids.CAL, userGuid);
+        }
+
+        /// <summary>
         /// A user sees its own call log, and those of the people it is authorized to.
         /// </summary>
         public bool IsUserAuthorizedToCallLog(string userGuid, string personGuid)

@@ -50,11 +50,25 @@ namespace TWS_Context.Controllers
         /// </summary>
         public void SetParameter(string userGuid, CMiniParameter miniParameter)
         {
-            CParameter parameter = Find(miniParameter.Name, null) ?? CContext.Database.Save(new CParameter { Name = miniParameter.Name }).Result;
-            CTargetedParameter targeted = CContext.Database.Queryable<CTargetedParameter>().FirstOrDefault(t => t.ParameterGuid == parameter.Guid && t.GuidWho == userGuid)
-                ?? new CTargetedParameter { ParameterGuid = parameter.Guid, GuidWho = userGuid, GuidWhoType = EGuidType.USER };
-            targeted.DomainGuid = CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
-            targeted.Value = miniParameter.Value;
+            string domainGuid = CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            SetValue(miniParameter.Name, userGuid, EGuidType.USER, domainGuid, miniParameter.Value, null);
+        }
+
+        /// <summary>
+        /// Sets the domain's value of a parameter; an unknown parameter is created.
+        /// </summary>
+        public void SetValueForDomain(string name, string guidDomain, string value, string appShortName)
+        {
+            SetValue(name, guidDomain, EGuidType.DOMAIN, guidDomain, value, appShortName);
+        }
+
+        void SetValue(string name, string guidWho, EGuidType whoType, string domainGuid, string value, string appShortName)
+        {
+            CParameter parameter = Find(name, appShortName) ?? CContext.Database.Save(new CParameter { Name = name, ApplicationShortName = appShortName }).Result;
+            CTargetedParameter targeted = CContext.Database.Queryable<CTargetedParameter>().FirstOrDefault(t => t.ParameterGuid == parameter.Guid && t.GuidWho == guidWho)
+                ?? new CTargetedParameter { ParameterGuid = parameter.Guid, GuidWho = guidWho, GuidWhoType = whoType };
+            targeted.DomainGuid = domainGuid;
+            targeted.Value = value;
             CContext.Database.Save(targeted);
         }
 

@@ -80,7 +80,7 @@ namespace TWS_Context.Controllers
         }
 
         /// <summary>
-        /// The valid token, its life renewed; an unknown or expired token is refused.
+        /// The valid token, its life renewed, with InfoMessage "token_user"; an unknown or expired token is refused.
         /// </summary>
         public CResult<CToken> CheckToken(string tokenGuid)
         {
@@ -94,7 +94,7 @@ namespace TWS_Context.Controllers
             token.ExpiresOn = DateTime.UtcNow + TOKEN_LIFETIME;
             CContext.Database.Save(token);
             result.Result = token;
-            result.Ok = true;
+            result.InfoMessage = "token_user";
             return result;
         }
 
