@@ -7,5 +7,6 @@ namespace TWS_Database
     public class CForwardInfo
     {
         public bool IsSoftPhone { get; set; }
+        public string ForwardNumber { get; set; }
     }
 }

@@ -27,6 +27,11 @@ namespace TWS_Logger
             Write("ERROR", withStackTrace ? ex?.ToString() : ex?.GetType().Name + ": " + ex?.Message, null);
         }
 
+        public static void Error(Exception ex, string format, params object[] args)
+        {
+            Write("ERROR", Format(format, args) + " " + ex?.GetType().Name + ": " + ex?.Message, null);
+        }
+
         public static void ErrorLog(string context, Exception ex, string format = null, bool withStackTrace = false, params object[] args)
         {
             string message = format == null ? ex?.Message : Format(format, args);

@@ -170,6 +170,20 @@ namespace TWS_Context.Controllers
             return new CResult<CDevicePbxLink> { Ok = true, Result = new CDevicePbxLink { Device = device, PbxLink = pbxLink } };
         }
 
+        /// <summary>
+        /// The users, or the groups, of the user's domain whose name holds the search text: the callers a rule can filter on.
+        /// </summary>
+        public List<CMiniData> SearchForRulesFilter(string guidToken, EGuidType guidType, string search)
+        {
+            string domainGuid = Get(guidToken).DomainGuid;
+            string text = (search ?? "").ToLower();
+            if (guidType == EGuidType.GROUP)
+                return CContext.Database.Queryable<CGroup>().Where(g => g.DomainGuid == domainGuid).ToList().Where(g => (g.Name ?? "").ToLower().Contains(text))
+                    .Select(g => new CMiniData { Guid = g.Guid, Label = g.Name, Type = guidType }).ToList();
+            return CContext.Database.Queryable<CContact>().Where(c => c.IsUser && c.DomainGuid == domainGuid).ToList()
+                .Select(c => new CMiniData { Guid = c.Guid, Label = c.Firstname + " " + c.Lastname, Type = guidType }).Where(m => m.Label.ToLower().Contains(text)).ToList();
+        }
+
         public CProfile[] GetProfiles(string userGuid)
         {
             return CContext.Database.Queryable<CProfile>().Where(p => p.UserGuid == userGuid).ToArray();
@@ -198,13 +212,19 @@ namespace TWS_Context.Controllers
             return new CResult { Ok = true };
         }
 
+        /// <summary>
+        /// Saves the user's profile; saved active, it becomes the user's only active profile.
+        /// </summary>
         public CResult<CProfile> SaveProfile(string userGuid, CProfile profile)
         {
             string guid = profile.Guid;
             if (!string.IsNullOrEmpty(guid) && CContext.Database.Queryable<CProfile>().Any(p => p.Guid == guid && p.UserGuid != userGuid))
                 return new CResult<CProfile> { ErrorMessage = EError.VAERR_NO_AUTHORIZATION.ToString() };
             profile.UserGuid = userGuid;
-            return CContext.Database.Save(profile);
+            var result = CContext.Database.Save(profile);
+            if (profile.IsActive)
+                SetActiveProfile(userGuid, profile.Guid);
+            return result;
         }
 
         public CResult DeleteProfile(string userGuid, string guidProfile)
