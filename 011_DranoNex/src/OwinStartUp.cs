@@ -46,6 +46,7 @@ namespace DranoNex
         public void Configuration(IAppBuilder appBuilder)
         {            
             appBuilder.SetDataProtectionProvider(new CDataProtectionProvider());
+            CContext.Controllers.Rules.PbxForwards = new CPbxForwards();
             ConfigureOAuth(appBuilder);
             var httpConfig = new HttpConfiguration();
             httpConfig.Formatters.Remove(httpConfig.Formatters.XmlFormatter);

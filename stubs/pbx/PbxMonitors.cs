@@ -472,7 +472,7 @@ namespace Telvirex.TWS.Toolkit
         public CForwardInfo QueryDeviceForwardInfo(string szDevice)
         {
             CDeviceState device = Device(szDevice);
-            return new CForwardInfo { Device = szDevice, ForwardType = device.ForwardType, Destination = device.ForwardType == 0 ? null : device.ForwardTo, MessageLight = device.MessageLight };
+            return new CForwardInfo { Device = szDevice, ForwardType = device.ForwardType, ForwardNumber = device.ForwardType == 0 ? "" : device.ForwardTo, MessageLight = device.MessageLight };
         }
 
         public EError ForwardUpdate(string szDevice) => EError.NO_ERROR;

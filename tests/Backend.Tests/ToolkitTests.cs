@@ -168,14 +168,14 @@ namespace Backend.Tests
             string me = "tokenGuid=" + tokens[0] + "&userGuid=" + users[0].Guid;
             Assert.Equal("0", await Call("TWS_SetForwardOn", me + "&szTo=0612345678&intType=1"));
             var info = JObject.Parse(await Call("TWS_QueryDeviceForwardInfo", me));
-            Assert.Equal("0612345678", (string)info["Destination"]);
+            Assert.Equal("0612345678", (string)info["ForwardNumber"]);
             Assert.Equal("1", await Call("TWS_QueryDevice", me + "&f=1"));
 
             await Call("EvriTia", "tokenGuid=" + tokens[1] + "&szDevice=202&szTo=201");
             Assert.Empty(await Calls(tokens[0], "201"));
 
             Assert.Equal("0", await Call("TWS_SetForwardOff", me + "&intType=1"));
-            Assert.Null((string)JObject.Parse(await Call("TWS_QueryDeviceForwardInfoByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201"))["Destination"]);
+            Assert.Equal("", (string)JObject.Parse(await Call("TWS_QueryDeviceForwardInfoByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201"))["ForwardNumber"]);
             Assert.Equal("0", await Call("TWS_SetForwardOnByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201&szTo=203&intType=2"));
             Assert.Equal("0", await Call("TWS_SetForwardOffByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201&intType=2"));
             Assert.Equal("0", await Call("TWS_SetMessageLight", me + "&bState=true"));

@@ -9,7 +9,7 @@ namespace TWS_Database
         public bool IsSoftPhone { get; set; }
         public string Device { get; set; }
         public short ForwardType { get; set; }
-        public string Destination { get; set; }
+        public string ForwardNumber { get; set; }
         public bool MessageLight { get; set; }
     }
 }
