@@ -29,7 +29,7 @@ namespace EvlaNex
         {
             if (!GetDirectories(userGuid).Any(d => d.Guid == guidDirectory))
                 return new List<CContact>();
-            return CContext.Database.Queryable<CContact>().Where(c => c.DirectoryInfos.DirectoryGuid == guidDirectory).ToList();
+            return Visible(userGuid, CContext.Database.Queryable<CContact>().Where(c => c.DirectoryInfos.DirectoryGuid == guidDirectory).ToList());
         }
 
         /// <summary>
@@ -163,15 +163,22 @@ namespace EvlaNex
             string name = guid + "." + (string.IsNullOrEmpty(picture.ImageFormat) ? "png" : picture.ImageFormat.ToLower());
             Directory.CreateDirectory(Path.Combine(CContext.DataPath, PICTURES_FOLDER));
             File.WriteAllBytes(Path.Combine(CContext.DataPath, PICTURES_FOLDER, name), picture.Data);
-            contact.Picture = PICTURE_URL + name;
+            contact.Picture = PICTURE_URL + name + "?v=" + DateTime.UtcNow.Ticks;
             CContext.Database.Save(contact);
             return guid;
         }
 
         public const string PICTURES_FOLDER = "pictures";
-        public const string PICTURE_URL = "pictures/";
+        public const string PICTURE_URL = "/pictures/";
 
-        static string PictureFile(string picture) => Path.Combine(CContext.DataPath, PICTURES_FOLDER, Path.GetFileName(picture));
+        /// <summary>
+        /// The file of a picture URL, as CContactsReaderBase names them: /pictures/NAME?v=TICKS, a JPEG when NAME has no extension.
+        /// </summary>
+        static string PictureFile(string picture)
+        {
+            string name = Path.GetFileName(picture.Split('?')[0]);
+            return Path.Combine(CContext.DataPath, PICTURES_FOLDER, Path.HasExtension(name) ? name : name + ".jpg");
+        }
 
         /// <summary>
         /// The stored presence of that type of the contact.
@@ -201,8 +208,8 @@ namespace EvlaNex
         static string PersonOf(CContact contact) => string.IsNullOrEmpty(contact.PersonGuid) ? contact.Guid : contact.PersonGuid;
 
         /// <summary>
-        /// One contact for the person: the user's contact first, then by directory priority; with the names of
-        /// the directories it comes from.
+        /// One contact for the person (PersonGuid set): the user's contact first, then by directory priority; with the
+        /// names of the directories it comes from, and the owner's settings of it and lists it is in.
         /// </summary>
         static CContact Merge(string ownerGuid, IList<CContact> contacts)
         {
@@ -212,10 +219,10 @@ namespace EvlaNex
             var directoryGuids = contacts.Select(c => c.DirectoryInfos?.DirectoryGuid).Where(g => g != null).Distinct().ToList();
             var names = CContext.Database.Queryable<CDirectory>().Where(d => directoryGuids.Contains(d.Guid)).Select(d => d.Name).ToList();
             person.MergedInfos = new CMergedInfos { DirectoriesNames = string.Join(", ", names) };
-            string personGuid = PersonOf(person);
+            string personGuid = person.PersonGuid = PersonOf(person);
             CPersonalContact personal = CContext.Database.Queryable<CPersonalContact>().FirstOrDefault(p => p.OwnerGuid == ownerGuid && p.PersonGuid == personGuid);
-            if (personal != null)
-                person.PersonalInfos = new CPersonalInfos { DefaultPhone = personal.DefaultPhone, DisplayName = personal.DisplayName };
+            var lists = CContext.Database.Queryable<CContactsList>().Where(l => l.OwnerGuid == ownerGuid && l.PeopleGuids.Contains(personGuid)).Select(l => l.Guid).ToList();
+            person.PersonalInfos = new CPersonalInfos { DefaultPhone = personal?.DefaultPhone, DisplayName = personal?.DisplayName, ContactsListsGuids = lists };
             return person;
         }
 
