@@ -7,10 +7,10 @@ using System.Linq.Expressions;
 using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using SELDAREX_Constants;
-using SELDAREX_Context;
-using SELDAREX_Database;
-using SELDAREX_Logger;
+using TWS_Constants;
+using TWS_Context;
+using TWS_Database;
+using TWS_Logger;
 
 namespace EvlaNex {
     public class CContactsReaderBase : IContactsReader {

@@ -93,6 +93,16 @@ namespace TWS_Database
             contacts.UpdateOne(Builders<CContact>.Filter.Eq(c => c.Guid, guid), Builders<CContact>.Update.PullFilter(c => c.Presences, p => p.Type == presence.Type));
             contacts.UpdateOne(Builders<CContact>.Filter.Eq(c => c.Guid, guid), Builders<CContact>.Update.Push(c => c.Presences, presence));
         }
+
+        /// <summary>
+        /// The user of the domain with that e-mail (ignoring case); Result is null when none.
+        /// </summary>
+        public CResult<CContact> GetUserByEmail(string domainGuid, string email)
+        {
+            string lower = email?.ToLower();
+            return new CResult<CContact> { Result = m_database.Queryable<CContact>().Where(c => c.IsUser && c.DomainGuid == domainGuid).ToList()
+                .FirstOrDefault(c => c.Emails != null && c.Emails.Any(e => e.Value != null && e.Value.ToLower() == lower)) };
+        }
     }
 
     public class CQueriesUsers

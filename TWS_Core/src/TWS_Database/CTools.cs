@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
@@ -19,6 +22,74 @@ namespace TWS_Database
                     serializer.Serialize(writer, value);
                 return Encoding.UTF8.GetString(stream.ToArray());
             }
+        }
+
+        /// <summary>
+        /// A new U with the public properties of obj that U has under the same name and type (a shallow copy).
+        /// </summary>
+        public static U CopyObject<U, T>(this T obj) where T : class
+        {
+            U copy = (U)Activator.CreateInstance(typeof(U));
+            foreach (var property in obj.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                var target = typeof(U).GetProperty(property.Name);
+                if (target != null && target.CanWrite && target.PropertyType.IsAssignableFrom(property.PropertyType))
+                    target.SetValue(copy, property.GetValue(obj));
+            }
+            return copy;
+        }
+
+        /// <summary>
+        /// The MD5 hash of the UTF-8 text, in lower-case hexadecimal.
+        /// </summary>
+        public static string Md5Hash(this string value)
+        {
+            using (var md5 = MD5.Create())
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(value)).Select(b => b.ToString("x2")));
+        }
+
+        public static bool IsValidEmail(this string value)
+        {
+            try { return new System.Net.Mail.MailAddress(value).Address == value; }
+            catch (FormatException) { return false; }
+        }
+
+        const string CRYPT_KEY = "TWS_Database.CTools";
+
+        /// <summary>
+        /// The text encrypted as stored passwords are (AES, base 64); Uncrypt gives it back.
+        /// </summary>
+        public static string Crypt(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            using (var aes = Aes.Create())
+            {
+                aes.Key = CryptKey();
+                aes.GenerateIV();
+                byte[] data = Encoding.UTF8.GetBytes(value);
+                byte[] encrypted = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
+                return Convert.ToBase64String(aes.IV.Concat(encrypted).ToArray());
+            }
+        }
+
+        public static string Uncrypt(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            byte[] data = Convert.FromBase64String(value);
+            using (var aes = Aes.Create())
+            {
+                aes.Key = CryptKey();
+                aes.IV = data.Take(16).ToArray();
+                return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 16, data.Length - 16));
+            }
+        }
+
+        static byte[] CryptKey()
+        {
+            using (var sha = SHA256.Create())
+                return sha.ComputeHash(Encoding.UTF8.GetBytes(CRYPT_KEY));
         }
     }
 }

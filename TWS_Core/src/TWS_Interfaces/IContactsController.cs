@@ -29,5 +29,13 @@ namespace TWS_Interfaces
         CResult DeleteFavorite(string guidToken, string guidContact);
         CContactPicture[] GetPictures(string userGuid, string guidPerson);
         string SetPicture(string userGuid, string guidContact, CContactPicture picture);
+        CResult SyncDirectory(string guidDirectory);
+        CResult SyncDirectory(string guid, string userGuid);
+        CResult ImportContacts(string guidDirectory, string guidUser, List<object> contacts, bool isFirstCall, bool isLastCall);
+        CSyncResult[] GetSyncsResults();
+        CSyncResult[] GetSyncsResultByUser(string userGuid, EDirectoryServerType serverType);
+        CResult<CSyncResult> GetSyncsResultByDirectory(string userGuid, string directoryGuid);
+        CResult IndexContact(string guidContact);
+        CResult IndexDirectory(string guidDirectory);
     }
 }
