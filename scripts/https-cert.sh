@@ -4,7 +4,7 @@
 set -euo pipefail
 settings="${1:-$(dirname "$0")/../TWS_Core/TWS_Settings.ini}"
 port=$(sed -n 's/^port_iisapi_ssl=\([0-9]*\).*/\1/p' "$settings")
-if httpcfg -list | grep -q "Port: $port\b"; then exit 0; fi
+if httpcfg -list | grep "Port: $port\b" >/dev/null; then exit 0; fi
 dir=$(mktemp -d)
 openssl req -x509 -newkey rsa:2048 -nodes -keyout "$dir/key.pem" -out "$dir/cert.pem" -days 3650 -subj "/CN=localhost" 2>/dev/null
 openssl x509 -in "$dir/cert.pem" -outform der -out "$dir/cert.cer"

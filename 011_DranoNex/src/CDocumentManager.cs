@@ -17,9 +17,7 @@ namespace DranoNex
 
             List<string> ACLs = new List<string>();
             ACLs.Add(userGuid);
-            ownerGuid = "0ab99936-a653-4b28-9e0f-c187d12b54ad";
-            var personGuid = "9135f8c9-bf6a-447d-9307-022a727b1e79";
-            personGuid = "a96325c7-79f7-4f0a-be66-de4a467db206";
+            var personGuid = ownerGuid;
             return CContext.Database.GetPersonDocumentsWithAcls(personGuid, ACLs.ToArray(), page, lenght, search);
         }
 

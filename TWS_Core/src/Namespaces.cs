@@ -7,3 +7,5 @@ namespace ObbeLia.objects { }
 namespace Telvirex.TWS.Database { }
 namespace Telvirex.TWS.Logger { }
 namespace TWS.GenericClass { }
+namespace TWS_GenericClass { }
+namespace TWS_GenericServicesClass { }

@@ -21,7 +21,7 @@ namespace TWS_Constants
     public enum EConnectionDirection { CREATE_CONFERENCE, ECONNECTION_DIRECTION_IN, ECONNECTION_DIRECTION_OUT, EDIRECTION_OUTGOING, EXTERNAL_INCOMING, IN, INBOUND, INCOMMING, OUT, OUTGOING, SENDER, ecInbound, ecInboundLocal, In = IN, Inbound = INBOUND, Outgoing = OUTGOING }
     public enum EConnectionState { Alerting, Busy, CONNECTED, CS_DISCONNECTED, Conferenced, DISCONNECTED, ECONNECTION_STATE_ALERTING, ECONNECTION_STATE_CONFERENCE_HELD, ECONNECTION_STATE_CONFERENCING, ECONNECTION_STATE_CONNECTED, ECONNECTION_STATE_DIVERTED, ECONNECTION_STATE_FAILED, ECONNECTION_STATE_HELD, ECONNECTION_STATE_IDLE, ECONNECTION_STATE_NONE, ECONNECTION_STATE_RELEASED, ECONNECTION_STATE_RETRIEVED, FAILED, Held, INCONFERENCE, INITIATED, INUSE, Null, ONHOLD, PROCEEDING, PROGRESS, QUEUED, REMOTEHELD, RETRIEVED, Remaining, STATE_CONN_INVALID, UNKNOWN, csActive, csAlerting, csIdle, csInactive, csReject, csVoicemailAccessReject, Connected = CONNECTED, Disconnected = DISCONNECTED, Initiated = INITIATED, Queued = QUEUED }
     public enum EContactInfoType { Address, BUSINESS_PHONE, InstantMessaging, PHONE_MOBILE, Phone, TYPE_PHONE, Undefinded, cimtMobile }
-    public enum EContactType { DUO, GROUP_COLLAB, Normal, USER, User = USER }
+    public enum EContactType { Normal, DUO, GROUP_COLLAB, USER, User = USER }
     public enum EDeviceAction { dvCallForwardOff, dvDoNotDisturbOff, dvUnknown }
     public enum EDeviceType { Phone }
     public enum EDialingPlanRuleDirection { FromCallerToPbx, FromPbxToCaller }

@@ -36,5 +36,6 @@ namespace TWS_Context.Controllers
         public TWS_Interfaces.IContactsController Contacts { get; } = new EvlaNex.CContactsController();
         public CContactsListsController ContactsLists { get; } = new CContactsListsController();
         public CDialingPlanController DialingPlan { get; } = new CDialingPlanController();
+        public CGroupCollabController GroupCollab { get; } = new CGroupCollabController();
     }
 }

@@ -6,6 +6,7 @@ namespace TWS_Database
 {
     public class CSmsProvider
     {
+        public string DomainGuid { get; set; }
         public string Guid { get; set; }
         public int Port { get; set; }
     }

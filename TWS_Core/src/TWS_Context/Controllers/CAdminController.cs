@@ -24,6 +24,11 @@ namespace TWS_Context.Controllers
             return CContext.Database.Queryable<CGroup>().Where(g => g.UsersGuids.Contains(userGuid)).Select(g => g.Guid).ToArray();
         }
 
+        public string[] GetUsersGuidsByGroup(string groupGuid)
+        {
+            return CContext.Database.Queryable<CGroup>().Where(g => g.Guid == groupGuid).Select(g => g.UsersGuids).FirstOrDefault()?.ToArray() ?? new string[0];
+        }
+
         /// <summary>
         /// The configuration of a standalone installation: one document.
         /// </summary>

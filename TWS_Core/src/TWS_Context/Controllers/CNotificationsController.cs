@@ -50,13 +50,13 @@ namespace TWS_Context.Controllers
         }
 
         /// <summary>
-        /// The notification of a new document (or of a child of the root document rootGuid).
+        /// The notification of a new document (or of a child of the root document rootGuid), for the users of its Acls.
         /// </summary>
         public CNotification CreateNotificationFromDocument(CDocument doc, string rootGuid)
         {
             return new CNotification
             {
-                Acls = doc.Acls?.ToList(),
+                Acls = Users(doc.Acls),
                 ActionType = doc.ActionType,
                 CreatedAt = DateTime.Now,
                 OwnerGuid = doc.OwnerGuid,
@@ -75,6 +75,25 @@ namespace TWS_Context.Controllers
             if (notification.CreatedAt == default(DateTime))
                 notification.CreatedAt = DateTime.Now;
             return CContext.Database.Save(notification);
+        }
+
+        /// <summary>
+        /// The users that document Acls name: "u|user" (or a plain guid) itself, the users of "g|group" and of "d|domain".
+        /// </summary>
+        static List<string> Users(IEnumerable<string> acls)
+        {
+            var users = new List<string>();
+            foreach (string acl in acls ?? new string[0])
+            {
+                string guid = acl.Length > 2 && acl[1] == '|' ? acl.Substring(2) : acl;
+                if (acl.StartsWith("g|"))
+                    users.AddRange(CContext.Controllers.Admin.GetUsersGuidsByGroup(guid));
+                else if (acl.StartsWith("d|"))
+                    users.AddRange(CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == guid && c.IsUser).Select(c => c.Guid).ToList());
+                else
+                    users.Add(guid);
+            }
+            return users.Distinct().ToList();
         }
 
         static IEnumerable<CNotification> ForUser(string userGuid)
