@@ -13,7 +13,7 @@ namespace ObbeLia
 		private string m_sContactFirstName;
 		private string m_sContactCompanyName;
 		private string m_sContactPhoneNumber;
-		private SELDAREX_Constants.EDirectoryPhoneType m_ContactPhoneType;
+		private TWS_Constants.EDirectoryPhoneType m_ContactPhoneType;
 		private string m_sDirectoryGuid;
 		private string m_sDirectoryName;
 
@@ -47,7 +47,7 @@ namespace ObbeLia
 			set { m_sContactPhoneNumber = value; }
 		}
 
-		public SELDAREX_Constants.EDirectoryPhoneType ContactPhoneType
+		public TWS_Constants.EDirectoryPhoneType ContactPhoneType
 		{
 			get { return m_ContactPhoneType; }
 			set { m_ContactPhoneType = value; }

@@ -10,9 +10,9 @@ using System.Text;
 using System.Threading.Tasks;
 using System.ComponentModel;
 
-using SELDAREX_Constants;
-using SELDAREX_Database;
-using SELDAREX_Logger;
+using TWS_Constants;
+using TWS_Database;
+using TWS_Logger;
 
 using MongoDB.Bson;
 using MongoDB.Driver;
@@ -21,8 +21,8 @@ using VistaDB;
 using VistaDB.Provider;
 using VistaDB.DDA;
 
-using SELDAREX_Context;
-using SELDAREX_Factory;
+using TWS_Context;
+using TWS_Factory;
 
 namespace ObbeLia
 {
@@ -111,8 +111,8 @@ namespace ObbeLia
         Directory.CreateDirectory(m_localPath);
       }
       CLogger.Warn($"Work directory: {m_localPath}");
-      // With token abc the file is <DataPath>\THE_Statistics\tempDataabc.vdb5.
-      this.m_databaseFileFullPath = m_localPath + @"\tempData" + this.m_tokenGuid + @".vdb5";
+      // With token abc the file is tempDataabc.vdb5 in <DataPath>/THE_Statistics.
+      this.m_databaseFileFullPath = Path.Combine(m_localPath, "tempData" + this.m_tokenGuid + ".vdb5");
     }
     #endregion
 
@@ -272,7 +272,7 @@ namespace ObbeLia
     /// and direction filters. Any other userType or callType value adds no filter. userType 3 and 4
     /// both filter on contactGuid.
     /// </summary>
-    public List<SELDAREX_Database.CCallHistory> getRawData(string timeStart, string timeEnd, string usersListGuid, int callType, int userType, string contactGuid) 
+    public List<TWS_Database.CCallHistory> getRawData(string timeStart, string timeEnd, string usersListGuid, int callType, int userType, string contactGuid) 
     {
       CLogger.Trace($"{MethodInfo.GetCurrentMethod().DeclaringType.Name}::{MethodInfo.GetCurrentMethod().Name}-Entering");
 
@@ -322,7 +322,7 @@ namespace ObbeLia
     /// finally block always closes the table and database, because the next call opens the file in
     /// exclusive mode.
     /// </summary>
-    public bool fillLocalTable(string databaseFile, string tableName, List<SELDAREX_Database.CCallHistory> calls, string groupGuid, bool append)
+    public bool fillLocalTable(string databaseFile, string tableName, List<TWS_Database.CCallHistory> calls, string groupGuid, bool append)
     {
       CLogger.Trace($"{MethodInfo.GetCurrentMethod().DeclaringType.Name}::{MethodInfo.GetCurrentMethod().Name}-Entering");
 
@@ -377,7 +377,7 @@ namespace ObbeLia
           database = dda.OpenDatabase(databaseFile, VistaDBDatabaseOpenMode.ExclusiveReadWrite, null);
           table = database.OpenTable("RawTable", false, false);
         }
-        foreach (SELDAREX_Database.CCallHistory call in calls) 
+        foreach (TWS_Database.CCallHistory call in calls) 
         {
           // Times are converted to local before the row is written, so CallYear to CallHour follow
           // local time. The objects in calls are changed in place.
@@ -433,7 +433,7 @@ namespace ObbeLia
       {
         result = false;
         
-        SELDAREX_Logger.CLogger.Error(e);
+        TWS_Logger.CLogger.Error(e);
       }
       finally
       {
@@ -463,19 +463,19 @@ namespace ObbeLia
     /// </summary>
     private string[] getArrayOfContains(string guids, string domainGuid, string userGuid)
     {
-      SELDAREX_Logger.ClTrace.WriteLine("getArrayOfContains--guids=" + guids + "--domainGuid=" + domainGuid + "--userGuid=" + userGuid);
+      TWS_Logger.ClTrace.WriteLine("getArrayOfContains--guids=" + guids + "--domainGuid=" + domainGuid + "--userGuid=" + userGuid);
       List<string> wishedGuids    = new List<string>();
       List<string> myGuids        = new List<string>();
       if(!String.IsNullOrEmpty(guids))
       {
         string[] arGuids            = guids.Split(CConstantValues.SPLIT_STR.ToCharArray());
         CMiniData[] data;
-        data = SELDAREX_Context.CContext.Controllers.Authorizations.GetAuthorizedMiniDataBySomething(EGuidType.ADMIN, userGuid, new[] { EGuidType.USER, EGuidType.GROUP, EGuidType.CONTACT }, domainGuid);
+        data = TWS_Context.CContext.Controllers.Authorizations.GetAuthorizedMiniDataBySomething(EGuidType.ADMIN, userGuid, new[] { EGuidType.USER, EGuidType.GROUP, EGuidType.CONTACT }, domainGuid);
         foreach (CMiniData _data in data)
         {
           if(_data.Type == EGuidType.GROUP)
           {
-            var usersOfGroup = SELDAREX_Context.CContext.Controllers.Admin.GetUsersGuidsByGroup(_data.Guid);
+            var usersOfGroup = TWS_Context.CContext.Controllers.Admin.GetUsersGuidsByGroup(_data.Guid);
             foreach (string guid in usersOfGroup)
             {
               if(!myGuids.Contains(guid))
@@ -496,7 +496,7 @@ namespace ObbeLia
           }
         }
       }
-      SELDAREX_Logger.ClTrace.WriteLine("getArrayOfUserContact--domainGuid=" + domainGuid + "--userGuid=" + userGuid + " = " + wishedGuids?.Count);
+      TWS_Logger.ClTrace.WriteLine("getArrayOfUserContact--domainGuid=" + domainGuid + "--userGuid=" + userGuid + " = " + wishedGuids?.Count);
       return wishedGuids.ToArray();
     }
 
@@ -509,10 +509,10 @@ namespace ObbeLia
       Dictionary<string, string> dict = new Dictionary<string, string>();
       foreach (string guid in guids)
       {
-        CPhoneQueue phoneQueue = SELDAREX_Context.CContext.Database.Queryable<CPhoneQueue>().FirstOrDefault(p => p.Guid == guid );
+        CPhoneQueue phoneQueue = TWS_Context.CContext.Database.Queryable<CPhoneQueue>().FirstOrDefault(p => p.Guid == guid );
         if(phoneQueue != null)
         {
-          CResult<CContact> result = SELDAREX_Context.CContext.Database.QueriesContacts.GetUserByPhoneNumber( domainGuid, phoneQueue.Device.Number );
+          CResult<CContact> result = TWS_Context.CContext.Database.QueriesContacts.GetUserByPhoneNumber( domainGuid, phoneQueue.Device.Number );
           if(result.Ok)
             dict.Add(guid, result.Result.Guid);
         }
@@ -526,7 +526,7 @@ namespace ObbeLia
     }
     public CStatsData[] getStats(string timeStart, string timeEnd, string usersGuid, string groupsGuid, int callType, int userType, string contactGuid, string groupBy, string domainGuid, string userGuid)
     {
-      SELDAREX_Logger.ClTrace.WriteLine($"CStatsManager::getStats filterStart: '{timeStart}'; filterEnd: '{timeEnd}'; usersGuid: '{usersGuid}'; groupsGuid: '{groupsGuid}'; callType: '{callType}'; userType: '{userType}'; contactGuid: '{contactGuid}'; groupBy: '{groupBy}'; domainGuid: '{domainGuid}'; userGuid: '{userGuid}'");
+      TWS_Logger.ClTrace.WriteLine($"CStatsManager::getStats filterStart: '{timeStart}'; filterEnd: '{timeEnd}'; usersGuid: '{usersGuid}'; groupsGuid: '{groupsGuid}'; callType: '{callType}'; userType: '{userType}'; contactGuid: '{contactGuid}'; groupBy: '{groupBy}'; domainGuid: '{domainGuid}'; userGuid: '{userGuid}'");
       // groupBy is checked before any data is fetched, because it is pasted into SQL text below.
       checkGroupBy(groupBy);
       CStatsData cs;
@@ -834,7 +834,7 @@ namespace ObbeLia
         }
       }
 
-      SELDAREX_Logger.CLogger.Debug($"CStatsManager::getStats - File exist: {File.Exists(this.m_databaseFileFullPath)}");
+      TWS_Logger.CLogger.Debug($"CStatsManager::getStats - File exist: {File.Exists(this.m_databaseFileFullPath)}");
       // The temporary file is removed once results are built. Its name holds the instance token,
       // so each instance works on its own file.
       if(File.Exists(this.m_databaseFileFullPath) == true)
@@ -1011,7 +1011,7 @@ namespace ObbeLia
     public static void SetStatsPresenceHistory(string userGuid, bool connected, EApplication application, string appVersion = "")
     {
       // Find contact
-      var contact = SELDAREX_Context.CContext.Database.Queryable<CContact>().FirstOrDefault(c => c.Guid == userGuid);
+      var contact = TWS_Context.CContext.Database.Queryable<CContact>().FirstOrDefault(c => c.Guid == userGuid);
       if (contact != null)
       {
         // To the background to improve performance
@@ -1039,7 +1039,7 @@ namespace ObbeLia
           // Get last presence history
           if (connected == false)
           {
-            dbEntry = SELDAREX_Context.CContext.Database.Queryable<CPresenceHistory>()
+            dbEntry = TWS_Context.CContext.Database.Queryable<CPresenceHistory>()
               .Where(c =>
                 c.DomainGuid == contact.DomainGuid &&
                 c.UserGuid == contact.Guid &&
@@ -1062,7 +1062,7 @@ namespace ObbeLia
             };
           }
 
-          return SELDAREX_Context.CContext.Database.Save(dbEntry);
+          return TWS_Context.CContext.Database.Save(dbEntry);
         }
         catch (Exception ex)
         {
@@ -1095,10 +1095,10 @@ namespace ObbeLia
         try
         {
           // Available users of the domain
-          var domainUsers = SELDAREX_Context.CContext.Database.Queryable<CContact>()
+          var domainUsers = TWS_Context.CContext.Database.Queryable<CContact>()
             .Where(c => c.DomainGuid == domainGuid && c.IsUser == true && c.Type == EContactType.USER);
 
-          var entry = SELDAREX_Context.CContext.Database.Queryable<CPresenceRealTime>().FirstOrDefault(c => c.DomainGuid == domainGuid);
+          var entry = TWS_Context.CContext.Database.Queryable<CPresenceRealTime>().FirstOrDefault(c => c.DomainGuid == domainGuid);
 
           // If not existing, it is the first entry for this domain, so we create all default users with connected = null
           if (entry == null)
@@ -1133,7 +1133,7 @@ namespace ObbeLia
             }
           }
 
-          return SELDAREX_Context.CContext.Database.Save(entry);
+          return TWS_Context.CContext.Database.Save(entry);
         }
         catch (Exception ex)
         {
@@ -1154,7 +1154,7 @@ namespace ObbeLia
       // Remove all field
       try
       {
-        var entries = SELDAREX_Context.CContext.Database.Queryable<CPresenceRealTime>().ToArray();
+        var entries = TWS_Context.CContext.Database.Queryable<CPresenceRealTime>().ToArray();
         foreach (var entry in entries)
         {
           try
@@ -1165,7 +1165,7 @@ namespace ObbeLia
               u.Time = DateTime.Now;
             });
 
-            SELDAREX_Context.CContext.Database.Save(entry);
+            TWS_Context.CContext.Database.Save(entry);
           }
           catch (Exception ex)
           {
@@ -1360,13 +1360,13 @@ namespace ObbeLia
     {
       lock (PRESENCE_LOCK)
       {
-        var default_entry = SELDAREX_Context.CContext.Database.Queryable<CPresenceRealTime>().FirstOrDefault(p => p.DomainGuid == domainGuid && p.Application == EApplication.MAIN);
+        var default_entry = TWS_Context.CContext.Database.Queryable<CPresenceRealTime>().FirstOrDefault(p => p.DomainGuid == domainGuid && p.Application == EApplication.MAIN);
         if (default_entry == null)
           default_entry = SetStatsPressenceRealTime(domainGuid, EApplication.MAIN).Result; // Sync, blocking
 
         var guids = default_entry.Users.Select(u => u.UserGuid).ToArray();
 
-        var users = SELDAREX_Context.CContext.Database.Queryable<CContact>().Where(u => u.DomainGuid == domainGuid && u.IsUser == true && u.Type == EContactType.USER); // Only available users
+        var users = TWS_Context.CContext.Database.Queryable<CContact>().Where(u => u.DomainGuid == domainGuid && u.IsUser == true && u.Type == EContactType.USER); // Only available users
         bool modified = false;
 
         // Add new contacts
@@ -1384,7 +1384,7 @@ namespace ObbeLia
           modified = true;
 
         if (modified)
-          SELDAREX_Context.CContext.Database.Save(default_entry);
+          TWS_Context.CContext.Database.Save(default_entry);
 
         return default_entry;
       }
@@ -1397,7 +1397,7 @@ namespace ObbeLia
     {
       CPresenceRealTimeUser result = null;
 
-      var rt_default = SELDAREX_Context.CContext.Database.Queryable<CPresenceRealTime>().Where(p => p.DomainGuid == domainGuid && p.Application == EApplication.MAIN);
+      var rt_default = TWS_Context.CContext.Database.Queryable<CPresenceRealTime>().Where(p => p.DomainGuid == domainGuid && p.Application == EApplication.MAIN);
       if (rt_default.FirstOrDefault() == null)
         result = SetStatsPressenceRealTime(domainGuid, EApplication.MAIN).Result.Users.FirstOrDefault(u => u.UserGuid == userGuid); // Sync, blocking
       else
@@ -1418,20 +1418,20 @@ namespace ObbeLia
 
       try
       {
-        var app = CContext.Controllers.Admin.GetApplicationByShortName(SELDAREX_Constants.CConstantValues.SHORT_NAME);
+        var app = CContext.Controllers.Admin.GetApplicationByShortName(TWS_Constants.CConstantValues.SHORT_NAME);
 
         // Check if admin can access to stats
         if (CContext.Controllers.Authorizations.IsUserAuthorizedToApplication(app.Guid, userGuid) == false)
           throw new Exception($"Operation not allowed for user guid '{userGuid}' !");
 
-        var all = SELDAREX_Context.CContext.Controllers.Authorizations.GetAuthorizedMiniDataBySomething(EGuidType.ADMIN, userGuid, new[] { EGuidType.GROUP, EGuidType.USER, EGuidType.CONTACT }, domainGuid);
+        var all = TWS_Context.CContext.Controllers.Authorizations.GetAuthorizedMiniDataBySomething(EGuidType.ADMIN, userGuid, new[] { EGuidType.GROUP, EGuidType.USER, EGuidType.CONTACT }, domainGuid);
         var data = new List<CMiniData>(all.Where(u => u.Type != EGuidType.GROUP));
 
         foreach(var group in all.Where(u => u.Type == EGuidType.GROUP))
         {
           var usersInGroups = CContext.Controllers.Admin.GetUsersGuidsByGroup(group.Guid);
 
-          var users = SELDAREX_Context.CContext.Database.Queryable<CContact>().Where(u => usersInGroups.Contains(u.Guid) && u.IsUser).ToArray();
+          var users = TWS_Context.CContext.Database.Queryable<CContact>().Where(u => usersInGroups.Contains(u.Guid) && u.IsUser).ToArray();
           data.AddRange(users.Select(u => new CMiniData { Type = EGuidType.USER, Guid = u.Guid, Label = u.UserInfos.Username }));
         }
           

@@ -17,7 +17,7 @@ namespace DranoNex
 {
 	public class ObbeLiaWebApiController : ApiController
 	{
-		private readonly string _connectionString = "Data Source=dbserver.example\\TWS3;Initial Catalog=TWS;Persist Security Info=True;User ID=sa;Password=<password>";
+		private readonly string _connectionString = CContext.Settings["StatsConnectionString"];
 
 		public ObbeLiaWebApiController()
 		{

@@ -77,6 +77,7 @@ namespace TWS_Constants
     public enum ESpeakerCause { APPROVAL, AWAY, Answering, BREAK, CONFERENCED, CONNECTED, Called, DISCONNECTED, Forwarded, INTERRUPT, IN_CALL, InProgress, ON_HOLD, ParticipantOnHold, Queued, Redirected, TRANSFER, WORKING, OnHold = ON_HOLD }
     public enum ESpeakerType { Desk, Dial, LOCAL, USER }
     public enum EStateReason { BlankValue, RemoteAccepted, RemoteAlert, RemoteHold, csAutoAnswerOk, csCallInSilence, csDisconnectForRetrieve, csForward, csipeerCallReceived }
+    public enum EStatsPeriode { HOUR, DAY, DAY_OF_WEEK, MONTH, YEAR }
     public enum ESystemVersion { AlphaFive }
     public enum ETWSState { Available, Busy, CalendarBusy, DoNotDisturb, Messaging, Offline, Online, PhoneBusy }
     public enum EToken { WBS_TOKEN }

@@ -7,5 +7,6 @@ namespace TWS_Database
     public class CApplication
     {
         public string Guid { get; set; }
+        public string ShortName { get; set; }
     }
 }

@@ -6,6 +6,18 @@ namespace TWS_Database
 {
     public class CCallHistory
     {
+        /// <summary>
+        /// The stored names of the members that the statistics filter on.
+        /// </summary>
+        public static class ConstPropertyName
+        {
+            public const string USER = nameof(UserGuid);
+            public const string TIMESTART = nameof(TimeStart);
+            public const string INTERNALCALL = nameof(InternalCall);
+            public const string INCOMINGCALL = nameof(IncomingCall);
+            public const string CONTACTGUID = nameof(ContactGuid);
+        }
+
         public string AlertingDevice { get; set; }
         public string AnsweringDevice { get; set; }
         public int CallDay { get; set; }

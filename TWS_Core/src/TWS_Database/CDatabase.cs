@@ -93,6 +93,16 @@ namespace TWS_Database
             contacts.UpdateOne(Builders<CContact>.Filter.Eq(c => c.Guid, guid), Builders<CContact>.Update.PullFilter(c => c.Presences, p => p.Type == presence.Type));
             contacts.UpdateOne(Builders<CContact>.Filter.Eq(c => c.Guid, guid), Builders<CContact>.Update.Push(c => c.Presences, presence));
         }
+
+        /// <summary>
+        /// The user of the domain that has a device with that number.
+        /// </summary>
+        public CResult<CContact> GetUserByPhoneNumber(string domainGuid, string number)
+        {
+            CContact user = m_database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid && c.IsUser).ToList()
+                .FirstOrDefault(c => c.Devices != null && c.Devices.Any(d => d.Number == number));
+            return user == null ? new CResult<CContact> { ErrorMessage = TWS_Constants.EError.UnknownContact.ToString() } : new CResult<CContact> { Ok = true, Result = user };
+        }
     }
 
     public class CQueriesUsers

@@ -29,6 +29,11 @@ namespace TWS_Context.Controllers
             return CContext.Database.Queryable<CGroup>().Where(g => g.Guid == groupGuid).Select(g => g.UsersGuids).FirstOrDefault()?.ToArray() ?? new string[0];
         }
 
+        public CApplication GetApplicationByShortName(string shortName)
+        {
+            return CContext.Database.Queryable<CApplication>().FirstOrDefault(a => a.ShortName == shortName);
+        }
+
         /// <summary>
         /// The configuration of a standalone installation: one document.
         /// </summary>

@@ -40,6 +40,25 @@ namespace TWS_Context.Controllers
             return !string.IsNullOrEmpty(userGuid) && (userGuid == personGuid || IsUserAuthorizedTo(userGuid, personGuid));
         }
 
+        /// <summary>
+        /// The things of those types in the domain (any domain when none is given) that someone is directly authorized to, each with its name.
+        /// </summary>
+        public CMiniData[] GetAuthorizedMiniDataBySomething(EGuidType someoneType, string someoneGuid, EGuidType[] somethingTypes, string domainGuid)
+        {
+            bool anyDomain = string.IsNullOrEmpty(domainGuid);
+            var authorizations = CContext.Database.Queryable<CAuthorization>().Where(a => a.GuidWho == someoneGuid && a.GuidWhoType == someoneType
+                && somethingTypes.Contains(a.GuidWhatType) && (anyDomain || a.DomainGuid == domainGuid)).ToList();
+            return authorizations.GroupBy(a => a.GuidWhat).Select(g => new CMiniData { Guid = g.Key, Type = g.First().GuidWhatType, Label = LabelOf(g.Key, g.First().GuidWhatType) }).ToArray();
+        }
+
+        static string LabelOf(string guid, EGuidType type)
+        {
+            if (type == EGuidType.GROUP)
+                return CContext.Database.Queryable<CGroup>().Where(g => g.Guid == guid).Select(g => g.Name).FirstOrDefault();
+            CContact contact = CContext.Database.Queryable<CContact>().FirstOrDefault(c => c.Guid == guid);
+            return contact == null ? null : contact.IsUser ? contact.UserInfos?.Username : (contact.Firstname + " " + contact.Lastname).Trim();
+        }
+
         public string[] GetAuthorizedSomethingsGuidsByUser(string userGuid, EGuidType somethingType)
         {
             var someones = Someones(userGuid);
