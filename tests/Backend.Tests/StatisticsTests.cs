@@ -72,26 +72,43 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task UsersStatsV4AndJobsAroundTheStats()
+        public async Task UserStatsV4()
         {
             var byHour = await m_service.PostJson<CStatsData[]>(Api + "TWS_GetUsersStatsV4?userGuid=" + m_user1.Guid + Days + "&callType=2&userType=0&contactGuid=&groupBy=CallHour");
             Assert.Equal(Enumerable.Range(0, 24), byHour.Select(s => s.CallHour));
             Assert.Equal(1, byHour[Hour(9)].TotalCalls);
             Assert.Equal(0, byHour[Hour(14)].Success);
-            Assert.Equal("[]", await m_service.Post(Api + "TWS_GetUsers"));
+        }
 
+        [Fact]
+        public async Task Users()
+        {
+            Assert.Equal("[]", await m_service.Post(Api + "TWS_GetUsers"));
+        }
+
+        [Fact]
+        public async Task UsersByPhoneQueues()
+        {
             m_user2.Devices[0].Number = "305";
             CContext.Database.Save(m_user2);
             var queue = CContext.Database.Save(new CPhoneQueue { Name = "support", Device = new CDevice { Number = "305" } }).Result;
             var owners = await m_service.PostJson<Dictionary<string, string>>(Api + "TWS_GetUsersGuidByPhoneQueues?tokenGuid=&domainGuid=" + m_admin.DomainGuid, new[] { queue.Guid, "unknown" });
             Assert.Equal(m_user2.Guid, owners.Single().Value);
+        }
 
+        [Fact]
+        public async Task StatsAdminAuthorizations()
+        {
             var authorized = await m_service.PostJson<CResult<CMiniData[]>>(Api + "TWS_GetStatsAdminAuthorizations?tokenGuid=" + await m_service.Login(m_admin));
             Assert.Equal(new[] { m_user1.Guid, m_user2.Guid }, authorized.Result.Select(d => d.Guid));
             Assert.Equal(m_user2.UserInfos.Username, authorized.Result[1].Label);
             var refused = await m_service.PostJson<CResult<CMiniData[]>>(Api + "TWS_GetStatsAdminAuthorizations?tokenGuid=" + await m_service.Login(m_user1));
             Assert.StartsWith("Operation not allowed", refused.ErrorMessage);
+        }
 
+        [Fact]
+        public async Task ContactsForUniqueStats()
+        {
             var contacts = await m_service.PostJson<CResult<CStatsContact[]>>(Api + "TWS_GetContactsForUniqueStats?tokenGuid=" + await m_service.Login(m_user1));
             Assert.Equal(new[] { "c1", "c2", "c4" }, contacts.Result.Select(c => c.ContactGuid).OrderBy(c => c));
             Assert.Equal("0600c1", contacts.Result.First(c => c.ContactGuid == "c1").ContactPhoneNumber);
