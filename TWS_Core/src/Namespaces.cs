@@ -8,3 +8,5 @@ namespace Telvirex.TWS.Database { }
 namespace Telvirex.TWS.Logger { }
 namespace TWS.GenericClass { }
 namespace Telvirex.TWS.Sockets { }
+namespace TWS_GenericClass { }
+namespace TWS_GenericServicesClass { }

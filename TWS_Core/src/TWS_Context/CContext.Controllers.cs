@@ -37,5 +37,6 @@ namespace TWS_Context.Controllers
         public CContactsListsController ContactsLists { get; } = new CContactsListsController();
         public CDialingPlanController DialingPlan { get; } = new CDialingPlanController();
         public CRulesController Rules { get; } = new CRulesController();
+        public CGroupCollabController GroupCollab { get; } = new CGroupCollabController();
     }
 }

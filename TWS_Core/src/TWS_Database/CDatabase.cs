@@ -103,6 +103,16 @@ namespace TWS_Database
             return new CResult<CContact> { Result = m_database.Queryable<CContact>().Where(c => c.IsUser && c.DomainGuid == domainGuid).ToList()
                 .FirstOrDefault(c => c.Emails != null && c.Emails.Any(e => e.Value != null && e.Value.ToLower() == lower)) };
         }
+
+        /// <summary>
+        /// The user of the domain that has a device with that number.
+        /// </summary>
+        public CResult<CContact> GetUserByPhoneNumber(string domainGuid, string number)
+        {
+            CContact user = m_database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid && c.IsUser).ToList()
+                .FirstOrDefault(c => c.Devices != null && c.Devices.Any(d => d.Number == number));
+            return user == null ? new CResult<CContact> { ErrorMessage = TWS_Constants.EError.UnknownContact.ToString() } : new CResult<CContact> { Ok = true, Result = user };
+        }
     }
 
     public class CQueriesUsers
