@@ -27,7 +27,7 @@ namespace Telvirex.TWS.GenericClass
         /// </summary>
         public static void save(CGenericConnection genericConnexion, bool sendMail, EApplication clientApp = EApplication.Unset, CGenericConnection connexionToModify = null)
         {
-            var proccessName = System.Reflection.Assembly.GetEntryAssembly().ManifestModule.Name;
+            var proccessName = System.Reflection.Assembly.GetEntryAssembly()?.ManifestModule.Name;
             // This filter only applies when the entry assembly is one of the two CallReporting
             // executables. Any other process always goes on to save.
             if (proccessName is "Telvirex.TWS.CallReporting.exe" or "Telvirex.TWS.CallReporting.Server.exe")

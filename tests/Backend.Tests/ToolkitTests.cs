@@ -141,6 +141,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public async Task EachProtocolHasItsOwnMonitor()
+        {
+            var (users, tokens) = await Domain();
+            users[1].Devices[0].Protocole = EProtocol.VTI_PROTOCOL;
+            CContext.Database.Save(users[1]);
+            Assert.Equal("0", await Call("EvriTia", "tokenGuid=" + tokens[0] + "&szDevice=201&szTo=202"));
+            Assert.Single(await Calls(tokens[0], "201"));
+            Assert.Empty(await Calls(tokens[1], "202"));
+            Assert.Equal("0", await Call("EvriTia", "tokenGuid=" + tokens[1] + "&szDevice=202&szTo=203"));
+            Assert.Single(await Calls(tokens[1], "202"));
+        }
+
+        [Fact]
         public async Task ConferenceAlternateAndDivert()
         {
             var (users, tokens) = await Domain();
