@@ -205,6 +205,12 @@ namespace Backend.Tests
             Assert.Equal(users[1].Guid, (string)JObject.Parse(await Call("TWS_Resolve", t + "&number=202"))["Guid"]);
             Assert.Equal(users[1].Guid, (string)JObject.Parse(await Call("Resolve", t + "&number=202"))["Guid"]);
             Assert.Equal(users[2].Guid, (string)JObject.Parse(await Call("TWS_ResolveForCall", t + "&number=203"))["Guid"]);
+            Assert.Equal("null", await Call("TWS_ResolveForSupervistion", t + "&supervisedNumber=202&searchNumber=203"));
+            string group = "Supervised" + users[0].Guid;
+            CContext.Controllers.Parameters.SetParameter(users[0].Guid, new CMiniParameter { Name = "AuthorizeSupervisionInformation", Value = group.ToLower() });
+            CContext.Database.Save(new CGroup { Name = group, DomainGuid = users[0].DomainGuid, UsersGuids = new List<string> { users[1].Guid } });
+            Assert.Equal(users[2].Guid, (string)JObject.Parse(await Call("TWS_ResolveForSupervistion", t + "&supervisedNumber=202&searchNumber=203"))["Guid"]);
+            Assert.Equal("0699", (string)JObject.Parse(await Call("TWS_ResolveForSupervistion", t + "&supervisedNumber=202&searchNumber=0699"))["Lastname"]);
             Assert.Equal("\"0612345678\"", await Call("TWS_NormalizeNumber", t + "&szTo=06 12 34 56 78"));
             Assert.Equal("\"+33612345678\"", await Call("TWS_NormalizeSMSNumber", t + "&szTo=" + Uri.EscapeDataString("+33 6 12 34 56 78")));
             Assert.Equal("\"202\"", await Call("TWS_ResolveNumber", t + "&szTo=202"));
