@@ -66,7 +66,8 @@ namespace TWS_Database
         /// </summary>
         public static BsonMemberMap KeyOf<T>()
         {
-            return Database == null ? null : BsonClassMap.LookupClassMap(typeof(T)).IdMemberMap;
+            IMongoDatabase registered = Database; // the entities' class maps are registered with the connection
+            return BsonClassMap.LookupClassMap(typeof(T)).IdMemberMap;
         }
 
         public IMongoCollection<T> getCollection<T>()
