@@ -119,8 +119,7 @@ namespace Telvirex.TWS.Toolkit
         /// </summary>
         string UserOf(string device)
         {
-            return CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == DomainGuid && c.IsUser).ToList()
-                .FirstOrDefault(c => c.Devices != null && c.Devices.Any(d => d.Number == device))?.Guid;
+            return CContext.Database.QueriesContacts.GetUserByPhoneNumber(DomainGuid, device).Result?.Guid;
         }
 
         CGenericConnection Connection(string call, string device)

@@ -191,7 +191,7 @@ namespace EvlaNex
 
         static string DomainOf(string userGuid)
         {
-            return CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            return CContext.Database.QueriesUsers.GetDomainGuid(userGuid);
         }
 
         /// <summary>

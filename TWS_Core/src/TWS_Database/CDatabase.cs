@@ -99,9 +99,8 @@ namespace TWS_Database
         /// </summary>
         public CResult<CContact> GetUserByEmail(string domainGuid, string email)
         {
-            string lower = email?.ToLower();
             return new CResult<CContact> { Result = m_database.Queryable<CContact>().Where(c => c.IsUser && c.DomainGuid == domainGuid).ToList()
-                .FirstOrDefault(c => c.Emails != null && c.Emails.Any(e => e.Value != null && e.Value.ToLower() == lower)) };
+                .FirstOrDefault(c => CQueriesUsers.HasEmail(c, email)) };
         }
 
         /// <summary>
@@ -123,9 +122,23 @@ namespace TWS_Database
 
         public CContact GetUserByEmail(string email)
         {
-            string lower = email?.ToLower();
-            return m_database.Queryable<CContact>().Where(c => c.IsUser).ToList()
-                .FirstOrDefault(c => c.Emails != null && c.Emails.Any(e => e.Value != null && e.Value.ToLower() == lower));
+            return m_database.Queryable<CContact>().Where(c => c.IsUser).ToList().FirstOrDefault(c => HasEmail(c, email));
+        }
+
+        /// <summary>
+        /// Whether one of the contact's e-mails is that one (ignoring case).
+        /// </summary>
+        internal static bool HasEmail(CContact contact, string email)
+        {
+            return contact.Emails != null && contact.Emails.Any(e => e.Value != null && string.Equals(e.Value, email, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The domain of the user (or contact); null for an unknown one.
+        /// </summary>
+        public string GetDomainGuid(string userGuid)
+        {
+            return m_database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
         }
     }
 }

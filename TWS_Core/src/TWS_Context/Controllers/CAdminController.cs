@@ -26,8 +26,7 @@ namespace TWS_Context.Controllers
         /// </summary>
         public CDevice GetDeviceByNumber(string deviceNumber, string domainGuid, EGuidType deviceType = EGuidType.DEVICE)
         {
-            return CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid && c.IsUser).ToList()
-                .SelectMany(c => c.Devices ?? new List<CDevice>()).FirstOrDefault(d => d.Number == deviceNumber);
+            return CContext.Database.QueriesContacts.GetUserByPhoneNumber(domainGuid, deviceNumber).Result?.Devices.First(d => d.Number == deviceNumber);
         }
 
         public CPbxLink[] GetPbxLinksByDomain(string domainGuid)

@@ -18,7 +18,7 @@ namespace TWS_Context.Controllers
         {
             var someones = new List<string> { userGuid };
             someones.AddRange(CContext.Controllers.Admin.GetGroupsGuidsByUser(userGuid));
-            string domainGuid = CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            string domainGuid = CContext.Database.QueriesUsers.GetDomainGuid(userGuid);
             if (domainGuid != null)
                 someones.Add(domainGuid);
             return someones;

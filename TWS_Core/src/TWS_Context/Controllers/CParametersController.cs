@@ -21,7 +21,7 @@ namespace TWS_Context.Controllers
             CParameter parameter = Find(name, appShortName);
             if (parameter == null)
                 return defaultValue;
-            string domainGuid = userGuid == null ? null : CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            string domainGuid = userGuid == null ? null : CContext.Database.QueriesUsers.GetDomainGuid(userGuid);
             return TargetedValue(parameter, userGuid) ?? TargetedValue(parameter, domainGuid) ?? parameter.Value ?? defaultValue;
         }
 
@@ -50,7 +50,7 @@ namespace TWS_Context.Controllers
         /// </summary>
         public void SetParameter(string userGuid, CMiniParameter miniParameter)
         {
-            string domainGuid = CContext.Database.Queryable<CContact>().Where(c => c.Guid == userGuid).Select(c => c.DomainGuid).FirstOrDefault();
+            string domainGuid = CContext.Database.QueriesUsers.GetDomainGuid(userGuid);
             SetValue(miniParameter.Name, userGuid, EGuidType.USER, domainGuid, miniParameter.Value, null);
         }
 
