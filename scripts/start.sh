@@ -16,4 +16,6 @@ mono "$root/stubs/eventserver/bin/Debug/EventServer.exe" &
 eventserver=$!
 trap 'kill $mongo $eventserver' EXIT
 cd "$bin"
+# a lock file left by a run that was killed would make mono-service exit at once
+rm -f "$bin/DranoNex.lock"
 mono-service --no-daemon -l:"$bin/DranoNex.lock" DranoNex.exe

@@ -1,6 +1,8 @@
-// Stand-in for a MongoDB server: in-memory collections, answering only the commands that the back
-// end's MongoDB.Driver 2.30.0 sends (an OP_QUERY isMaster handshake, then OP_MSG). Used by the start
-// script and the tests in place of a real mongod; nothing is written to disk.
+// Stand-in for a MongoDB server: in-memory collections, answering only the commands that MongoDB.Driver
+// 2.30.0 sends for the back end's calls: the OP_QUERY isMaster handshake, then over OP_MSG hello, find,
+// aggregate (all LINQ), insert, update, delete, findAndModify, ping and compact. Any other command is
+// refused as a server refuses an unknown one. Used by the start script and the tests in place of a real
+// mongod; nothing is written to disk.
 // Usage: node server.js [port]   (default 27027, binds 127.0.0.1 only)
 'use strict';
 const net = require('net');
@@ -52,11 +54,11 @@ const decode = (buf) => fromWire(bson.deserialize(buf, { promoteValues: false })
 const encode = (doc) => bson.serialize(toWire(doc), { ignoreUndefined: true });
 const fail = (code, codeName, msg) => Object.assign(new Error(msg), { code, codeName });
 
-// Storage: "db.collection" -> { docs, ids (keys of the _id values in docs), indexes }.
+// Storage: "db.collection" -> { docs, ids (keys of the _id values in docs) }.
 const colls = new Map();
 function coll(db, name, create) {
   let c = colls.get(db + '.' + name);
-  if (!c && create) colls.set(db + '.' + name, (c = { docs: [], ids: new Set(), indexes: [] }));
+  if (!c && create) colls.set(db + '.' + name, (c = { docs: [], ids: new Set() }));
   return c;
 }
 const docsOf = (db, name) => (coll(db, name) || { docs: [] }).docs;
@@ -141,63 +143,28 @@ function upsert(db, c, ns, filter, u, arrayFilters) {
   else doc = '_id' in u || !('_id' in doc) ? u : withId(u, doc._id);
   return insertDoc(c, ns, doc);
 }
-// Results go out in batches of at most batchSize documents and about 8 MB (a reply must stay under 16 MB);
-// what is left waits in an open cursor for getMore.
-const cursors = new Map();
-let nextCursorId = 1;
-function take(cur) {
-  const start = cur.pos;
-  for (let bytes = 0; cur.pos < cur.docs.length && cur.pos - start < (cur.size || Infinity) && bytes < 8e6; cur.pos++) {
-    bytes += bson.calculateObjectSize(toWire(cur.docs[cur.pos]));
-  }
-  return cur.docs.slice(start, cur.pos);
+// Every result goes back in the first batch (cursor id 0): the driver then sends no getMore.
+function cursor(db, name, docs) {
+  return { cursor: { firstBatch: docs, id: Long.fromNumber(0), ns: db + '.' + name }, ok: 1 };
 }
-function cursor(db, name, docs, options) {
-  const cur = { ns: db + '.' + name, docs, pos: 0, size: options && options.batchSize }, firstBatch = take(cur);
-  const id = cur.pos < docs.length && !(options && options.singleBatch) ? nextCursorId++ : 0;
-  if (id) cursors.set(id, cur);
-  return { cursor: { firstBatch, id: Long.fromNumber(id), ns: cur.ns }, ok: 1 };
-}
-const idIndex = { v: 2, key: { _id: 1 }, name: '_id_' };
 
 const commands = {
   hello: (db, cmd) => ({
     [cmd.hello !== undefined ? 'isWritablePrimary' : 'ismaster']: true, helloOk: true, maxBsonObjectSize: 16777216,
     maxMessageSizeBytes: 48000000, maxWriteBatchSize: 100000, localTime: new Date(), logicalSessionTimeoutMinutes: 30,
     connectionId: 1, minWireVersion: 0, maxWireVersion: 17, readOnly: false, ok: 1 }),
-  buildInfo: () => ({ version: '6.0.0', gitVersion: 'stand-in', versionArray: [6, 0, 0, 0], bits: 64, maxBsonObjectSize: 16777216, ok: 1 }),
-  getParameter: () => ({ featureCompatibilityVersion: { version: '6.0' }, ok: 1 }),
   find(db, cmd) {
     let cur = query(db, cmd.filter).find(docsOf(db, cmd.find));
     if (hasKeys(cmd.sort)) cur = cur.sort(cmd.sort);
     if (cmd.skip) cur = cur.skip(cmd.skip);
     if (cmd.limit) cur = cur.limit(Math.abs(cmd.limit));
     const docs = cur.all();
-    return cursor(db, cmd.find, hasKeys(cmd.projection) ? docs.map((d) => project(db, d, cmd.projection)) : docs, cmd);
+    return cursor(db, cmd.find, hasKeys(cmd.projection) ? docs.map((d) => project(db, d, cmd.projection)) : docs);
   },
   // Every LINQ query of the driver comes as an aggregate; the input is cloned since some stages mutate it.
   aggregate(db, cmd) {
     const docs = new mingo.Aggregator(cmd.pipeline || [], opts(db)).run(docsOf(db, cmd.aggregate).map(clone));
-    return cursor(db, cmd.aggregate, docs, cmd.cursor);
-  },
-  getMore(db, cmd) {
-    const cur = cursors.get(cmd.getMore);
-    if (!cur) throw fail(43, 'CursorNotFound', `cursor id ${cmd.getMore} not found`);
-    const nextBatch = take(Object.assign(cur, { size: cmd.batchSize || cur.size })), done = cur.pos >= cur.docs.length;
-    if (done) cursors.delete(cmd.getMore);
-    return { cursor: { nextBatch, id: Long.fromNumber(done ? 0 : cmd.getMore), ns: cur.ns }, ok: 1 };
-  },
-  killCursors(db, cmd) {
-    for (const id of cmd.cursors || []) cursors.delete(id);
-    return { cursorsKilled: cmd.cursors || [], cursorsNotFound: [], cursorsAlive: [], cursorsUnknown: [], ok: 1 };
-  },
-  count(db, cmd) {
-    const n = Math.max(0, query(db, cmd.query).find(docsOf(db, cmd.count)).all().length - (cmd.skip || 0));
-    return { n: cmd.limit ? Math.min(n, Math.abs(cmd.limit)) : n, ok: 1 };
-  },
-  distinct(db, cmd) {
-    const pipeline = [{ $match: cmd.query || {} }, { $project: { v: '$' + cmd.key } }, { $unwind: '$v' }, { $group: { _id: '$v' } }];
-    return { values: new mingo.Aggregator(pipeline, opts(db)).run(docsOf(db, cmd.distinct).map(clone)).map((g) => g._id), ok: 1 };
+    return cursor(db, cmd.aggregate, docs);
   },
   insert(db, cmd) {
     const c = coll(db, cmd.insert, true);
@@ -236,46 +203,10 @@ const commands = {
     const d = upsert(db, c, db + '.' + cmd.findAndModify, cmd.query, cmd.update || {}, cmd.arrayFilters);
     return { lastErrorObject: { n: 1, updatedExisting: false, upserted: d._id }, value: cmd.new ? out(d) : null, ok: 1 };
   },
-  create(db, cmd) {
-    if (coll(db, cmd.create)) throw fail(48, 'NamespaceExists', `Collection ${db}.${cmd.create} already exists.`);
-    return coll(db, cmd.create, true) && { ok: 1 };
-  },
-  drop(db, cmd) {
-    const c = coll(db, cmd.drop);
-    colls.delete(db + '.' + cmd.drop);
-    return { ns: db + '.' + cmd.drop, nIndexesWas: c ? 1 + c.indexes.length : 0, ok: 1 };
-  },
-  dropDatabase(db) {
-    for (const ns of [...colls.keys()]) if (ns.startsWith(db + '.')) colls.delete(ns);
-    return { dropped: db, ok: 1 };
-  },
-  createIndexes(db, cmd) { // recorded for listIndexes only: no index is enforced
-    const c = coll(db, cmd.createIndexes, true), before = 1 + c.indexes.length;
-    for (const ix of cmd.indexes || []) if (ix.name !== '_id_' && !c.indexes.some((x) => x.name === ix.name)) c.indexes.push({ v: 2, ...ix });
-    return { numIndexesBefore: before, numIndexesAfter: 1 + c.indexes.length, createdCollectionAutomatically: false, ok: 1 };
-  },
-  listIndexes(db, cmd) {
-    const c = coll(db, cmd.listIndexes);
-    if (!c) throw fail(26, 'NamespaceNotFound', `ns does not exist: ${db}.${cmd.listIndexes}`);
-    return cursor(db, cmd.listIndexes, [idIndex, ...c.indexes], cmd.cursor);
-  },
-  dropIndexes(db, cmd) {
-    const c = coll(db, cmd.dropIndexes) || { indexes: [] }, was = 1 + c.indexes.length, names = [].concat(cmd.index);
-    c.indexes = names.includes('*') ? [] : c.indexes.filter((x) => !names.includes(x.name));
-    return { nIndexesWas: was, ok: 1 };
-  },
-  listCollections(db, cmd) {
-    const names = [...colls.keys()].filter((ns) => ns.startsWith(db + '.')).map((ns) => ns.slice(db.length + 1));
-    const docs = query(db, cmd.filter).find(names.map((name) => ({ name, type: 'collection', options: {}, info: { readOnly: false }, idIndex }))).all();
-    return cursor(db, '$cmd.listCollections', cmd.nameOnly ? docs.map((d) => ({ name: d.name, type: d.type })) : docs, cmd.cursor);
-  },
-  listDatabases(db, cmd) {
-    const names = [...new Set([...colls.keys()].map((ns) => ns.split('.')[0]))];
-    return { databases: names.map((name) => (cmd.nameOnly ? { name } : { name, sizeOnDisk: 4096, empty: false })), totalSize: 4096 * names.length, ok: 1 };
-  },
 };
 commands.isMaster = commands.ismaster = commands.hello;
-for (const name of ['ping', 'compact', 'endSessions', 'killAllSessions', 'refreshSessions', 'serverStatus', 'hostInfo']) commands[name] = () => ({ ok: 1 });
+// ping and compact: CDatabaseMongo sends them (the compaction task of 012); nothing is stored on disk to compact.
+for (const name of ['ping', 'compact']) commands[name] = () => ({ ok: 1 });
 
 function run(db, cmd) {
   const name = Object.keys(cmd)[0];

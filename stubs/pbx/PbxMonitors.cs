@@ -1,7 +1,8 @@
 // Stand-in for the PBX monitors of the CTI server, another program of the product that commands the PBXs
 // and is reached over .NET Remoting. Here the monitors live in-process: each keeps, per device of its
 // domain, the calls it was asked to make and their state, the forwards, the agent states and the device
-// sets, so that a call-control request changes what the queries return. No PBX is commanded.
+// sets, so that a call-control request changes what the queries return. No PBX is commanded. As the server
+// does, a user's leg that leaves its call is saved with its call log (CGenericConnection.save).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -111,6 +112,7 @@ namespace Telvirex.TWS.Toolkit
                 m_connectionId = connectionId, m_ccoId = cco.m_ccoId, m_deviceNumber = device, m_currentState = state, m_connectionDirection = direction
             };
             leg.setSpeaker(0, DomainGuid, direction, other);
+            leg.m_timeStart = leg.m_timeStart1 = leg.m_timeEnd = DateTime.Now;
             return leg;
         }
 
@@ -159,6 +161,8 @@ namespace Telvirex.TWS.Toolkit
                 else
                     cco.m_ccoState = ECCoState.ECCO_STATE_ACTIVE;
                 cco.m_Connections = legs.ToArray();
+                if (cco.m_ccoState == ECCoState.ECCO_STATE_ACTIVE)
+                    Answered(cco);
                 m_calls.Add(cco);
                 return EError.NO_ERROR;
             }
@@ -176,9 +180,43 @@ namespace Telvirex.TWS.Toolkit
                 leg.m_currentState = state;
                 CGenericCCo cco = Call(leg.m_ccoId);
                 if (cco != null && state == EConnectionState.ECONNECTION_STATE_CONNECTED && cco.m_Connections.All(l => l.m_currentState != EConnectionState.ECONNECTION_STATE_ALERTING))
+                {
                     cco.m_ccoState = ECCoState.ECCO_STATE_ACTIVE;
+                    Answered(cco);
+                }
             }
             return EError.NO_ERROR;
+        }
+
+        /// <summary>
+        /// The call is answered: its legs' conversation starts now.
+        /// </summary>
+        static void Answered(CGenericCCo cco)
+        {
+            foreach (CGenericConnection leg in cco.m_Connections.Where(l => l.m_timeStart1 == l.m_timeStart))
+                leg.m_timeStart1 = leg.m_timeEnd = Later(leg.m_timeStart);
+        }
+
+        /// <summary>
+        /// Now, or one tick after the time when the clock has not moved since (a call answered or ended in the
+        /// tick it was made in is still answered).
+        /// </summary>
+        static DateTime Later(DateTime time) => new DateTime(Math.Max(DateTime.Now.Ticks, time.Ticks + 1));
+
+        /// <summary>
+        /// The legs leave their call: as the CTI server does, each leg of a user, its other party resolved, is
+        /// saved with its call log (closed, as Remaining), its end time now when the call was answered.
+        /// </summary>
+        static void Leave(IEnumerable<CGenericConnection> legs)
+        {
+            foreach (CGenericConnection leg in legs.Where(l => l.m_userGuid != null).ToList())
+            {
+                if (leg.m_timeStart1 != leg.m_timeStart)
+                    leg.m_timeEnd = Later(leg.m_timeStart1);
+                leg.m_currentState = EConnectionState.Remaining;
+                CGenericConnection.updateSpeakerInfo(leg);
+                CGenericConnection.save(leg, false);
+            }
         }
 
         /// <summary>
@@ -188,6 +226,7 @@ namespace Telvirex.TWS.Toolkit
         {
             if (leg == null)
                 return EError.EER_NO_OPENED_CONNEXION;
+            var left = new List<CGenericConnection> { leg };
             lock (m_lock)
             {
                 CGenericCCo cco = Call(leg.m_ccoId);
@@ -196,8 +235,10 @@ namespace Telvirex.TWS.Toolkit
                 {
                     cco.m_ccoState = ECCoState.CALL_CLEARED;
                     m_calls.Remove(cco);
+                    left.AddRange(cco.m_Connections);
                 }
             }
+            Leave(left);
             return EError.NO_ERROR;
         }
 
@@ -223,6 +264,8 @@ namespace Telvirex.TWS.Toolkit
                 into.m_ccoType = keepDevice ? ECCoType.CONFERENCE : into.m_ccoType;
                 m_calls.Remove(from);
             }
+            if (!keepDevice)
+                Leave(new[] { active, held });
             return EError.NO_ERROR;
         }
 
@@ -353,6 +396,7 @@ namespace Telvirex.TWS.Toolkit
                     other.setSpeaker(0, null, other.m_connectionDirection, to);
                 cco.m_Connections = legs.ToArray();
             }
+            Leave(new[] { leg });
             return EError.NO_ERROR;
         }
 

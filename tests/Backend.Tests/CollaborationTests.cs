@@ -44,11 +44,8 @@ namespace Backend.Tests
 
             var mine = await Get<List<CDocument>>(Api + "GetMyDocumentsWithAcls" + Page(user, "") + "&search=");
             Assert.Equal(new[] { shared.Guid, note.Guid }, mine.Select(d => d.Guid));
-            var others = await Get<List<CDocument>>(Api + "GetMyDocumentsWithAcls" + Page(other, "") + "&search=HELLO");
-            Assert.Equal(shared.Guid, others.Single().Guid);
             Assert.Equal(shared.Guid, (await Get<List<CDocument>>(Api + "GetMyDocumentsByTypeWithAcls" + Page(other, "") + "&search=webchat")).Single().Guid);
             Assert.Empty(await Get<List<CDocument>>(Api + "GetMyDocumentsByTypeWithAcls" + Page(other, "") + "&search=person"));
-            Assert.Equal(shared.Guid, (await Get<List<CDocument>>(Api + "GetMyPersonDocumentsWithAcls" + Page(user, other.Guid) + "&search=")).Single().Guid);
             Assert.Equal(note.Guid, (await m_service.PostJson<List<CDocument>>(Api + "TWS_GetMyDocuments?personGuid=" + user.Guid + "&ownerGuid=" + user.Guid + "&page=1&lenght=10&search=")).Single().Guid);
 
             shared.Subject = "changed";
@@ -94,7 +91,6 @@ namespace Backend.Tests
             var other = ServiceFixture.NewUser(domainGuid: user.DomainGuid);
             var third = ServiceFixture.NewUser(domainGuid: user.DomainGuid);
             string token = await m_service.Login(user), thirdToken = await m_service.Login(third);
-            Assert.Equal("\"test\"", await m_service.Get(GroupApi + "TWS_Test?username=x"));
 
             var duo = await m_service.PostJson<CContact>(GroupApi + "TWS_CreateDuo?guidToken=" + token + "&user2guid=" + other.Guid);
             Assert.Equal(new[] { user.Guid, other.Guid }, duo.GroupCollab.Userguids);

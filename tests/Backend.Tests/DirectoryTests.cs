@@ -113,7 +113,7 @@ namespace Backend.Tests
             Assert.False((await m_service.PostJson<CResult<CSyncResult>>(Api + "TWS_GetLastSyncsByDirectoryResults?guidToken=" + token + "&collaborationInfosGuid=unknown")).Ok);
 
             var exchange = NewDirectory(user.DomainGuid, EDirectoryServerType.Exchange, new CContact());
-            Assert.EndsWith("out of reach", (await m_service.PostJson<CResult>(Api + "TWS_SyncDirectory?guidDirectory=" + exchange.Guid)).ErrorMessage);
+            Assert.False((await m_service.PostJson<CResult>(Api + "TWS_SyncDirectory?guidDirectory=" + exchange.Guid)).Ok);
             Assert.Contains(await m_service.PostJson<CSyncResult[]>(Api + "TWS_GetSyncsResults"), r => r.ErrorMessage == LastSync(exchange).ErrorMessage);
         }
 

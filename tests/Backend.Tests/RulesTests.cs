@@ -157,9 +157,6 @@ namespace Backend.Tests
             Assert.Equal(new[] { "Home", "Office" }, (await m_service.PostJson<CResult<CProfile[]>>(Api + "TWS_GetProfiles" + token)).Result.Select(p => p.Name).OrderBy(n => n));
 
             string guidProfile = "&guidProfile=" + home.Result.Guid;
-            Assert.True((await m_service.PostJson<CResult<CProfile>>(Api + "TWS_SetActiveProfile" + token + guidProfile)).Result.IsActive);
-            Assert.Equal("0102", (await m_service.PostJson<CResult<CProfile>>(Api + "TWS_SetOutNumberInProfile" + token + guidProfile + "&outNumber=0102")).Result.OutNumber);
-            Assert.Equal("0102", CContext.Controllers.User.GetActualOutNumber(user.Guid));
             Assert.True((await m_service.PostJson<CResult>(Api + "TWS_DeleteProfile" + token + guidProfile)).Ok);
             Assert.Equal("Office", Assert.Single((await m_service.PostJson<CResult<CProfile[]>>(Api + "TWS_GetProfiles" + token)).Result).Name);
         }

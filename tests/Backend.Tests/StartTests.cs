@@ -38,7 +38,6 @@ namespace Backend.Tests
         public async Task VideoRooms_AddCheckAndRemove()
         {
             const string api = "api/TWS_VideoConfWebApi/";
-            Assert.Equal("\"test\"", await m_service.Get(api + "TWS_Test?username=alice"));
             Assert.Equal("\"OK\"", await m_service.Get(api + "TWS_AddRoom?Room=room1&PeerId=TWSV5peer1"));
             Assert.Equal("\"OK\"", await m_service.Get(api + "TWS_AddRoom?Room=room2&PeerId=guest"));
             Assert.Equal("true", await m_service.Get(api + "TWS_IsOpenRoom?room=room1"));
@@ -67,8 +66,9 @@ namespace Backend.Tests
             var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) => true };
             using (var client = new HttpClient(handler))
             {
-                var response = await client.GetAsync(m_service.Https + "api/TWS_VideoConfWebApi/TWS_Test?username=alice");
-                Assert.Equal("\"test\"", await response.Content.ReadAsStringAsync());
+                await m_service.Get("api/TWS_VideoConfWebApi/TWS_AddRoom?Room=secure&PeerId=TWSV5peer2");
+                var response = await client.GetAsync(m_service.Https + "api/TWS_VideoConfWebApi/TWS_IsOpenRoom?room=secure");
+                Assert.Equal("true", await response.Content.ReadAsStringAsync());
             }
         }
     }

@@ -81,9 +81,24 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task Users()
+        public async Task ToolkitCallsAreCounted()
         {
-            Assert.Equal("[]", await m_service.Post(Api + "TWS_GetUsers"));
+            string[] tokens = new string[2];
+            foreach (var (user, i) in new[] { (m_user1, 0), (m_user2, 1) })
+            {
+                user.Devices = new List<CDevice> { new CDevice { Number = "410" + (i + 1), Protocole = EProtocol.CSTA_PROTOCOL, Guid = Guid.NewGuid().ToString() } };
+                CContext.Database.Save(user);
+                tokens[i] = "tokenGuid=" + await m_service.Login(user);
+            }
+            const string Toolkit = "api/TWS_ToolkitWebApi/";
+            Assert.Equal("0", await m_service.Post(Toolkit + "EvriTia?" + tokens[0] + "&szDevice=4101&szTo=4102"));
+            Assert.Equal("0", await m_service.Post(Toolkit + "TWS_AnswerCallQueued?" + tokens[1] + "&szDevice=4102"));
+            Assert.Equal("0", await m_service.Post(Toolkit + "TWS_ClearConnectionActive?" + tokens[0] + "&szDevice=4101"));
+
+            string today = "&timeStart=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&timeEnd=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd");
+            var stats = await m_service.PostJson<CStatsData[]>(Api + "TWS_GetStats?tokenGuid=" + await m_service.Login(m_admin) + today + "&usersGuid=" + m_user1.Guid + "," + m_user2.Guid
+                + "&groupGuid=&callType=0&userType=0&contactGuid=&groupBy=UserGuid&domainGuid=" + m_admin.DomainGuid + "&userGuid=" + m_admin.Guid);
+            Assert.All(new[] { m_user1, m_user2 }, user => Assert.Equal(new[] { 1, 1 }, stats.Where(s => s.UserGuid == user.Guid).Select(s => new[] { s.TotalCalls, s.Success }).Single()));
         }
 
         [Fact]

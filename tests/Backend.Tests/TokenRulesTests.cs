@@ -24,6 +24,11 @@ namespace Backend.Tests
             Assert.Throws<CTwsException>(() => tokens.GetUserGuidByToken("unknown"));
             Assert.Equal(user.Guid, tokens.GetUserByToken(token.Guid).Guid);
 
+            token.ExpiresOn = DateTime.UtcNow.AddMinutes(1);
+            CContext.Database.Save(token);
+            Assert.True(tokens.CheckToken(token.Guid).Ok);
+            Assert.True(CContext.Database.Queryable<CToken>().First(t => t.Guid == token.Guid).ExpiresOn > DateTime.UtcNow.AddHours(1));
+
             token.ExpiresOn = DateTime.UtcNow.AddMinutes(-1);
             CContext.Database.Save(token);
             Assert.False(tokens.CheckToken(token.Guid).Ok);

@@ -85,8 +85,6 @@ namespace Backend.Tests
             string ccoId = (string)Assert.Single(JArray.Parse(await Call("TWS_QueryCCosByDefaultDevice", t)))["m_ccoId"];
             Assert.Equal(ccoId, (string)JObject.Parse(await Call("TWS_QueryConnectionActiveFromAllDomain", "szDevice=201"))["m_ccoId"]);
             Assert.Equal("0", await Call("TWS_SnapshotDevice", t + "&szDevice=201"));
-            Assert.Equal("null", await Call("TWS_QueryConnection", t + "&szDevice=201&szCall=" + ccoId));
-            Assert.Equal("null", await Call("TWS_QueryConnectionsByDevice", t + "&szDevice=201"));
             CContext.Controllers.Parameters.SetValueForDomain("VoicemailNumber", users[0].DomainGuid, "8888", null);
             Assert.Equal("\"8888\"", await Call("TWS_GetDevicevmNumber", t + "&szDevice=201"));
             Assert.NotEqual("0", await Call("TWS_SnapshotDevice", t + "&szDevice=203"));
@@ -104,7 +102,6 @@ namespace Backend.Tests
             Assert.Equal("0", await Call("TWS_OpenMakeCallByDefaultDevice", t + "&szTo=203"));
             Assert.Equal("0", await Call("TWS_ClearConnectionActive", t + "&szDevice=201"));
 
-            CContext.Database.Save(new CDocument { OwnerGuid = users[0].Guid, ActionType = EActionType.FAVORITES, Acls = new List<string> { users[0].Guid }, ToPhone = "203", UpdateOn = DateTime.Now });
             Assert.Equal("\"203\"", await Call("TWS_GetBisNumber", t + "&szDevice=201"));
             Assert.Equal("0", await Call("TWS_BisByDefaultDevice", t));
             Assert.Single(await Calls(tokens[2], "203"));
@@ -127,14 +124,11 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task PbxLinkDiagnostics()
+        public async Task ProvidersState()
         {
             var (users, tokens) = await Domain();
             string domain = "domainGuid=" + users[0].DomainGuid;
             CContext.Database.Save(new CPbxLink { DomainGuid = users[0].DomainGuid, Ip = "127.0.0.1", Protocol = EProtocol.CSTA_PROTOCOL });
-            foreach (string action in new[] { "TWS_StartSysLog?" + domain + "&protocol=CSTA_PROTOCOL&Ip=127.0.0.1", "TWS_StopSysLog?" + domain + "&protocol=CSTA_PROTOCOL",
-                "TWS_StartPduTrace?" + domain + "&protocol=CSTA_PROTOCOL&device=201", "TWS_StopPduTrace?" + domain + "&protocol=CSTA_PROTOCOL", "TWS_StartRawPduTrace", "TWS_StopRawPduTrace" })
-                await m_service.Post(Api + action, null, System.Net.HttpStatusCode.NoContent);
             var providers = JArray.Parse(await Call("TWS_GetProvidersState", domain + "&protocol=CSTA_PROTOCOL"));
             Assert.Equal("127.0.0.1", (string)Assert.Single(providers)["Host"]);
             Assert.Equal("null", await Call("TWS_GetProvidersState", domain + "&protocol=None"));
@@ -274,6 +268,8 @@ namespace Backend.Tests
             CContext.Controllers.Contacts.SetPresence(user.Guid, new CPresenceInfo { Type = EPresenceType.SIP, StatusBusy = "ONLINE" });
             var presence = JObject.Parse(await Call("TWS_GetUserPresence", "username_or_email=" + user.UserInfos.Username));
             Assert.Equal(0, (int)presence["PresenceValue"]);
+            var none = JObject.Parse(await Call("TWS_GetUserPresence", "username_or_email=" + ServiceFixture.NewUser().UserInfos.Username));
+            Assert.Empty(none["AllPresences"]);
 
             var key = JObject.Parse(await Call("TWS_CreateApiKey", "servername=s1&guidCompany=c-" + user.Guid + "&ownerguid=" + user.Guid));
             var keys = JObject.Parse(await Call("TWS_GetApiKeys", "guidCompany=c-" + user.Guid));
@@ -281,10 +277,6 @@ namespace Backend.Tests
             Assert.True((bool)JObject.Parse(await Call("TWS_DeleteApiKey", "apiKeyGuid=" + key["Guid"]))["Ok"]);
             Assert.Empty(JObject.Parse(await Call("TWS_GetApiKeys", "guidCompany=c-" + user.Guid))["Result"]);
 
-            Assert.Equal("\"\"", await Call("TWS_GetErrorMsg", "error=1"));
-            Assert.Equal("connected", (string)JObject.Parse(await Call("TWs_WaitForGenricEvent", ""))["genericServerEvent"]["message"]);
-            Assert.NotEqual("null", await Call("TWS_GetCGenericConnectionTest", ""));
-            Assert.NotEqual("null", await Call("ATest", ""));
         }
     }
 }

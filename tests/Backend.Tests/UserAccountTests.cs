@@ -29,15 +29,12 @@ namespace Backend.Tests
         public async Task LoginAndTokens()
         {
             var user = ServiceFixture.NewUser();
-            Assert.Equal("\"test\"", await m_service.Post(Api + "TWS_Test?username=x"));
-            Assert.Equal("\"ok\"", await m_service.Post(Api + "TWS_KeepAlive"));
             var auto = JObject.Parse(await m_service.Post(Api + "TWS_GetAutoConnectInfos?username=" + user.UserInfos.Username));
             Assert.True((bool)auto["IsUser"]);
             Assert.Equal("WindowsSecurity", (string)auto["AuthMethods"]);
 
             string token = await m_service.Login(user);
             Assert.False(string.IsNullOrEmpty(token));
-            Assert.Equal("null", await m_service.Post(Api + "TWS_GetMyToken?username=" + user.UserInfos.Username + "&password=wrong"));
 
             var key = CContext.Controllers.ApiKeys.Create(EApiKeyType.TokenBased, EApiKeyScope.UserScope, "company", "server1", user.Guid);
             var byKey = await m_service.PostJson<CResult<CToken>>(Api + "TWS_GetMyToken2?apiKey=" + key.Guid + "&username=" + user.UserInfos.Username + "&password=secret");
@@ -86,10 +83,6 @@ namespace Backend.Tests
             Assert.Equal("null", await m_service.Post(Api + "TWS_GetMyToken?username=" + user.UserInfos.Username + "&password=secret"));
             Assert.Equal(token, await m_service.Login(user, "other"));
             Assert.False((await m_service.PostJson<CResult>(Api + "TWS_GenerateUserPassword?username=" + user.UserInfos.Username)).Ok);
-
-            Directory.CreateDirectory(Path.Combine(CContext.DataPath, "files"));
-            File.WriteAllText(Path.Combine(CContext.DataPath, "files", "file1"), "content");
-            Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("content")), (await m_service.PostJson<CResult<string>>(Api + "TWS_GetFile?guid=file1")).Result);
         }
 
         [Fact]

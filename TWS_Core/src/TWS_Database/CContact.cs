@@ -28,7 +28,7 @@ namespace TWS_Database
         public string PersonGuid { get; set; }
         public List<CContactInfo> Phones { get; set; }
         public string Picture { get; set; }
-        public List<CPresenceInfo> Presences { get; set; }
+        public List<CPresenceInfo> Presences { get; set; } = new List<CPresenceInfo>();
         public EContactType Type { get; set; }
         public List<CContactInfo> Urls { get; set; }
         public CUserInfos UserInfos { get; set; }

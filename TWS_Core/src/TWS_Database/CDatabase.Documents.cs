@@ -74,7 +74,7 @@ namespace TWS_Database
             string text = string.IsNullOrEmpty(search) ? null : search.ToLower();
             return documents.Where(d => (withSms || !IsSms(d)) && (text == null || new[] { d.Subject, d.Text, d.ToPhone, d.OwnerFirstName, d.OwnerLastName, d.ToFirstName, d.ToLastName }
                     .Any(s => s != null && s.ToLower().Contains(text))))
-                .OrderByDescending(d => d.UpdateOn).Skip((Math.Max(page, 1) - 1) * lenght).Take(lenght).ToList();
+                .OrderByDescending(d => d.UpdateOn).ThenByDescending(d => d.CreateOn).Skip((Math.Max(page, 1) - 1) * lenght).Take(lenght).ToList();
         }
     }
 
