@@ -2,13 +2,13 @@ using System.Runtime.Remoting.Contexts;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.ServiceModel.Web;
-using SELDAREX_Context;
-using SELDAREX_Database;
-using SELDAREX_Factory;
-using SELDAREX_GenericClass;
-using SELDAREX_GenericServicesClass.LogSvc;
-using SELDAREX_Interfaces;
-using SELDAREX_Logger;
+using TWS_Context;
+using TWS_Database;
+using TWS_Factory;
+using TWS_GenericClass;
+using TWS_GenericServicesClass.LogSvc;
+using TWS_Interfaces;
+using TWS_Logger;
 
 namespace BelmeRa
 {

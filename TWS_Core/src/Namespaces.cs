@@ -10,3 +10,8 @@ namespace TWS.GenericClass { }
 namespace Telvirex.TWS.Sockets { }
 namespace TWS_GenericClass { }
 namespace TWS_GenericServicesClass { }
+namespace TWS { }
+namespace TWS.DataStore { }
+namespace Alchemy.Server { }
+namespace Alchemy.Classes { }
+namespace TWS_GenericServicesClass.LogSvc { }

@@ -37,6 +37,8 @@ namespace Telvirex.TWS.Toolkit
 
     public class CASTARIMonitors : CPbxMonitors { }
 
+    public class CPJSIPMonitors : CPbxMonitors { }
+
     /// <summary>
     /// The softphone monitors: only those added (one CSipTLKMonitor per domain).
     /// </summary>
@@ -259,6 +261,8 @@ namespace Telvirex.TWS.Toolkit
                 return EError.EER_NO_OPENED_CONNEXION;
             return SetState(leg, EConnectionState.ECONNECTION_STATE_CONNECTED);
         }
+
+        public EError AutoAnswerCallFrom2(string szDevice, string szFrom, string szCaller) => AutoAnswerCallFrom(szDevice, szFrom);
 
         public EError HoldCall(string szCall, string szDevice) => SetState(Connection(szCall, szDevice), EConnectionState.ECONNECTION_STATE_HELD);
 

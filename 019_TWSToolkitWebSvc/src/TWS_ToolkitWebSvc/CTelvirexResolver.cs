@@ -31,10 +31,4 @@ namespace TWS_ToolkitWebSvc
         }
 
     }
-
-    public class MyEventState
-    {
-        public object previousState;
-        public ResolveProcedureAsyncStub asyncResolveStub;
-    }
 }

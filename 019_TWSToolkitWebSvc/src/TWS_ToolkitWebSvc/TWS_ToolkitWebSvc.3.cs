@@ -1,6 +1,5 @@
 using Telvirex.TWS.GenericClass;
 using Alchemy;
-using CSipTLKMonitor;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ using System.Net;
 using System.Linq;
 using TWS_GenericServicesClass;
 using Newtonsoft.Json;
-using CSipTLKMonitor;
+using Telvirex.TWS.Toolkit;
 using TWS_Factory;
 using TWS_Logger;
 using System.Runtime.Caching;
@@ -104,7 +104,7 @@ namespace TWS_ToolkitWebSvc
             System.Runtime.Remoting.RemotingConfiguration.Configure(configFilePath, false);
           }
 
-          ServiceName = "172.17.15.191";
+          ServerIpAddress = CContext.Settings["EventServerAddress"];
           TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc New CCSTAMonitors");
 
           if (CstaMonitors == null)
@@ -291,7 +291,7 @@ namespace TWS_ToolkitWebSvc
         user.Company = "telvirex";
         user.m_publicUserNumber = "Toolkittest";
 
-        CGenericConnectedParty connectedParty =  conn.setSpeaker(0, "127.0.0.1", EConnectionDirection.EXTERNAL_INCOMING, "Telvirex");
+        CGenericUser connectedParty =  conn.setSpeaker(0, "127.0.0.1", EConnectionDirection.EXTERNAL_INCOMING, "Telvirex");
         connectedParty.Company = "telvirex";
 
         return conn;
@@ -347,7 +347,7 @@ namespace TWS_ToolkitWebSvc
       return isAuthorized;
     }
 
-    public TWS_Database.CResult InitContext(string tokenGuid, bool withMonitor, EWhereToExecute where = EWhereToExecute.None)
+    public TWS_Database.CResult InitContext(string tokenGuid, bool CheckToken, EWhereToExecute where = EWhereToExecute.None)
     {
 
       TWS_Database.CResult Output = new TWS_Database.CResult();
@@ -369,7 +369,7 @@ namespace TWS_ToolkitWebSvc
 
         if (tokenResult.Ok)
         {
-          if (tokenResult.InfoMessage == "TOKEN_USER")
+          if (tokenResult.InfoMessage.ToUpper() == "TOKEN_USER")
           {
             currentContact = CContext.Controllers.Tokens.GetUserByToken(tokenGuid, true);
             if (currentContact != null && currentContact.Devices != null && currentContact.Devices.Count > 0)
@@ -393,7 +393,7 @@ namespace TWS_ToolkitWebSvc
                 }
               }
 
-              if (withMonitor)
+              if (CheckToken)
               {
                 InitMonitor(where);
               }

@@ -57,15 +57,15 @@ namespace TWS_Database
         const string CRYPT_KEY = "TWS_Database.CTools";
 
         /// <summary>
-        /// The text encrypted as stored passwords are (AES, base 64); Uncrypt gives it back.
+        /// The text encrypted as stored passwords are (AES, base 64), or with another key; Uncrypt gives it back.
         /// </summary>
-        public static string Crypt(this string value)
+        public static string Crypt(this string value, string key = CRYPT_KEY)
         {
             if (string.IsNullOrEmpty(value))
                 return value;
             using (var aes = Aes.Create())
             {
-                aes.Key = CryptKey();
+                aes.Key = CryptKey(key);
                 aes.GenerateIV();
                 byte[] data = Encoding.UTF8.GetBytes(value);
                 byte[] encrypted = aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length);
@@ -73,23 +73,23 @@ namespace TWS_Database
             }
         }
 
-        public static string Uncrypt(this string value)
+        public static string Uncrypt(this string value, string key = CRYPT_KEY)
         {
             if (string.IsNullOrEmpty(value))
                 return value;
             byte[] data = Convert.FromBase64String(value);
             using (var aes = Aes.Create())
             {
-                aes.Key = CryptKey();
+                aes.Key = CryptKey(key);
                 aes.IV = data.Take(16).ToArray();
                 return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 16, data.Length - 16));
             }
         }
 
-        static byte[] CryptKey()
+        static byte[] CryptKey(string key)
         {
             using (var sha = SHA256.Create())
-                return sha.ComputeHash(Encoding.UTF8.GetBytes(CRYPT_KEY));
+                return sha.ComputeHash(Encoding.UTF8.GetBytes(key));
         }
     }
 }

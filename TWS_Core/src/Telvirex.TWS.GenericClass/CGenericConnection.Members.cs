@@ -37,6 +37,11 @@ namespace Telvirex.TWS.GenericClass
             return !string.IsNullOrEmpty(number) && list.Split(';', ',').Select(n => n.Trim()).Contains(number);
         }
 
+        /// <summary>
+        /// The call's id as the softphones give it: "/" + the first party's public number + "/" + the start (UTC ticks).
+        /// </summary>
+        public string m_callid => "/" + (m_Users != null && m_Users.Length > 0 && m_Users[0] != null ? m_Users[0].m_publicUserNumber : "") + "/" + m_timeStart.ToUniversalTime().Ticks;
+
         static string ToUpperCaseFirst(string text)
         {
             return string.IsNullOrEmpty(text) ? text : char.ToUpper(text[0]) + text.Substring(1);

@@ -11,6 +11,7 @@ namespace Telvirex.TWS.GenericClass
     {
         EError MakeCall(string szDevice, string szTo);
         EError AutoAnswerCallFrom(string szDevice, string szFrom);
+        EError AutoAnswerCallFrom2(string szDevice, string szFrom, string szCaller);
         EError ConsultationCallActive(string szDevice, string szTo);
         EError SetForward(string szDevice, short action, short forwardType, string szTo, out long refNum);
         CGenericConnection GetActiveConnection(string szDevice);
