@@ -1,13 +1,15 @@
 // Stand-in for the product's event server (TWS_EventServer), which is not in this repository.
 // It accepts the back end's SocketsEx connections (DefinedByProtocol frames: a 4-byte big-endian length, a
 // flags byte, one CGenericEvent XML) on 127.0.0.1 and the EventService port of TWS_Settings.ini, or the port
-// given as first argument, and hands every message it receives on to the other connected clients. It keeps
-// nothing: a client that connects later does not get earlier events.
+// given as first argument, and those of the toolkit WCF service (019: CRLF lines, AES without a key, i.e. in
+// clear) on the WEB_SOCKET_PORT port, and hands every message it receives on to the other connected clients,
+// of either port. It keeps nothing: a client that connects later does not get earlier events.
 // Usage: mono EventServer.exe [port]
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Telvirex.TWS.Server.SocketsEx;
 using TWS_Context;
 using TWS_Logger;
@@ -21,20 +23,32 @@ namespace EventServer
         static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : CContext.Ports[EPortsName.EventService.ToString()];
-            var framing = new CFraming(DelimiterType.DefinedByProtocol, null, EncryptType.NONE, CompressionType.None, null, MAX_MESSAGE_SIZE);
+            int toolkitPort = CContext.Ports[EPortsName.WEB_SOCKET_PORT.ToString()];
             var relay = new RelayService();
-            var listener = new TcpListener(IPAddress.Loopback, port);
+            var listeners = new List<(TcpListener listener, CFraming framing)>
+            {
+                (new TcpListener(IPAddress.Loopback, port), new CFraming(DelimiterType.DefinedByProtocol, null, EncryptType.NONE, CompressionType.None, null, MAX_MESSAGE_SIZE)),
+                (new TcpListener(IPAddress.Loopback, toolkitPort), new CFraming(DelimiterType.CRLF, null, EncryptType.AES, CompressionType.None, null, MAX_MESSAGE_SIZE))
+            };
             try
             {
-                listener.Start();
+                listeners.ForEach(l => l.listener.Start());
             }
             catch (SocketException ex)
             {
-                Console.Error.WriteLine("EventServer: cannot listen on 127.0.0.1:{0}: {1}", port, ex.Message);
+                Console.Error.WriteLine("EventServer: cannot listen on 127.0.0.1:{0} and {1}: {2}", port, toolkitPort, ex.Message);
                 return 1;
             }
-            Console.WriteLine("EventServer (stand-in) listening on 127.0.0.1:{0}", port);
+            Console.WriteLine("EventServer (stand-in) listening on 127.0.0.1:{0} and {1}", port, toolkitPort);
 
+            foreach (var (listener, framing) in listeners)
+                new Thread(() => Accept(listener, framing, relay)) { IsBackground = true }.Start();
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+
+        static void Accept(TcpListener listener, CFraming framing, RelayService relay)
+        {
             while (true)
             {
                 Socket socket = listener.AcceptSocket();
