@@ -17,7 +17,7 @@ namespace Backend.Tests
     /// <summary>
     /// Starts the program as its service start does (WebApiService.OnStart: http and https hosts of
     /// OwinStartUp on the ports of the settings), after the https certificate is registered and the
-    /// stand-ins (MongoDB, event server) are listening on the ports of the settings.
+    /// stand-ins (MongoDB, event server) and the web services site are listening on the ports of the settings.
     /// </summary>
     public class ServiceFixture : IDisposable
     {
@@ -30,6 +30,7 @@ namespace Backend.Tests
             Run("bash", Path.Combine(RepoRoot, "scripts", "https-cert.sh"));
             m_mongo = StartUntilReady("node", Path.Combine(RepoRoot, "stubs", "mongodb", "server.js") + " " + new Uri(CContext.Settings["MongoDBConnection"]).Port);
             m_eventServer = StartUntilReady("mono", Path.Combine(RepoRoot, "stubs", "eventserver", "bin", "Debug", "EventServer.exe"));
+            Run("bash", Path.Combine(RepoRoot, "scripts", "site.sh") + " start");
             m_service.TestStartup(new string[0]);
         }
 
@@ -122,6 +123,7 @@ namespace Backend.Tests
         public void Dispose()
         {
             m_service.TestStop();
+            Run("bash", Path.Combine(RepoRoot, "scripts", "site.sh") + " stop");
             Client.Dispose();
             m_mongo.Kill();
             m_eventServer.Kill();
