@@ -37,6 +37,9 @@ http {
     access_log $run/nginx-access.log;
     client_body_temp_path $run/client_body;
     fastcgi_temp_path $run/fastcgi_temp;
+    proxy_temp_path $run/proxy_temp;
+    uwsgi_temp_path $run/uwsgi_temp;
+    scgi_temp_path $run/scgi_temp;
     client_max_body_size 50m;
     server {
 $listen
