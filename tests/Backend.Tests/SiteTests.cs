@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using System.Threading.Tasks;
+using Telvirex.TWS.GenericClass;
 using BelmeRa;
 using TWS_Constants;
 using TWS_Context;
@@ -99,6 +102,20 @@ namespace Backend.Tests
             Assert.Empty(toolkit.TWS_QueryCCosByDevice(tokens[1], "202"));
             Assert.Equal(0, toolkit.EvriTiaByDefaultDevice(tokens[1], "201"));
             Assert.Single(toolkit.TWS_QueryCCosByDevice(tokens[1], "202"));
+        }
+
+        [Fact]
+        public async Task ToolkitServiceSendsMessagesThroughTheEventServer()
+        {
+            var (users, tokens) = await Users(EProtocol.STANDARD);
+            var messages = new BlockingCollection<CGenericMessageEvent>();
+            using (var client = new CGenericSocketClient("", e => messages.Add(((Telvirex.TWS.GenericClass.CGenericEvent)e).genericMessageEvent), false, false, ESocketServerType.SYNCHRONE, users[0].Guid, 0))
+            {
+                Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 10000));
+                Toolkit().TWS_SendMessageEvent(tokens[0], users[0].Guid, "Chat", "TWS-CAL", "hello " + users[0].Guid);
+                Assert.True(messages.TryTake(out CGenericMessageEvent message, 10000));
+                Assert.Equal("hello " + users[0].Guid, message.Message);
+            }
         }
 
         [Fact]
