@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
+using TWS_Constants;
 using TWS_Models.Enums;
 using TWS_Models.Messenger;
 using USBClassLibrary;

@@ -53,7 +53,7 @@ namespace QuabeNor
                 IsChecked = TwsDisplay.IsFold;
 
                 //For special case
-                if (TwsDisplay is CHeaderList cHeaderList && cHeaderList.Name == Language.Lists.ToUpper())
+                if (TwsDisplay is CHeaderList cHeaderList && cHeaderList.Name == TWS_Localizing.Languages.Language.Lists.ToUpper())
                 {
                     // The header whose name matches the upper-cased localized Lists label can
                     // never fold: it has no command, is disabled and unfocusable, and its mouse

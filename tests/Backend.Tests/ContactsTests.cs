@@ -42,13 +42,13 @@ namespace Backend.Tests
             var contact = NewContact(open, "Jean", "Dupont", "0123456789");
             NewContact(open, "Own", "Outlook", null, other.Guid);
             NewContact(closed, "Hidden", "Contact");
-            CContext.Database.Collection<CCollaborationServer>().InsertOne(new CCollaborationServer { DomainGuid = user.DomainGuid });
+            CContext.Database.Collection<CCollaborationServer>().InsertOne(new CCollaborationServer { Guid = Guid.NewGuid().ToString(), DomainGuid = user.DomainGuid });
 
             Assert.Equal(new[] { open.Guid }, (await m_service.PostJson<CDirectory[]>(Api + "TWS_GetMyDirectories?guidToken=" + token)).Select(d => d.Guid));
             Assert.Single(await m_service.PostJson<CCollaborationServer[]>(Api + "TWS_GetMyCollaborations?guidToken=" + token));
             Assert.Equal(contact.Guid, Assert.Single(await m_service.PostJson<CContact[]>(Api + "TWS_GetContactsByDirectory?guidToken=" + token + "&guidDirectory=" + open.Guid)).Guid);
             Assert.Empty(await m_service.PostJson<CContact[]>(Api + "TWS_GetContactsByDirectory?guidToken=" + token + "&guidDirectory=" + closed.Guid));
-            Assert.Equal("Public directory", Assert.Single(await m_service.PostJson<CContact[]>(Api + "TWS_GetPeopleByDirectory?guidToken=" + token + "&guidDirectory=" + open.Guid)).MergedInfos.DirectoriesNames);
+            Assert.Equal("Public directory", Assert.Single(Assert.Single(await m_service.PostJson<CContact[]>(Api + "TWS_GetPeopleByDirectory?guidToken=" + token + "&guidDirectory=" + open.Guid)).MergedInfos.DirectoriesNames));
             CContext.Database.Save(new CAuthorization { GuidWho = user.Guid, GuidWhat = closed.Guid, GuidWhatType = EGuidType.DIRECTORY });
             Assert.Equal(2, (await m_service.PostJson<CDirectory[]>(Api + "TWS_GetMyDirectories?guidToken=" + token)).Length);
 
@@ -83,7 +83,7 @@ namespace Backend.Tests
             Assert.Equal(twin.Guid, (await m_service.PostJson<CSearchResult>(Api + "TWS_SearchPeopleAdvanced?guidToken=" + token + "&search=durand", new[] { second.Guid })).Results.Single().Guid);
 
             var person = await m_service.PostJson<CContact>(Api + "TWS_GetPerson?guidToken=" + token + "&guidPerson=" + martin.Guid);
-            Assert.Equal(first.Name + ", " + second.Name, person.MergedInfos.DirectoriesNames);
+            Assert.Equal(new[] { first.Name, second.Name }, person.MergedInfos.DirectoriesNames);
             Assert.Equal(2, (await m_service.PostJson<CContact[]>(Api + "TWS_GetContactsByPerson?guidToken=" + token + "&guidPerson=" + martin.Guid)).Length);
             Assert.Equal(2, (await m_service.PostJson<CContact[]>(Api + "TWS_GetPeople?guidToken=" + token, new[] { martin.Guid, colleague.Guid, "unknown" })).Length);
 

@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Xml.Linq;
 using QuabeNor.Extensions;
 using QuabeNor.Xaml;
 using TWS_Constants;

@@ -218,7 +218,7 @@ namespace EvlaNex
                 person.UserInfos.Password = null;
             var directoryGuids = contacts.Select(c => c.DirectoryInfos?.DirectoryGuid).Where(g => g != null).Distinct().ToList();
             var names = CContext.Database.Queryable<CDirectory>().Where(d => directoryGuids.Contains(d.Guid)).Select(d => d.Name).ToList();
-            person.MergedInfos = new CMergedInfos { DirectoriesNames = string.Join(", ", names) };
+            person.MergedInfos = new CMergedInfos { DirectoriesNames = names };
             string personGuid = person.PersonGuid = PersonOf(person);
             CPersonalContact personal = CContext.Database.Queryable<CPersonalContact>().FirstOrDefault(p => p.OwnerGuid == ownerGuid && p.PersonGuid == personGuid);
             var lists = CContext.Database.Queryable<CContactsList>().Where(l => l.OwnerGuid == ownerGuid && l.PeopleGuids.Contains(personGuid)).Select(l => l.Guid).ToList();

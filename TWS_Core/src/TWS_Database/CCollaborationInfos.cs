@@ -14,5 +14,7 @@ namespace TWS_Database
         public EServerType ServerType { get; set; }
         public string UserGuid { get; set; }
         public string Username { get; set; }
+
+        public object Clone() => MemberwiseClone();
     }
 }

@@ -7,5 +7,7 @@ namespace TWS_Database
     public class CCollaborationServer
     {
         public string DomainGuid { get; set; }
+        public string Guid { get; set; }
+        public EServerType ServerType { get; set; }
     }
 }

@@ -6,6 +6,6 @@ namespace TWS_Database
 {
     public class CMergedInfos
     {
-        public string DirectoriesNames { get; set; }
+        public List<string> DirectoriesNames { get; set; }
     }
 }

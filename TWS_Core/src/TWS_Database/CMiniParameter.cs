@@ -8,5 +8,7 @@ namespace TWS_Database
     {
         public string Name { get; set; }
         public string Value { get; set; }
+        public bool IsEditable { get; set; } = true;
+        public bool IsDisplay { get; set; } = true;
     }
 }

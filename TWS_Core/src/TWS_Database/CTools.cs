@@ -86,6 +86,14 @@ namespace TWS_Database
             }
         }
 
+        /// <summary>
+        /// The address of a file named relative to a server (an absolute address is kept as it is).
+        /// </summary>
+        public static string BuildUri(string baseUrl, string url)
+        {
+            return new Uri(new Uri(baseUrl), url).AbsoluteUri;
+        }
+
         static byte[] CryptKey()
         {
             using (var sha = SHA256.Create())

@@ -10,5 +10,6 @@ namespace TWS_Database
         public List<CMiniParameter> Parameters { get; set; }
         public List<CContact> People { get; set; }
         public List<CPhoneQueue> PhoneQueues { get; set; }
+        public List<string> CollaborationGuids { get; set; }
     }
 }

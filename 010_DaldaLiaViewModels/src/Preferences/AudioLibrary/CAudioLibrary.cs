@@ -9,18 +9,18 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using Sharpnado.Tasks;
-using SELDAREX_Constants;
-using SELDAREX_Database;
-using SELDAREX_Localizing.Languages;
-using SELDAREX_Logger;
-using SELDAREX_Manager;
-using SELDAREX_Models;
-using SELDAREX_Models.Enums;
-using SELDAREX_Models.Extensions;
-using SELDAREX_Models.Interfaces;
-using SELDAREX_Models.Messenger;
-using SELDAREX_Models.Tools;
-using SELDAREX_WebManager;
+using TWS_Constants;
+using TWS_Database;
+using TWS_Localizing.Languages;
+using TWS_Logger;
+using TWS_Manager;
+using TWS_Models;
+using TWS_Models.Enums;
+using TWS_Models.Extensions;
+using TWS_Models.Interfaces;
+using TWS_Models.Messenger;
+using TWS_Models.Tools;
+using TWS_WebManager;
 
 namespace DaldaLia.ViewModels.Preferences.AudioLibrary
 {
@@ -38,8 +38,8 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
         static readonly Lazy<CAudioLibrary> _instance = new Lazy<CAudioLibrary>(() => new CAudioLibrary());
         static readonly object _lock = new object();
         IAudioManager _audioManager;
-        ObservableCollection<SELDAREX_Models.CSoundDeviceInfo> _speakerDevices;
-        ObservableCollection<SELDAREX_Models.CSoundDeviceInfo> _microDevices;
+        ObservableCollection<TWS_Models.CSoundDeviceInfo> _speakerDevices;
+        ObservableCollection<TWS_Models.CSoundDeviceInfo> _microDevices;
         ObservableCollection<CMediaFile> _mySoundsList;
         RelayCommand<string> _commandDownloadAudio;
         RelayCommand<CMediaFile> _commandDeleteSound;
@@ -291,7 +291,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                 }
                 // The application list is fetched synchronously before getAllSound, because the
                 // alert filter compares against _applicationCaller.Guid.
-                var apps = AsyncHelpers.RunSync(() => CWebServicesManager.Instance.User.SELDAREX_GetAllApplicationsAsync(ViewModelLocator.Instance.Main.MyUser.Token.Guid));
+                var apps = AsyncHelpers.RunSync(() => CWebServicesManager.Instance.User.TWS_GetAllApplicationsAsync(ViewModelLocator.Instance.Main.MyUser.Token.Guid));
                 _applicationCaller = apps.FirstOrDefault(v => v.ShortName == "SELDAREX-CAL");
                 getAllSound();
                 CMessengerManager.SEND_SOUND_FILE.Receive(this, onReceiveSoundToSave);

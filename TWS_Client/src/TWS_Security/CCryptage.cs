@@ -1,0 +1,31 @@
+using TWS_Database;
+
+namespace TWS_Security
+{
+    /// <summary>
+    /// The names of the client's encryption keys.
+    /// </summary>
+    public static class SKey
+    {
+        public const string __KEY__COLLABORATION__ = "COLLABORATION";
+    }
+
+    /// <summary>
+    /// Encrypts the passwords the client stores on the server the way the back end reads them
+    /// (TWS_Database.CTools.Crypt/Uncrypt: the directory readers uncrypt a collaboration account's
+    /// password with it).
+    /// </summary>
+    public class CCryptage
+    {
+        public string Key { get; }
+
+        public CCryptage(string key)
+        {
+            Key = key;
+        }
+
+        public string EncrypterChaine(string value) => value.Crypt();
+
+        public string DecrypterChaine(string value) => value.Uncrypt();
+    }
+}
