@@ -292,7 +292,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                 // The application list is fetched synchronously before getAllSound, because the
                 // alert filter compares against _applicationCaller.Guid.
                 var apps = AsyncHelpers.RunSync(() => CWebServicesManager.Instance.User.TWS_GetAllApplicationsAsync(ViewModelLocator.Instance.Main.MyUser.Token.Guid));
-                _applicationCaller = apps.FirstOrDefault(v => v.ShortName == "SELDAREX-CAL");
+                _applicationCaller = apps.FirstOrDefault(v => v.ShortName == "TWS-CAL");
                 getAllSound();
                 CMessengerManager.SEND_SOUND_FILE.Receive(this, onReceiveSoundToSave);
                 CMessengerManager.COMPUTERDEVICE_CHANGED.Receive(this, onComputerDevicesChanged);
@@ -481,7 +481,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
             {
                 var result =
                     await
-                        CWebServicesManager.Instance.Audio.SELDAREX_GetUserMediaInfoByAppAsync("SELDAREX-CAL",
+                        CWebServicesManager.Instance.Audio.SELDAREX_GetUserMediaInfoByAppAsync("TWS-CAL",
                             ViewModelLocator.Instance.Main.MyUser.Token.Guid);
                 if (result.Ok)
                 {
