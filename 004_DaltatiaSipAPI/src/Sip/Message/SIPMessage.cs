@@ -137,7 +137,7 @@ namespace Daltatia.SipAPI.Sip.Message
 
             // Encoding throws if Content-Length has been removed through removeHeader, because
             // contentLength is then null.
-            encoding.Append(contentLength.encode()).Append(Separators.NEWLINE);
+            encoding.Append(contentLength.encode()).Append(Gen.EOL);
 
             // Content section.
             if (messageContentObject != null)
@@ -186,7 +186,7 @@ namespace Daltatia.SipAPI.Sip.Message
                 }
             }
 
-            encoding.Append(contentLength.encode()).Append(Separators.NEWLINE);
+            encoding.Append(contentLength.encode()).Append(Gen.EOL);
             byte[] retbytes = null;
             // getRawContent encodes string and object bodies in the Content-Type charset, so the
             // bytes that follow the headers match what that header declares.
@@ -636,7 +636,7 @@ namespace Daltatia.SipAPI.Sip.Message
 
             if (topVia != null && topVia.getBranch() != null &&
                 topVia.getBranch().ToUpper().StartsWith(
-                SIPConstants.BRANCH_MAGIC_COOKIE.ToUpper()))
+                Gen.BRANCH_MAGIC_COOKIE.ToUpper()))
             {
                 return topVia.getBranch().ToLower();
             }
@@ -731,7 +731,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public ContentType getContentTypeHeader()
         {
-            return (ContentType)(object)getHeader(ContentTypeHeader.NAME);
+            return (ContentType)(object)getHeader(SIPHeader.CONTENT_TYPE);
         }
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public Authorization getAuthorization()
         {
-            return (Authorization)(object)getHeader(AuthorizationHeader.NAME);
+            return (Authorization)(object)getHeader(SIPHeader.AUTHORIZATION);
         }
 
         /// <summary>
@@ -875,7 +875,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public MinExpires getMinExpires()
         {
-            return (MinExpires)(object)getHeader(MinExpiresHeader.NAME);
+            return (MinExpires)(object)getHeader(SIPHeader.MIN_EXPIRES);
         }
 
         /// <summary>
@@ -891,7 +891,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public Organization getOrganizationHeader()
         {
-            return (Organization)(object)getHeader(OrganizationHeader.NAME);
+            return (Organization)(object)getHeader(SIPHeader.ORGANIZATION);
         }
 
         /// <summary>
@@ -899,7 +899,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public Priority getPriorityHeader()
         {
-            return (Priority)(object)getHeader(PriorityHeader.NAME);
+            return (Priority)(object)getHeader(SIPHeader.PRIORITY);
         }
 
         /// <summary>
@@ -907,7 +907,7 @@ namespace Daltatia.SipAPI.Sip.Message
         /// </summary>
         public ProxyAuthorization getProxyAuthorizationHeader()
         {
-            return (ProxyAuthorization)(object)getHeader(ProxyAuthorizationHeader.NAME);
+            return (ProxyAuthorization)(object)getHeader(SIPHeader.PROXY_AUTHORIZATION);
         }
 
         /// <summary>
@@ -1023,7 +1023,7 @@ namespace Daltatia.SipAPI.Sip.Message
                 // and case-sensitive. With no Content-Type, or no charset parameter, UTF-8 is
                 // used.
                 ContentType contentType = (ContentType)
-                    nameTable[ContentTypeHeader.NAME.ToLower()];
+                    nameTable[SIPHeader.CONTENT_TYPE.ToLower()];
                 // Encode message content based on mime charset parameter.
                 if (contentType != null)
                 {
@@ -1076,7 +1076,7 @@ namespace Daltatia.SipAPI.Sip.Message
                     byte[] retval;
                     // Ok - get the charset and encode the body in that charset.
                     ContentType ct = (ContentType)
-                        nameTable[ContentTypeHeader.NAME.ToLower()];
+                        nameTable[SIPHeader.CONTENT_TYPE.ToLower()];
                     if (ct != null)
                     {
                         String charset = ct.getCharset();
@@ -1108,7 +1108,7 @@ namespace Daltatia.SipAPI.Sip.Message
                     // Ok - get the charset and encode the body in that charset.
                     byte[] retval;
                     ContentType ct = (ContentType)
-                        nameTable[ContentTypeHeader.NAME.ToLower()];
+                        nameTable[SIPHeader.CONTENT_TYPE.ToLower()];
                     if (ct != null)
                     {
                         String charset = ct.getCharset();
@@ -1561,7 +1561,7 @@ namespace Daltatia.SipAPI.Sip.Message
         {
             // The header is parsed from the untrimmed string. The trimmed line, with a newline
             // added, is kept only if parsing fails.
-            string tmp = sipHeader.Trim() + Separators.NEWLINE;
+            string tmp = sipHeader.Trim() + Gen.EOL;
 
             try
             {
@@ -1609,7 +1609,7 @@ namespace Daltatia.SipAPI.Sip.Message
         ///
         public ContentDisposition getContentDisposition()
         {
-            return (ContentDisposition)(object)getHeader(ContentDispositionHeader.NAME);
+            return (ContentDisposition)(object)getHeader(SIPHeader.CONTENT_DISPOSITION);
         }
         /// <summary>
         /// get the Content Encoding header (null if none exists).
@@ -1617,7 +1617,7 @@ namespace Daltatia.SipAPI.Sip.Message
         ///
         public ContentEncoding getContentEncoding()
         {
-            return (ContentEncoding)(object)getHeader(ContentEncodingHeader.NAME);
+            return (ContentEncoding)(object)getHeader(SIPHeader.CONTENT_ENCODING);
         }
 
         /// <summary>
@@ -1626,7 +1626,7 @@ namespace Daltatia.SipAPI.Sip.Message
         ///
         public ContentLanguage getContentLanguage()
         {
-            return (ContentLanguage)(object)getHeader(ContentLanguageHeader.NAME);
+            return (ContentLanguage)(object)getHeader(SIPHeader.CONTENT_LANGUAGE);
         }
 
         /// <summary>
@@ -1635,7 +1635,7 @@ namespace Daltatia.SipAPI.Sip.Message
         ///
         public Expires getExpires()
         {
-            return (Expires)(object)getHeader(ExpiresHeader.NAME);
+            return (Expires)(object)getHeader(SIPHeader.EXPIRES);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 				MaxForwards maxf = new MaxForwards();
 				// Consumes the header name and colon; a different header name fails here before
 				// any digits are read.
-				headerName(Token.MAX_FORWARDS);
+				headerName(TokenTypes.MAX_FORWARDS);
 					
 				System.String number = lexer.number();
 				// Int32.Parse rejects values above int.MaxValue with OverflowException, which is

@@ -40,7 +40,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 			MimeVersion mimeVersion = new MimeVersion();
 			try 
 			{
-				headerName(Token.MIME_VERSION);
+				headerName(TokenTypes.MIME_VERSION);
 				// The name is set explicitly because the parsed token may differ in letter case
 				// from the canonical form.
 				mimeVersion.setHeaderName("MIME-Version");

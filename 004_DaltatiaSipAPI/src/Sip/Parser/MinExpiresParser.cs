@@ -41,7 +41,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 			MinExpires minExpires = new MinExpires();
 			try
 			{
-				headerName(Token.MIN_EXPIRES);
+				headerName(TokenTypes.MIN_EXPIRES);
 				// Stored upper-case as written here, unlike the canonical spelling used by other
 				// headers.
 				minExpires.setHeaderName("MIN-EXPIRES");

@@ -43,7 +43,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 			Organization organizationHeader = new Organization();
 			try 
 			{
-				headerName(Token.ORGANIZATION);
+				headerName(TokenTypes.ORGANIZATION);
 				organizationHeader.setHeaderName("ORGANIZATION");
 				
 				lexer.SPorHT();

@@ -61,7 +61,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 				}
 				// The constant is returned rather than the parsed text, so callers always get one
 				// canonical spelling.
-				return SIPConstants.SIP_VERSION_STRING;
+				return Gen.SIP_VERSION_STRING;
 			}
 			finally
 			{
@@ -86,7 +86,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 				// message.
 				Token meth = (Token) lexer.peekNextToken(1)[0];
 				// Lexer.ID is allowed so unregistered extension methods pass as plain tokens.
-				if (meth.getTokenType() == Lexer.ACK || meth.getTokenType() == Lexer.BYE || meth.getTokenType() == Lexer.CANCEL || meth.getTokenType() == Lexer.ID || meth.getTokenType() == Lexer.INVITE || meth.getTokenType() == Lexer.OPTIONS || meth.getTokenType() == Lexer.REGISTER || meth.getTokenType() == Lexer.NOTIFY || meth.getTokenType() == Lexer.SUBSCRIBE || meth.getTokenType() == Lexer.PUBLISH || meth.getTokenType() == Lexer.INFO || meth.getTokenType() == Lexer.UPDATE || meth.getTokenType() == Lexer.MESSAGE || meth.getTokenType() == Lexer.REFER || meth.getTokenType() == Lexer.PRACK)
+				if (meth.getTokenType() == TokenTypes.ACK || meth.getTokenType() == TokenTypes.BYE || meth.getTokenType() == TokenTypes.CANCEL || meth.getTokenType() == Lexer.ID || meth.getTokenType() == TokenTypes.INVITE || meth.getTokenType() == TokenTypes.OPTIONS || meth.getTokenType() == TokenTypes.REGISTER || meth.getTokenType() == TokenTypes.NOTIFY || meth.getTokenType() == TokenTypes.SUBSCRIBE || meth.getTokenType() == TokenTypes.PUBLISH || meth.getTokenType() == TokenTypes.INFO || meth.getTokenType() == TokenTypes.UPDATE || meth.getTokenType() == TokenTypes.MESSAGE || meth.getTokenType() == TokenTypes.REFER || meth.getTokenType() == TokenTypes.PRACK)
 				{
 					// Consumes only after validation, leaving the pointer at the method for the
 					// error report.
