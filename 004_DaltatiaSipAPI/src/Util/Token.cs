@@ -15,9 +15,5 @@ namespace Daltatia.SipAPI.Util {
         public int getTokenType() {
             return tokenType;
         }
-
-        public override string ToString() {
-            return "tokenValue = " + tokenValue + "/tokenType = " + tokenType;
-        }
     }
 }

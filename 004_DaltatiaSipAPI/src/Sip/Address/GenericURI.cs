@@ -27,24 +27,9 @@ namespace Daltatia.SipAPI.Sip.Address
             scheme = uriString.Substring(0, i);
         }
 
-        public string getScheme()
-        {
-            return scheme;
-        }
-
         public override string encode()
         {
             return uriString;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is GenericURI && GetType() == other.GetType() && encode() == ((GenericURI)other).encode();
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
         }
     }
 }

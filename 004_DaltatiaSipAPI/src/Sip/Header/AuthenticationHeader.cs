@@ -24,11 +24,6 @@ namespace Daltatia.SipAPI.Sip.Header
             this.scheme = scheme;
         }
 
-        public string getScheme()
-        {
-            return scheme;
-        }
-
         protected internal override string encodeBody()
         {
             return scheme + Gen.SP + parameters.encode();

@@ -13,11 +13,6 @@ namespace Daltatia.SipAPI.Sip.Header
             this.value = value;
         }
 
-        public void setValue(string value)
-        {
-            this.value = value;
-        }
-
         /// <summary>
         /// Several headers of one name are kept together, each written on its own line.
         /// </summary>

@@ -8,11 +8,6 @@ namespace Daltatia.SipAPI.Sip.Header
         {
         }
 
-        public int getMaxForwards()
-        {
-            return maxForwards;
-        }
-
         /// <summary>
         /// RFC 3261 allows 0 to 255 hops.
         /// </summary>

@@ -8,11 +8,6 @@ namespace Daltatia.SipAPI.Sip.Header
         {
         }
 
-        public int getExpires()
-        {
-            return expires;
-        }
-
         public void setExpires(int expires)
         {
             if (expires < 0)

@@ -24,11 +24,6 @@ namespace Daltatia.SipAPI.Sip.Header
             this.uri = uri;
         }
 
-        public string getMethod()
-        {
-            return method;
-        }
-
         public void setMethod(string method)
         {
             this.method = method;

@@ -16,19 +16,9 @@ namespace Daltatia.SipAPI.Sip.Message
             this.requestLine = requestLine;
         }
 
-        public RequestLine getRequestLine()
-        {
-            return requestLine;
-        }
-
         public GenericURI getRequestURI()
         {
             return requestLine?.getUri();
-        }
-
-        public string getMethod()
-        {
-            return requestLine?.getMethod();
         }
 
         public override string getFirstLine()

@@ -14,16 +14,6 @@ namespace Daltatia.SipAPI.Sip.Message
             this.statusLine = statusLine;
         }
 
-        public int getStatusCode()
-        {
-            return statusLine.getStatusCode();
-        }
-
-        public string getReasonPhrase()
-        {
-            return statusLine.getReasonPhrase();
-        }
-
         public override string getFirstLine()
         {
             return statusLine?.encode();
