@@ -97,7 +97,7 @@ namespace Backend.Tests
             var address = parser.parseAddress("\"Bob\" <sip:bob@example.com:5060;transport=udp>");
             Assert.Equal("Bob", address.getDisplayName());
             Assert.Equal("sip:bob@example.com:5060;transport=udp", address.getURI().encode());
-            // "sip" is a keyword of the hidden URL table, so the URI is not read into user and host.
+            // The sip scheme is a keyword of a hidden table, so the URI is not read into user and host.
             Assert.Null(address.getUser());
 
             address = parser.parseAddress("sip:bob@example.com");
