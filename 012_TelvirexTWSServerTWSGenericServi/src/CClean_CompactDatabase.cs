@@ -50,8 +50,8 @@ namespace Telvirex.TWS.Server.TWS_GenericServices.Lib
                 // debug level.
                 if (d > 0)
                 {
-                    //0-7 day of week, 1-31 day of month, 2-365 day of year
-                    if ((t == 0 && d <= 7 && (int)DateTime.Today.DayOfWeek == d) ||
+                    //0-7 day of week (7 = Sunday), 1-31 day of month, 2-365 day of year
+                    if ((t == 0 && d <= 7 && (int)DateTime.Today.DayOfWeek == d % 7) ||
                         (t == 1 && d <= 31 && DateTime.Today.Day == d) ||
                         (t == 2 && DateTime.Today.DayOfYear == d))
                     {

@@ -10,3 +10,4 @@ namespace TWS.GenericClass { }
 namespace Telvirex.TWS.Sockets { }
 namespace TWS_GenericClass { }
 namespace TWS_GenericServicesClass { }
+namespace TWS_Database.Orm { }

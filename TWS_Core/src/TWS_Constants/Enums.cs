@@ -3,7 +3,7 @@ using System;
 namespace TWS_Constants
 {
     public enum EActionPublicStatus {  }
-    public enum EActionType { ACTION_AUTHENTICATE_EDITION, Call, FAVORITES, SCR, comptooltip, person, recording, reschat, webchat, call = Call }
+    public enum EActionType { ACTION_AUTHENTICATE_EDITION, Call, FAVORITES, SCR, comptooltip, person, recording = 7, reschat, webchat, call = Call }
     public enum EAlerterContentType { Label, Outlook, Process, Url }
     public enum EApiKeyScope { CALL, UserScope }
     public enum EApiKeyType { PRIVATE, TokenBased }
