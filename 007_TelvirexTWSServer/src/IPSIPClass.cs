@@ -6,6 +6,8 @@ namespace Telvirex.TWS.Server
     public interface IProvider : IGenericProvider
     {
         object m_providerKey { get; set; }
+
+        string m_szSiteGrappe { get; set; }
     }
 }
 

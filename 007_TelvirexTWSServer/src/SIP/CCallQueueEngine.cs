@@ -1,8 +1,3 @@
-using CSTA;
-using CSTA.ASN;
-using CSTA.msXML;
-using CSTAAgent.ASN;
-using PJSIP_PJSUA2_CSharp;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -11,7 +6,6 @@ using TWS_Constants;
 using TWS_Context;
 using TWS_Database;
 using TWS_Logger;
-using static PJSIP_PJSUA2_CSharp.PJSUA2_Exports;
 
 namespace Telvirex.TWS.Server.SIP
 {

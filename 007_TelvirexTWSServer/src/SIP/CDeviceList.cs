@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using Telvirex.TWS.GenericClass;
 using TWS_Constants;
-using Telvirex.TWS.Context;
-using Telvirex.TWS.Server.Services.Client;
 
 namespace Telvirex.TWS.Server.SIP
 {

@@ -1,8 +1,3 @@
-using CSTA;
-using CSTA.ASN;
-using CSTA.msXML;
-using CSTAAgent.ASN;
-using PJSIP_PJSUA2_CSharp;
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
@@ -12,16 +7,8 @@ using TWS_Database;
 using TWS_GenericClass;
 using TWS_GenericServicesClass;
 using TWS_Interfaces;
-using TWS_Interfaces.CSTA_Nodes;
-using TWS_Interfaces.CSTA_Nodes.CSTA_Sets;
 using TWS_Logger;
 using TWS_Sockets;
-using WWV;
-using static PJSIP_PJSUA2_CSharp.PJSUA2_Exports;
-using SipParser;
-
-using System.Windows;
-using System.Windows.Interop;
 using Newtonsoft.Json;
 
 namespace Telvirex.TWS.Server.SIP

@@ -73,7 +73,7 @@ namespace TWS_Constants
     public enum ESipTransport { SIP_TRANSPORT_TCP, SIP_TRANSPORT_TLS, TCP, TLS }
     public enum ESocketServerType { PROTOCOL_TYPE_TCP, SYNCHRONE }
     public enum ESortContact {  }
-    public enum ESpeaker { OTHER_END, SPEAKER }
+    public enum ESpeaker { SPEAKER, OTHER_END }
     public enum ESpeakerCause { APPROVAL, AWAY, Answering, BREAK, CONFERENCED, CONNECTED, Called, DISCONNECTED, Forwarded, INTERRUPT, IN_CALL, InProgress, ON_HOLD, ParticipantOnHold, Queued, Redirected, TRANSFER, WORKING, OnHold = ON_HOLD }
     public enum ESpeakerType { Desk, Dial, LOCAL, USER }
     public enum EStateReason { BlankValue, RemoteAccepted, RemoteAlert, RemoteHold, csAutoAnswerOk, csCallInSilence, csDisconnectForRetrieve, csForward, csipeerCallReceived }
