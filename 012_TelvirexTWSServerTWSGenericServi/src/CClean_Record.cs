@@ -115,7 +115,7 @@ namespace Telvirex.TWS.Server.TWS_GenericServices.Lib
                 // result comes back.
                 var r = CContext.Database.Delete<CDocument>(ids, 10000);
                 CLogger.Info("Clean - Document Nb = " + (r?.AffectedDocuments ?? 0) + " of " + nb + "/9000 (limit) keeping younger " +
-                             GetDays() + " days -  " + userGuid);
+                             GetDays(userGuid) + " days -  " + userGuid);
             }
             else
                 CLogger.Info("Clean - no document to clean");
