@@ -15,3 +15,4 @@ namespace TWS.DataStore { }
 namespace Alchemy.Server { }
 namespace Alchemy.Classes { }
 namespace TWS_GenericServicesClass.LogSvc { }
+namespace TWS_Database.Orm { }

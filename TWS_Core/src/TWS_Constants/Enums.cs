@@ -3,7 +3,7 @@ using System;
 namespace TWS_Constants
 {
     public enum EActionPublicStatus {  }
-    public enum EActionType { Call, comptooltip, person, recording, reschat, webchat, call = Call, SCR = Call, ACTION_AUTHENTICATE_EDITION = Call, FAVORITES = Call }
+    public enum EActionType { comptooltip, person, Call = 3, recording = 7, reschat, webchat, call = Call, SCR = Call, ACTION_AUTHENTICATE_EDITION = Call, FAVORITES = Call }
     public enum EAlerterContentType { Label, Outlook, Process, Url }
     public enum EApiKeyScope { CALL, UserScope }
     public enum EApiKeyType { PRIVATE, TokenBased }
