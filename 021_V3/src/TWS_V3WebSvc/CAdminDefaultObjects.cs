@@ -5,6 +5,14 @@ using TWS_Database;
 using TWS_Logger;
 using V3;
 using TWS_Context;
+using CBotsGroup = V3.CBotsGroup;
+using CCollaborationServer = V3.CCollaborationServer;
+using CDevice = V3.CDevice;
+using CDirectoryServerA5000 = V3.CDirectoryServerA5000;
+using CDirectoryServerIntelligate = V3.CDirectoryServerIntelligate;
+using CIntercomGroup = V3.CIntercomGroup;
+using CSmsProvider = V3.CSmsProvider;
+using CPbxLink = TWS_Database.CPbxLink;
 
 namespace TWS_V3WebSvc
 {

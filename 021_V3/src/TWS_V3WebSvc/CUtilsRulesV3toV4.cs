@@ -338,7 +338,7 @@ namespace TWS_V3WebSvc
                     CRuleFilter f = new CRuleFilter();
                     f.PhoneNumber = rc.PhoneNumber;
                     f.SearchType = rc.SearchType;
-                    f.WhatType = rc.ContactType;
+                    f.WhatType = (ERuleFilterWhatType)rc.ContactType;
                     f.FilterType = rc.FilterType;
 
                     // Group and directory filters copy only the GUID. A person filter needs a
@@ -375,7 +375,7 @@ namespace TWS_V3WebSvc
                     V3.CRuleContacts f = new V3.CRuleContacts();
                     f.PhoneNumber = rc.PhoneNumber;
                     f.SearchType = rc.SearchType;
-                    f.ContactType = rc.WhatType;
+                    f.ContactType = (ERuleContactType)rc.WhatType;
                     f.FilterType = rc.FilterType;
 
                     if (f.ContactType == ERuleContactType.C_GROUP || f.ContactType == ERuleContactType.C_DIRECTORY_RULE)

@@ -100,6 +100,36 @@ namespace TWS_V3WebSvc
 
         #region DefaultObject
 
+        // every V3 type CAdminDefaultObjects.Get can return, so that the object returned serializes
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CAdminUser))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CCompany))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDomain))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CUser))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CGroup))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDevice))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CApplication))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkVtiXml))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkVtiXmlMedia))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkCsta))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkSip))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkAscotel))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPbxLinkTelenor))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDirectoryServerIntelligate))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDirectoryServerA5000))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CRccConnection))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CIntercomGroup))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDialingPlan))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDialingPlanRule))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CPhoneQueue))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CScript))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CEmailConfiguration))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CBotsGroup))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CCollaborationServer))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CMailServer))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CImportUsersParameter))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CDirectoryConnector))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CCallbackGroup))]
+        [System.Xml.Serialization.XmlInclude(typeof(global::V3.CSmsProvider))]
         [WebMethod(EnableSession = true)]
         public object TWS_GetDefaultObject(string typeName, string parameter, string guidDomain)
         {
@@ -998,7 +1028,7 @@ namespace TWS_V3WebSvc
             catch (Exception e)
             {
                 CLogger.Error(e);
-                return 0;
+                return -10;
             }
         }
 
@@ -1016,7 +1046,7 @@ namespace TWS_V3WebSvc
             catch (Exception e)
             {
                 CLogger.Error(e);
-                return 0;
+                return -10;
             }
         }
 
@@ -1103,7 +1133,7 @@ namespace TWS_V3WebSvc
             catch (Exception e)
             {
                 CLogger.Error(e);
-                return 0;
+                return -10;
             }
         }
 
@@ -2378,8 +2408,8 @@ namespace TWS_V3WebSvc
                 EProtocol protocolEnum = EProtocol.Vti;
                 if (protocol == 0) protocolEnum = EProtocol.Vti;
                 if (protocol == 1) protocolEnum = EProtocol.Csta;
-                if (protocol == 2) protocolEnum = EProtocol.Csta;
-                if (protocol == 3) protocolEnum = EProtocol.Csta;
+                if (protocol == 2) protocolEnum = EProtocol.Mitai;
+                if (protocol == 3) protocolEnum = EProtocol.Cisco;
 
                 CPhoneQueue[] phoneQueues = CContext.Database.Queryable<CPhoneQueue>()
                     .Where(pq => pq.Device.Protocole == protocolEnum)

@@ -58,5 +58,7 @@ namespace TWS_Constants
         /// The short name of the application with that guid, null for an unknown one.
         /// </summary>
         public static string Parse(string guid) => m_guids.FirstOrDefault(g => g.Value == guid).Key;
+
+        public static IEnumerable<string> ShortNames => m_guids.Keys;
     }
 }

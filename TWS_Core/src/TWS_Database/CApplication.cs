@@ -8,5 +8,6 @@ namespace TWS_Database
     {
         public string Guid { get; set; }
         public string ShortName { get; set; }
+        public string Name { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace TWS_Database
     {
         public string DomainGuid { get; set; }
         public string Guid { get; set; }
+        public string ApplicationGuid { get; set; }
+        public List<CDevice> Devices { get; set; }
+        public ECodec Codec { get; set; }
     }
 }

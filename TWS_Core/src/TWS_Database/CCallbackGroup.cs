@@ -10,5 +10,6 @@ namespace TWS_Database
         public List<CDevice> Devices { get; set; }
         public string DomainGuid { get; set; }
         public string Name { get; set; }
+        public List<CCallbackGroupRule> Rules { get; set; }
     }
 }

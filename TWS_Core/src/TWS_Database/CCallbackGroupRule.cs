@@ -7,5 +7,9 @@ namespace TWS_Database
     public class CCallbackGroupRule
     {
 
+        public string Guid { get; set; }
+        public ECallbackNumberType NumberType { get; set; }
+        public string AuthorizedNumbers { get; set; }
+        public int Priority { get; set; }
     }
 }

@@ -18,5 +18,17 @@ namespace TWS_Database
         public string PbxLinkGuid { get; set; }
         public EProtocol Protocole { get; set; }
         public CSipConfiguration SipConfiguration { get; set; }
+        public string PbxDomain { get; set; }
+        public string Stun { get; set; }
+        public bool UseG729 { get; set; }
+        public bool UseH264 { get; set; }
+        public bool Tls { get; set; }
+        public string Realm { get; set; }
+        public int ExpireInterval { get; set; }
+        public bool IsVirtual { get; set; }
+        public int Cco { get; set; }
+        public string Pass { get; set; }
+        public int AutoStart { get; set; }
+        public string Alias { get; set; }
     }
 }

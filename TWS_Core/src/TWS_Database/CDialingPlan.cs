@@ -17,5 +17,7 @@ namespace TWS_Database
         public string RemoveOutgoing { get; set; }
         public int InternalLength { get; set; }
         public List<CDialingPlanRule> DialingPlanRules { get; set; }
+        public int InternalReverseLength { get; set; }
+        public string InternalPattern { get; set; }
     }
 }

@@ -25,5 +25,8 @@ namespace TWS_Database
         public EDirectoryType Type { get; set; }
         public bool UseDialingPlan { get; set; }
         public string Username { get; set; }
+        public string Host { get; set; }
+        public int Port { get; set; }
+        public bool IsAllContacts { get; set; }
     }
 }

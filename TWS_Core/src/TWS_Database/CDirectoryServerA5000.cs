@@ -8,5 +8,7 @@ namespace TWS_Database
     {
         public string Guid { get; set; }
         public string Ip { get; set; }
+        public int Port { get; set; }
+        public string DomainGuid { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace TWS_Database
     {
         public string Guid { get; set; }
         public string Name { get; set; }
+        public string DomainGuid { get; set; }
+        public List<CDevice> Devices { get; set; }
     }
 }

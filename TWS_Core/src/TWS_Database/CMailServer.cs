@@ -13,5 +13,7 @@ namespace TWS_Database
         public string Login { get; set; }
         public string Pwd { get; set; }
         public string Sender { get; set; }
+        public EServerType ServerType { get; set; }
+        public string MsDomain { get; set; }
     }
 }

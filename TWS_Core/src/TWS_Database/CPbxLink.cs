@@ -11,5 +11,11 @@ namespace TWS_Database
         public string Ip { get; set; }
         public EPbxType PbxType { get; set; }
         public EProtocol Protocol { get; set; }
+        public int Port { get; set; }
+        public int Capacity { get; set; }
+        public int Audit { get; set; }
+        public string ProtocoleVersion { get; set; }
+        public string SiteGrappe { get; set; }
+        public int FrameLength { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace TWS_Database
         public string Guid { get; set; }
         public string Name { get; set; }
         public List<string> UsersGuids { get; set; }
+        public string DomainGuid { get; set; }
     }
 }

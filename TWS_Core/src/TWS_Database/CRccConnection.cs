@@ -7,5 +7,8 @@ namespace TWS_Database
     public class CRccConnection
     {
         public string Guid { get; set; }
+        public string OcsIp { get; set; }
+        public int LocalPort { get; set; }
+        public string DomainGuid { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace TWS_Database
     {
         public string ApplicationGuid { get; set; }
         public string Guid { get; set; }
+        public string Name { get; set; }
+        public string Content { get; set; }
+        public string DomainGuid { get; set; }
     }
 }

@@ -9,5 +9,9 @@ namespace TWS_Database
         public string DomainGuid { get; set; }
         public string Guid { get; set; }
         public int Port { get; set; }
+        public string Name { get; set; }
+        public string Host { get; set; }
+        public string Login { get; set; }
+        public string Pwd { get; set; }
     }
 }

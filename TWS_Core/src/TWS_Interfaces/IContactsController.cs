@@ -37,5 +37,7 @@ namespace TWS_Interfaces
         CResult<CSyncResult> GetSyncsResultByDirectory(string userGuid, string directoryGuid);
         CResult IndexContact(string guidContact);
         CResult IndexDirectory(string guidDirectory);
+        CContact GetPersonForAdmin(string domainGuid, string personGuid);
+        CDirectory GetDiretoryTemplate(EDirectoryServerType serverType);
     }
 }

@@ -29,6 +29,17 @@ namespace TWS_Context.Controllers
             return CContext.Database.QueriesContacts.GetUserByPhoneNumber(domainGuid, deviceNumber).Result?.Devices.First(d => d.Number == deviceNumber);
         }
 
+        /// <summary>
+        /// Stores the applications of the product that are not stored yet: 0 when done.
+        /// </summary>
+        public int InitDefaultData(ETwsVariant variant)
+        {
+            foreach (string shortName in CTwsApplicationsGuids.ShortNames)
+                if (GetApplicationByShortName(shortName) == null)
+                    CContext.Database.Save(new CApplication { Guid = CTwsApplicationsGuids.Get(shortName), ShortName = shortName, Name = shortName });
+            return 0;
+        }
+
         public CPbxLink[] GetPbxLinksByDomain(string domainGuid)
         {
             return CContext.Database.Queryable<CPbxLink>().Where(p => p.DomainGuid == domainGuid).ToArray();

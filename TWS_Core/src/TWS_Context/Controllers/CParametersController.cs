@@ -86,6 +86,29 @@ namespace TWS_Context.Controllers
             return 0;
         }
 
+        public CParameter[] GetByApplication(string appShortName)
+        {
+            return CContext.Database.Queryable<CParameter>().Where(p => p.ApplicationShortName == appShortName).ToArray();
+        }
+
+        /// <summary>
+        /// The values of the parameter for the domain and its users and groups.
+        /// </summary>
+        public CTargetedParameter[] GetTargetedParametersByParameter(string guidParameter, string guidDomain)
+        {
+            return CContext.Database.Queryable<CTargetedParameter>().Where(t => t.ParameterGuid == guidParameter && t.DomainGuid == guidDomain).ToArray();
+        }
+
+        /// <summary>
+        /// Sets the parameter's default value (the installation's).
+        /// </summary>
+        public void SetValueForInstall(string name, string value)
+        {
+            CParameter parameter = Find(name, null) ?? new CParameter { Name = name };
+            parameter.Value = value;
+            CContext.Database.Save(parameter);
+        }
+
         CParameter Find(string name, string appShortName)
         {
             var parameters = CContext.Database.Queryable<CParameter>().Where(p => p.Name == name).ToList();
