@@ -13,7 +13,7 @@ namespace TWS_Constants
     public enum ECalendarState { Busy, Meeting, OutOfOffice, Vacation }
     public enum ECallDirectionType { Everybody }
     public enum ECallLogType { all, incomming, missed, outgoing }
-    public enum ECallbackNumberType {  }
+    public enum ECallbackNumberType { Internal, External, All }
     public enum ECodec { G711 }
     public enum ECollaborationType { BOTH, CALENDAR, DIRECTORY }
     public enum EComputerDeviceActionType { COMPUTER_DEVICE_ACTION_TYPE_IN_USE, SELECT_DEVICE }
