@@ -42,13 +42,20 @@ namespace Backend.Tests
         static readonly XNamespace Tws = "http://telvirex.fr/";
         static readonly string Url = "http://127.0.0.1:" + CContext.Ports["Admin"] + "/tws/TWS_V3WebSvc/TWS_AdminWebSvc.asmx";
         readonly HttpClient m_client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
-        readonly string m_company, m_domain;
+        readonly string m_admin, m_company, m_domain;
 
-        public V3AdminTests(SiteFixture site)
+        public V3AdminTests(SiteFixture site) : this(site, true) { }
+
+        /// <summary>
+        /// A client of its own (its own session); with login, a new administrator logged in, a company and its domain.
+        /// </summary>
+        V3AdminTests(SiteFixture site, bool login)
         {
-            string name = "admin" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CContext.Database.Save(new CAdminUser { Username = name, Password = CTokensController.HashPassword("secret"), IsSuperUser = true });
-            Assert.Equal(name, Call("TWS_CheckAdminUser", "<username>" + name + "</username><password>secret</password>").Element(Tws + "Username")?.Value);
+            if (!login)
+                return;
+            m_admin = "admin" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CContext.Database.Save(new CAdminUser { Username = m_admin, Password = CTokensController.HashPassword("secret"), IsSuperUser = true });
+            Assert.Equal(m_admin, Call("TWS_CheckAdminUser", "<username>" + m_admin + "</username><password>secret</password>").Element(Tws + "Username")?.Value);
             m_company = Call("TWS_CreateCompany", "<company><Name>Acme</Name></company>").Element(Tws + "Guid").Value;
             m_domain = Call("TWS_CreateDomain", "<domain><Name>Site</Name><Company><Guid>" + m_company + "</Guid></Company></domain><dialingPlanInternalLength>4</dialingPlanInternalLength>"
                 + "<dialingPlanLocalCountryPrefix>33</dialingPlanLocalCountryPrefix><dialingPlanExternalPrefix>0</dialingPlanExternalPrefix><dialingPlanInternationalPrefix>00</dialingPlanInternationalPrefix>")
@@ -143,5 +150,84 @@ namespace Backend.Tests
             Assert.Equal("0", Call(delete, Parameter(delete, guid)).Value);
             Assert.Equal(0, Stored(collection, guid));
         }
-    }
+    
+        [Fact]
+        public void WithoutLoginOrWithAWrongPasswordTheMethodsAreRefused()
+        {
+            var other = new V3AdminTests(null, false);
+            Assert.Equal("-1", other.Call("TWS_KeepSessionAlive").Value);
+            Assert.Null(other.Call("TWS_GetAllCompanies"));
+            Assert.Null(other.Call("TWS_CheckAdminUser", "<username>" + m_admin + "</username><password>wrong</password>"));
+            Assert.Equal("-1", other.Call("TWS_KeepSessionAlive").Value);
+            Assert.Equal("0", Call("TWS_KeepSessionAlive").Value);
+        }
+
+        [Fact]
+        public void DefaultObjectsHiddenItemsDefaultDataAndLicences()
+        {
+            XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
+            XElement link = Call("TWS_GetDefaultObject", "<typeName>CPbxLinkCsta</typeName><parameter></parameter><guidDomain>" + m_domain + "</guidDomain>");
+            Assert.Equal("CPbxLinkCsta", (string)link.Attribute(xsi + "type"));
+            Assert.Equal("3211", link.Element(Tws + "Port").Value);
+
+            CContext.Controllers.Parameters.SetValueForDomain("ADMIN_HIDDEN_ITEMS", m_domain, "Scripts,Bots", null);
+            Assert.Equal(new[] { "Scripts", "Bots" }, Call("TWS_GetHiddenItems", "<guidDomain>" + m_domain + "</guidDomain>").Elements().Select(e => e.Value));
+
+            Assert.Equal("0", Call("TWS_InitDefaultData", "<variant>None</variant>").Value);
+            var licences = Call("TWS_GetLicencesStatus").Descendants("Licences").ToList();
+            Assert.Contains(licences, l => l.Element("Application").Value == "TWS-RUL");
+            Assert.All(licences, l => Assert.Equal("0", l.Element("FreeLicences").Value));
+        }
+
+        [Fact]
+        public void DialingPlanRulesAreAddedImportedAppliedAndDeleted()
+        {
+            string plan = Call("TWS_GetDialingPlanByDomain", "<guidDomain>" + m_domain + "</guidDomain>").Element(Tws + "Guid").Value;
+            string rule = Call("TWS_CreateDialingPlanRule", "<dialingPlanRule><Pattern>^1(\\d{5})$</Pattern><Value>+33$1</Value></dialingPlanRule><guidDialingPlan>" + plan
+                + "</guidDialingPlan><direction>FromPbxToCaller</direction><type>Call</type>").Element(Tws + "Guid").Value;
+            var stored = CContext.Controllers.DialingPlan.GetByDomain(m_domain).DialingPlanRules.Single(r => r.Guid == rule);
+            Assert.Equal(TWS_Constants.EDialingPlanRuleDirection.FromPbxToCaller, stored.Direction);
+            // the domain's prefixes, as given at its creation (its rules are left out here)
+            string normalize = "<guidDomain>" + m_domain + "</guidDomain><szTo>+33612345678</szTo><type>Call</type><direction>FromCallerToPbx</direction>";
+            Assert.Equal("00033612345678", Call("TWS_NormalizeNumberByDomain", normalize).Value);
+
+            var form = new MultipartFormDataContent { { new StringContent(m_domain), "guidDomain" }, { new StringContent("Sms"), "type" },
+                { new ByteArrayContent(Encoding.UTF8.GetBytes("^0(\\d{9})$;+33$1;FromCallerToPbx;1\n^00;+;FromCallerToPbx;2\n")), "file", "rules.csv" } };
+            var response = m_client.PostAsync(Url + "/TWS_ImportDialingPlanRules", form).Result;
+            Assert.Contains(">2<", response.Content.ReadAsStringAsync().Result);
+            Assert.Equal("+33612345678", CContext.Controllers.DialingPlan.NormalizeNumber(m_domain, "0612345678", TWS_Constants.EDialingPlanRuleType.Sms, TWS_Constants.EDialingPlanRuleDirection.FromCallerToPbx));
+
+            Assert.Equal("0", Call("TWS_DeleteDialingPlanRule", "<guidDialingPlanRule>" + rule + "</guidDialingPlanRule>").Value);
+            Assert.DoesNotContain(CContext.Controllers.DialingPlan.GetByDomain(m_domain).DialingPlanRules, r => r.Guid == rule);
+        }
+
+        [Fact]
+        public void ParametersOfADomainAndTargetedParameters()
+        {
+            string application = TWS_Constants.CTwsApplicationsGuids.Get("TWS-RUL");
+            Call("TWS_SetParameterValueToDomain", "<guidDomain>" + m_domain + "</guidDomain><guidApplication>" + application + "</guidApplication><name>P1</name><value>v1</value>");
+            Assert.Equal("v1", Call("TWS_GetParameterValueByDomain", "<guidDomain>" + m_domain + "</guidDomain><guidApplication>" + application + "</guidApplication><name>P1</name>").Value);
+            string parameter = GuidOf(Call("TWS_GetParametersByApplication", "<guidApplication>" + application + "</guidApplication>"), "P1");
+
+            string group = Call("TWS_CreateGroup", "<group><Name>G</Name><Domain><Guid>" + m_domain + "</Guid></Domain></group>").Element(Tws + "Guid").Value;
+            string targeted = Call("TWS_CreateTargetedParameter", "<guidParameter>" + parameter + "</guidParameter><guidWhoType>GROUP</guidWhoType><guidWho>" + group + "</guidWho><value>v2</value>")
+                .Element(Tws + "Guid").Value;
+            var listed = Call("TWS_GetTargetedParametersByParameter", "<guidParameter>" + parameter + "</guidParameter><guidDomain>" + m_domain + "</guidDomain>");
+            Assert.Equal(group, listed.Elements().Single(e => e.Element(Tws + "Guid").Value == targeted).Element(Tws + "Who").Value);
+            Assert.Equal("0", Call("TWS_DeleteTargetedParameter", "<guidTargetedParameter>" + targeted + "</guidTargetedParameter>").Value);
+            Assert.Equal(0, Stored("CTargetedParameter", targeted));
+        }
+
+        [Fact]
+        public void AContactsListOfAUserIsReadWithItsPeople()
+        {
+            CContact user = ServiceFixture.NewUser(domainGuid: m_domain);
+            CContact person = ServiceFixture.NewUser(domainGuid: m_domain);
+            var list = CContext.Database.Save(new CContactsList { OwnerGuid = user.Guid, DomainGuid = m_domain, Name = "Friends", PeopleGuids = new List<string> { person.Guid } }).Result;
+            string token = CContext.Controllers.Tokens.GetMyToken(user.UserInfos.Username, "secret").Guid;
+            var read = Call("TWS_GetContactsListByGuid", "<guidToken>" + token + "</guidToken><guidContactList>" + list.Guid + "</guidContactList>");
+            Assert.Equal("Friends", read.Element(Tws + "Name").Value);
+            Assert.Contains(read.Descendants(), d => d.Value == person.Lastname);
+        }
+}
 }
