@@ -42,7 +42,7 @@ namespace Backend.Tests
             var contact = NewContact(open, "Jean", "Dupont", "0123456789");
             NewContact(open, "Own", "Outlook", null, other.Guid);
             NewContact(closed, "Hidden", "Contact");
-            CContext.Database.Collection<CCollaborationServer>().InsertOne(new CCollaborationServer { DomainGuid = user.DomainGuid });
+            CContext.Database.Save(new CCollaborationServer { DomainGuid = user.DomainGuid });
 
             Assert.Equal(new[] { open.Guid }, (await m_service.PostJson<CDirectory[]>(Api + "TWS_GetMyDirectories?guidToken=" + token)).Select(d => d.Guid));
             Assert.Single(await m_service.PostJson<CCollaborationServer[]>(Api + "TWS_GetMyCollaborations?guidToken=" + token));

@@ -83,5 +83,29 @@ namespace Backend.Tests
             var back = m_converter.FromV4ToV3<V3.CImportUsersParameter>(directory);
             Assert.Equal(new[] { "Lastname=sn", "Username=uid", "Office=room" }, back.ImportUsersOptions.Select(o => o.Field + "=" + o.Value));
         }
-    }
+    
+        [Fact]
+        public void ARulesRangeForwardAndFiltersTakeV4sShapeAndComeBack()
+        {
+            var rule = new V3.CRule
+            {
+                ApplicationShortName = "TWS-RUL", DomainGuid = "d1", UserGuid = "u1", Name = "Meetings",
+                RangeDate = new V3.CRuleRangeDate(12, new System.DateTime(2026, 1, 5), new System.DateTime(2026, 2, 5), 8 * 3600000, 18 * 3600000, 1 + 4),
+                ForwardAction = new V3.CRuleForwardAction(false, "0612345678", null, null, EDirectoryPhoneType.Mobile, EForwardType.BusyIn),
+                IncludeContactsList = new[] { new V3.CRuleContacts { ContactType = ERuleContactType.C_GROUP, ContactGuid = "g1" } }
+            };
+            CRule ruleV4 = m_converter.FromV3ToV4<CRule>(rule);
+            Assert.Equal(TWS_Constants.CTwsApplicationsGuids.Get("TWS-RUL"), ruleV4.ApplicationGuid);
+            Assert.Equal(new[] { ERuleDaysOfWeek.wed, ERuleDaysOfWeek.mon }, ruleV4.Days.ToArray());
+            Assert.Equal(new object[] { EPresenceType.TWSCalendar, 1, 8 * 3600000, EForwardTypeShort.Busy, EForwardTypeOrigin.InCall, "0612345678" },
+                new object[] { ruleV4.PresenceType, ruleV4.PresenceState, ruleV4.StartTime, ruleV4.ForwardTypeShort, ruleV4.ForwardTypeOrigin, ruleV4.ForwardNumber });
+            Assert.Equal("ERF_WHAT_GROUP g1", ruleV4.IncludeFilters.Select(f => f.WhatType + " " + f.WhatGuid).Single());
+            Assert.Null(ruleV4.ExcludeFilters);
+
+            V3.CRule back = m_converter.FromV4ToV3<V3.CRule>(ruleV4);
+            Assert.Equal(new object[] { "TWS-RUL", "Meetings", 12, EPresenceType.Calendar, ECalendarState.Meeting, "4;1", EForwardType.BusyIn },
+                new object[] { back.ApplicationShortName, back.Name, back.RangeDate.Instant, back.RangeDate.InstantType, back.RangeDate.InstantEnumObject, back.RangeDate.Days, back.ForwardAction.ForwardType });
+            Assert.Equal("C_GROUP g1", back.IncludeContactsList.Select(c => c.ContactType + " " + c.ContactGuid).Single());
+        }
+}
 }

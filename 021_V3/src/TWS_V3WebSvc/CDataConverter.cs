@@ -239,6 +239,18 @@ namespace TWS_V3WebSvc
                     mini.Who = targeted.GuidWho;
                     mini.WhoType = targeted.GuidWhoType;
                     break;
+                case CRule ruleV4 when source is V3.CRule rule:
+                    FromV3Rule(rule, ruleV4);
+                    break;
+                case V3.CRule rule when source is CRule ruleV4:
+                    rule.ApplicationShortName = CTwsApplicationsGuids.Parse(ruleV4.ApplicationGuid);
+                    rule.RangeDate = new V3.CRuleRangeDate(CUtilsRulesV3toV4.GetV3InstantInt(ruleV4.PresenceType, ruleV4.PresenceState), ruleV4.StartDate, ruleV4.EndDate, ruleV4.StartTime, ruleV4.EndTime, 0)
+                        { Days = CUtilsRulesV3toV4.GetV3Days(ruleV4.Days) };
+                    rule.ForwardAction = new V3.CRuleForwardAction(ruleV4.ForwardToVoiceMail, ruleV4.ForwardNumber, ruleV4.ForwardAnnouncementGuid, ruleV4.ForwardContactGuid,
+                        CUtilsRulesV3toV4.GetV3PhoneType(ruleV4.ForwardPhoneType), V3ForwardType(ruleV4.ForwardTypeShort, ruleV4.ForwardTypeOrigin));
+                    rule.IncludeContactsList = CUtilsRulesV3toV4.GetV3RuleContacts(ruleV4.UserGuid, ruleV4.IncludeFilters);
+                    rule.ExcludeContactsList = CUtilsRulesV3toV4.GetV3RuleContacts(ruleV4.UserGuid, ruleV4.ExcludeFilters);
+                    break;
                 case CMiniData data when source is V3.CMiniAuthorization authorization:
                     data.Type = authorization.GuidType;
                     break;
@@ -246,6 +258,48 @@ namespace TWS_V3WebSvc
                     authorization.GuidType = data.Type;
                     break;
             }
+        }
+
+        /// <summary>
+        /// A V3 rule's application, range (days, dates, hours, presence instant), forward and contact filters in V4's shape.
+        /// </summary>
+        static void FromV3Rule(V3.CRule rule, CRule ruleV4)
+        {
+            ruleV4.ApplicationGuid = CTwsApplicationsGuids.Get(rule.ApplicationShortName);
+            V3.CRuleRangeDate range = rule.RangeDate;
+            if (range != null)
+            {
+                ruleV4.Days = CUtilsRulesV3toV4.GetV4Days(range.Days);
+                ruleV4.StartDate = range.DateStart;
+                ruleV4.EndDate = range.DateEnd;
+                ruleV4.StartTime = range.TimeStartInMSecond;
+                ruleV4.EndTime = range.TimeEndInMSecond;
+                ruleV4.PresenceType = CUtilsRulesV3toV4.GetV4InstantType(range.Instant);
+                ruleV4.PresenceState = CUtilsRulesV3toV4.GetV4InstantEnum(range.Instant);
+            }
+            V3.CRuleForwardAction forward = rule.ForwardAction;
+            if (forward != null)
+            {
+                ruleV4.ForwardNumber = forward.ForwardNumber;
+                ruleV4.ForwardToVoiceMail = forward.ForwardToVoiceMail;
+                ruleV4.ForwardContactGuid = forward.ForwardContactGuid;
+                ruleV4.ForwardAnnouncementGuid = forward.ForwardAnnouncementGuid;
+                ruleV4.ForwardTypeShort = CUtilsRulesV3toV4.GetV4ForwardTypeShort(forward.ForwardType);
+                ruleV4.ForwardTypeOrigin = CUtilsRulesV3toV4.GetV4ForwardTypeOrigin(forward.ForwardType);
+                CContact person = String.IsNullOrWhiteSpace(forward.ForwardContactGuid) ? null : CContext.Controllers.Contacts.GetPersonForAdmin(rule.DomainGuid, forward.ForwardContactGuid);
+                ruleV4.ForwardPhoneType = CUtilsRulesV3toV4.GetV4PhoneType(forward.ForwardPhoneType, person, forward.ForwardNumber);
+            }
+            ruleV4.IncludeFilters = CUtilsRulesV3toV4.GetV4RuleFilters(rule.IncludeContactsList);
+            ruleV4.ExcludeFilters = CUtilsRulesV3toV4.GetV4RuleFilters(rule.ExcludeContactsList);
+        }
+
+        /// <summary>
+        /// The V3 forward type of a V4 forward and its origin (Unconditional and InCall: UnconditionalIn).
+        /// </summary>
+        static EForwardType V3ForwardType(EForwardTypeShort type, EForwardTypeOrigin origin)
+        {
+            string suffix = origin == EForwardTypeOrigin.OutCall ? "Out" : origin == EForwardTypeOrigin.InCall ? "In" : "";
+            return Enum.TryParse(type + suffix, out EForwardType forwardType) || Enum.TryParse(type.ToString(), out forwardType) ? forwardType : EForwardType.None;
         }
 
         #endregion

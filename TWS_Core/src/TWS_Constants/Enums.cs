@@ -52,7 +52,7 @@ namespace TWS_Constants
     public enum EParameterType {  }
     public enum EPbxType { AALIS, AASTRA, AASTRA_nVX, ALCATEL, ALCATEL_OXE, APPLE, ASTERISK, AVAYA, AVAYA_OS, Alcatel_VTI_XML, Ascotel, EASY, ELIOM, MicroSip, MitelOpenInterface, PHONE_TOKEN, SCCP, SIP, SkypeForBusiness, TIGASE, TOP, VIRTUAL, WebRTC, ZOOM }
     public enum EPluginSIP { POLYCOM }
-    public enum EPresenceType { Basic, Busy, Calendar, Connect, Dnd, FIXED_TERMINAL, MilleniumState, Mobile, None, ONLINE, Outlook, PHONE, SIP, SOCIAL_NETWORK, TWS, TWSCalendar, TWSPresence, TWSState, Timestamp, USER, wPresCustom, wPresPermanent, wPresTimerActivity, wPresWorking }
+    public enum EPresenceType { Basic = 0, None = 0, Calendar = 1, TWSCalendar = 1, TWSPresence = 2, TWS = 2, Timestamp = 3, Outlook = 3, Busy = 10, Connect, Dnd, FIXED_TERMINAL, MilleniumState, Mobile, ONLINE, PHONE, SIP, SOCIAL_NETWORK, TWSState, USER, wPresCustom, wPresPermanent, wPresTimerActivity, wPresWorking } // the V3 rule instants: type = instant / 10 (V3 names and V4 names)
     public enum EProtocol { ARI_PROTOCOL, ATCP3_PROTOCOL, CSTA_PROTOCOL, Cisco, Csta, ETHERNET, IAX2, LOCATEL130, Mitai, Mitel, None, PHONE_TOKEN, PJSIP, SIP, SIP_PROTOCOL, STANDARD, UDP, VTI_PROTOCOL, Vti }
     public enum ERTCPSoftphoneCodec { ALAW, G722, G729, ULAW }
     public enum ERecordConfigType {  }
@@ -60,7 +60,7 @@ namespace TWS_Constants
     public enum ERoleType {  }
     public enum ERuleActivationState { Activated, Deactivated, Forward }
     public enum ERuleContactType { C_DIRECTORY_RULE, C_GROUP, C_PERSONAL_RULE }
-    public enum ERuleDaysOfWeek {  }
+    public enum ERuleDaysOfWeek { mon, tue, wed, thur, fri, sat, sun }
     public enum ERuleFilterType {  }
     public enum ERuleFilterWhatType { ERF_WHAT_DIRECTORY, ERF_WHAT_GROUP, ERF_WHAT_PERSON }
     public enum ERuleSearchType {  }
