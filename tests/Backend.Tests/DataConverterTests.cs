@@ -106,6 +106,7 @@ namespace Backend.Tests
             Assert.Equal(new object[] { "TWS-RUL", "Meetings", 12, EPresenceType.Calendar, ECalendarState.Meeting, "4;1", EForwardType.BusyIn },
                 new object[] { back.ApplicationShortName, back.Name, back.RangeDate.Instant, back.RangeDate.InstantType, back.RangeDate.InstantEnumObject, back.RangeDate.Days, back.ForwardAction.ForwardType });
             Assert.Equal("C_GROUP g1", back.IncludeContactsList.Select(c => c.ContactType + " " + c.ContactGuid).Single());
+            Assert.Equal("Meetings", m_converter.FromV4ToV3<V3.CRules>(new System.Collections.Generic.List<CRule> { ruleV4 }).Single().Name);
         }
 }
 }

@@ -59,6 +59,14 @@ namespace TWS_V3WebSvc
         }
 
         /// <summary>
+        /// The V3 list of rules (V3.CRules) of V4 rules.
+        /// </summary>
+        public T FromV4ToV3<T>(List<CRule> v4)
+        {
+            return FromV4ToV3<T>((object)v4);
+        }
+
+        /// <summary>
         /// The authorizations giving each of guidsWho access to guidWhat.
         /// </summary>
         public CAuthorization[] FromAuthorizationsV3ToV4(string[] guidsWho, EGuidType whoType, string guidWhat, EGuidType whatType)
@@ -149,6 +157,8 @@ namespace TWS_V3WebSvc
         {
             if (type.IsArray)
                 return type.GetElementType();
+            if (type.IsClass && type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(List<>))
+                return type.BaseType.GetGenericArguments()[0];
             if (type.IsGenericType && type != typeof(string) && typeof(IEnumerable).IsAssignableFrom(type))
                 return type.GetGenericArguments()[0];
             return null;
@@ -156,7 +166,7 @@ namespace TWS_V3WebSvc
 
         static object Collection(Type type, Type element, IEnumerable<object> items)
         {
-            IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+            IList list = (IList)Activator.CreateInstance(type.IsClass && !type.IsArray ? type : typeof(List<>).MakeGenericType(element));
             foreach (object item in items)
                 list.Add(item);
             if (type.IsArray)
