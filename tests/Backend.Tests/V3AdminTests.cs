@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -16,40 +15,24 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// The web services site (scripts/site.sh) on the stand-ins of the service fixture.
-    /// </summary>
-    public class SiteFixture : IDisposable
-    {
-        public SiteFixture(ServiceFixture service)
-        {
-            ServiceFixture.Run("bash", Path.Combine(ServiceFixture.RepoRoot, "scripts", "site.sh") + " start");
-        }
-
-        public void Dispose()
-        {
-            ServiceFixture.Run("bash", Path.Combine(ServiceFixture.RepoRoot, "scripts", "site.sh") + " stop");
-        }
-    }
-
-    /// <summary>
     /// The V3 administration service (TWS_AdminWebSvc.asmx) as a V3 client uses it: SOAP 1.1 over HTTP, keeping the
     /// session cookie; an administrator logs in, then each family's records are created, read back (from the
     /// service and from MongoDB) and deleted.
     /// </summary>
     [Collection("service")]
-    public class V3AdminTests : IClassFixture<SiteFixture>
+    public class V3AdminTests
     {
         static readonly XNamespace Tws = "http://telvirex.fr/";
         static readonly string Url = "http://127.0.0.1:" + CContext.Ports["Admin"] + "/tws/TWS_V3WebSvc/TWS_AdminWebSvc.asmx";
         readonly HttpClient m_client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
         readonly string m_admin, m_company, m_domain;
 
-        public V3AdminTests(SiteFixture site) : this(site, true) { }
+        public V3AdminTests() : this(true) { }
 
         /// <summary>
         /// A client of its own (its own session); with login, a new administrator logged in, a company and its domain.
         /// </summary>
-        V3AdminTests(SiteFixture site, bool login)
+        V3AdminTests(bool login)
         {
             if (!login)
                 return;
@@ -154,7 +137,7 @@ namespace Backend.Tests
         [Fact]
         public void WithoutLoginOrWithAWrongPasswordTheMethodsAreRefused()
         {
-            var other = new V3AdminTests(null, false);
+            var other = new V3AdminTests(false);
             Assert.Equal("-1", other.Call("TWS_KeepSessionAlive").Value);
             Assert.Null(other.Call("TWS_GetAllCompanies"));
             Assert.Null(other.Call("TWS_CheckAdminUser", "<username>" + m_admin + "</username><password>wrong</password>"));
