@@ -227,6 +227,11 @@ namespace Telvirex.TWS.GenericClass
             }
         }
         /// <summary>
+        /// Adding the call to the conference in progress.
+        /// </summary>
+        [System.Runtime.Serialization.DataMember(EmitDefaultValue = false)]
+        public bool AddToConference { get; set; }
+        /// <summary>
         /// Clears only Release, Answer, Hold, UnHold, Recover, Transfer, Swaphold, Conference and
         /// Callback; AnswerWithVideo, DropConference, HoldConference, UnholdConference,
         /// SingleStepTransfer, DivertCall and MultiTransfer keep whatever value they had before the

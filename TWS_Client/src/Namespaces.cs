@@ -8,3 +8,8 @@ namespace TWS_DataStandard.Helpers { }
 namespace TWS_HeadsetManager { }
 namespace Sharpnado.TaskMonitoring { }
 namespace TWS_Models_NS { }
+namespace TWS_Models.CallBack { }
+namespace TWS_Models.Calls { }
+namespace TWS_Toolkit { }
+namespace Telvirex.TWS.Configuration { }
+namespace PortSIP.Events { }

@@ -29,6 +29,25 @@ namespace Sharpnado.Tasks
             }
             return new TaskMonitor(task);
         }
+
+        /// <summary>
+        /// The same, with the handlers of its end (given the monitor), run in a new task when inNewTask. The
+        /// task is started here whatever isHot says, as by the one-argument Create.
+        /// </summary>
+        public static TaskMonitor Create(Func<Task> taskSource, Action<TaskMonitor> whenCompleted, Action<TaskMonitor, Exception> whenFaulted,
+            Action<TaskMonitor> whenSuccessfullyCompleted, bool inNewTask, string name, bool isHot)
+        {
+            TaskMonitor monitor = Create(inNewTask ? () => Task.Run(taskSource) : taskSource);
+            monitor.Task.ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                    whenFaulted?.Invoke(monitor, t.Exception.InnerException);
+                else
+                    whenSuccessfullyCompleted?.Invoke(monitor);
+                whenCompleted?.Invoke(monitor);
+            });
+            return monitor;
+        }
     }
 }
 

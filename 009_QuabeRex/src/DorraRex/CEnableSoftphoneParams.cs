@@ -43,7 +43,7 @@ namespace DorraRex
             }
             catch (System.Exception ex)
             {
-                SELDAREX_Logger.CLogger.Error(ex);
+                TWS_Logger.CLogger.Error(ex);
             }
 
             return converted;

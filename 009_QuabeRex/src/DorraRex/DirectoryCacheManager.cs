@@ -1,11 +1,11 @@
 using System;
-using Telvirex.SELDAREX.Configuration;
-using Telvirex.SELDAREX.GenericClass;
+using Telvirex.TWS.Configuration;
+using Telvirex.TWS.GenericClass;
 using MongoDB.Bson;
-using SELDAREX_Manager;
-using SELDAREX_Models.Tools;
+using TWS_Manager;
+using TWS_Models.Tools;
 using DaldaLia;
-using SELDAREX_WebManager_NS;
+using TWS_WebManager;
 
 namespace DorraRex
 {
@@ -22,7 +22,7 @@ namespace DorraRex
             CGenericUser genericUser = null;
             System.Threading.Tasks.Task.Run(async () =>
             {
-                genericUser = await SELDAREX_WebManager.CWebServicesManager.Instance.Toolkit.SELDAREX_ResolveForCallAsync(
+                genericUser = await TWS_WebManager.CWebServicesManager.Instance.Toolkit.SELDAREX_ResolveForCallAsync(
                                 ViewModelLocator.CurrentUser.Token.Guid,
                                 number);
 

@@ -2,11 +2,11 @@ using MongoDB.Bson;
 using System.Numerics;
 using MongoDB.Bson.IO;
 using System.Linq;
-using SELDAREX_Manager;
+using TWS_Manager;
 using DaldaLia;
-using Telvirex.SELDAREX.GenericClass;
-using SELDAREX_WebManager_NS;
-using SELDAREX_Models.Tools;
+using Telvirex.TWS.GenericClass;
+using TWS_WebManager;
+using TWS_Models.Tools;
 
 /********************************************
  * Software specific Includes
@@ -14,10 +14,10 @@ using SELDAREX_Models.Tools;
 
 using PortSIP;
 using PortSIP.Events;
-using SELDAREX_Toolkit;
-using SELDAREX_Models;
-using SELDAREX_Models.Calls;
-using static SELDAREX_Constants;
+using TWS_Toolkit;
+using TWS_Models;
+using TWS_Models.Calls;
+using TWS_Constants;
 
 namespace DorraRex
 {

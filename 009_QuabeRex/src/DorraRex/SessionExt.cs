@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Telvirex.SELDAREX.GenericClass;
-using static SELDAREX_Constants;
+using Telvirex.TWS.GenericClass;
+using TWS_Constants;
 
 namespace DorraRex
 {

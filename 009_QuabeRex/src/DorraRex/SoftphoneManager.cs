@@ -742,13 +742,13 @@ namespace DorraRex
                 this.genericEvent.eventType = EEventType.GENERIC.ToString();
                 this.genericEvent.creationDate = DateTime.Now;
 
-                CLogger.Debug("IsUsingSoftphone={0}, IsMonitoredByServer={1}, IsOneNumber={2}", myUser.IsUsingSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer, myUser.User.Devices[0].IsOneNumber);
+                CLogger.Debug("IsUsingSoftphone={0}, IsMonitoredByServer={1}, IsOneNumber={2}", myUser.IsSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer, myUser.User.Devices[0].IsOneNumber);
 
                 if (sendEvent)
                 {
                     // The generic event is only forwarded while the user is on the softphone. The
                     // supervision event below is sent either way.
-                    if (this.myUser.IsUsingSoftphone)
+                    if (this.myUser.IsSoftphone)
                     {
                         CTwsManager.EventManager.SendGenericEvent(this.genericEvent);
                     }
@@ -964,7 +964,7 @@ namespace DorraRex
                     gUserGuid = Guid.NewGuid().ToString();
                     CGenericUser newUser = new CGenericUser();
                     newUser.PersonGuid = gUserGuid;
-                    newUser.m_publicUserNumber = gCallerUser?.m_UserDisplay ?? "";
+                    newUser.m_publicUserNumber = gCallerUser?.m_UserInfoDisplay ?? "";
 
                     if (!string.IsNullOrWhiteSpace(session.identity))
                     {
@@ -1256,7 +1256,7 @@ namespace DorraRex
                 }
 
                 // Events are sent and the headset updated only while the user is on the softphone.
-                if (session.updateUI && myUser.IsUsingSoftphone)
+                if (session.updateUI && myUser.IsSoftphone)
                 {
                     this.sendGenericCCO(this.genericCCos[session.getCcoId()], sendEvent);
                     SetHeadsetState(gCnx);
@@ -2850,7 +2850,7 @@ namespace DorraRex
 
         public void HoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2891,7 +2891,7 @@ namespace DorraRex
 
         public void UnHoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2952,7 +2952,7 @@ namespace DorraRex
 
         public async void SingleStepTransferSip(string connectionId, string deviveNumber, string number)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2997,7 +2997,7 @@ namespace DorraRex
         public void TransferCallSip(string sourceConnectionId, string deviveNumber, string destinationConnectionId, string destinationDeviceNumber)
         {
 
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -3098,7 +3098,7 @@ namespace DorraRex
 
         public async Task DivertCallSipAsync(string connectionId, string deviceNumber, string number)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -3444,7 +3444,7 @@ namespace DorraRex
 
         private void muteMicrophone(bool muteOutgoingAudio, string connectionId = null)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -3460,7 +3460,7 @@ namespace DorraRex
         //
         public void SendDTMF(string connectionId, int code)
         {
-            if (!this._SIPInited && !this._SIPLogined)
+            if (!this._SIPInited || !this._SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;

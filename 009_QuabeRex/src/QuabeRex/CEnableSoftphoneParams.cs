@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json;
-using SELDAREX_Logger;
+using TWS_Logger;
 
 namespace QuabeRex
 {

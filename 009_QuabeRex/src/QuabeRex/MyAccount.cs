@@ -2,8 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.Collections.Concurrent;
-using pjsip = Org.Pjsip.Pjsua2;
-using SELDAREX_Logger;
+using TWS_Logger;
 
 namespace QuabeRex
 {

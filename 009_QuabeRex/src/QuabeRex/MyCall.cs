@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using pjsip = Org.Pjsip.Pjsua2;
-using SELDAREX_Logger;
+using TWS_Logger;
 
 namespace QuabeRex
 {

@@ -1,5 +1,4 @@
 using NLog;
-using pjsip = Org.Pjsip.Pjsua2;
 
 namespace QuabeRex
 {

@@ -2134,7 +2134,7 @@ namespace QuabeRex
 
         public void HoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2181,7 +2181,7 @@ namespace QuabeRex
 
         public void UnHoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2250,7 +2250,7 @@ namespace QuabeRex
 
         public async void SingleStepTransferSip(string connectionId, string deviveNumber, string number)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2294,7 +2294,7 @@ namespace QuabeRex
         public void TransferCallSip(string sourceConnectionId, string deviveNumber, string destinationConnectionId,
             string destinationDeviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2383,7 +2383,7 @@ namespace QuabeRex
 
         public async Task DivertCallSipAsync(string connectionId, string deviceNumber, string number)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2728,7 +2728,7 @@ namespace QuabeRex
 
         private void muteMicrophone(bool muteOutgoingAudio, string connectionId = null)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2771,7 +2771,7 @@ namespace QuabeRex
 
         public void SendDTMF(string connectionId, int code)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;

@@ -67,5 +67,10 @@ namespace TWS_Localizing.Languages
         public static string ServerName => LangHelper.GetString(nameof(ServerName));
         public static string SupervisedNumber => LangHelper.GetString(nameof(SupervisedNumber));
         public static string Username => LangHelper.GetString(nameof(Username));
+        public static string Disconnected => LangHelper.GetString(nameof(Disconnected));
+        public static string SoftphoneInitFailure => LangHelper.GetString(nameof(SoftphoneInitFailure));
+        public static string SoftphoneSetUserFailure => LangHelper.GetString(nameof(SoftphoneSetUserFailure));
+        public static string SoftphoneRegisterServerFailure => LangHelper.GetString(nameof(SoftphoneRegisterServerFailure));
+        public static string SoftphoneRegistered => LangHelper.GetString(nameof(SoftphoneRegistered));
     }
 }

@@ -33,6 +33,8 @@ namespace TWS_Models.Interfaces
         IEnumerable<CSoundDeviceInfo> GetSoundDeviceInfos();
         IEnumerable<CSoundDeviceInfo> GetMicroDeviceInfos();
         void SetSoundDevice(CSoundDeviceInfo device);
+        void WriteG711SFSample(byte[] packet, int packetSize, int direction);
+        void WritePCMSFSample(byte[] data, int dataLength, int callbackType, int samplingFreqHz);
     }
 
     /// <summary>

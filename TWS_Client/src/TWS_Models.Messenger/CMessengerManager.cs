@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.Messaging;
 using Telvirex.TWS.GenericClass;
 using TWS_Constants;
 using TWS_Database;
+using TWS_Models;
 
 namespace TWS_Models.Messenger
 {
@@ -70,10 +71,20 @@ namespace TWS_Models.Messenger
     }
 
     /// <summary>
-    /// An event the servers sent the client.
+    /// An event the servers sent the client: its message (a state, a text) and its kind.
     /// </summary>
     public class CServerEvent
     {
+        public CServerEvent() { }
+
+        public CServerEvent(string message, string type)
+        {
+            Message = message;
+            Type = type;
+        }
+
+        public string Message { get; set; }
+        public string Type { get; set; }
     }
 
     /// <summary>
@@ -92,5 +103,12 @@ namespace TWS_Models.Messenger
         public static readonly CMessenger<string> SEND_SOUND_FILE = new CMessenger<string>(nameof(SEND_SOUND_FILE));
         public static readonly CMessenger<CGenericQueueConnection> RELATIONCALL_SEARCHONCALLINCALLQUEUE = new CMessenger<CGenericQueueConnection>(nameof(RELATIONCALL_SEARCHONCALLINCALLQUEUE));
         public static readonly CMessenger<string> OUTLOOKCONTACTOPEN = new CMessenger<string>(nameof(OUTLOOKCONTACTOPEN));
+        public static readonly CMessenger<CResult> SOFTPHONE_STATES = new CMessenger<CResult>(nameof(SOFTPHONE_STATES));
+        public static readonly CMessenger<string> INIT_SOFTPHONE = new CMessenger<string>(nameof(INIT_SOFTPHONE));
+        public static readonly CMessenger<CGenericCCo[]> GENERICEVENT_CALL = new CMessenger<CGenericCCo[]>(nameof(GENERICEVENT_CALL));
+        public static readonly CMessenger<string> SOFTPHONE_PLAINMESSAGE = new CMessenger<string>(nameof(SOFTPHONE_PLAINMESSAGE));
+        public static readonly CMessenger<string> SOFTPHONE_MUTED_EVENT = new CMessenger<string>(nameof(SOFTPHONE_MUTED_EVENT));
+        public static readonly CMessenger<string> SOFTPHONE_UNMUTED_EVENT = new CMessenger<string>(nameof(SOFTPHONE_UNMUTED_EVENT));
+        public static readonly CMessenger<CHeadsetEvent> HEADSET_EVENT = new CMessenger<CHeadsetEvent>(nameof(HEADSET_EVENT));
     }
 }

@@ -59,6 +59,10 @@ namespace TWS_Models
             CallingQueueFileId = new CMiniParameterExt<string>(nameof(CallingQueueFileId), null, RaisePropertyChanged);
             NotificationFileId = new CMiniParameterExt<string>(nameof(NotificationFileId), null, RaisePropertyChanged);
             AddMessageInChatFileId = new CMiniParameterExt<string>(nameof(AddMessageInChatFileId), null, RaisePropertyChanged);
+            ShareTelephonyPresence = new CMiniParameterExt<bool>(nameof(ShareTelephonyPresence), false, RaisePropertyChanged);
+            ActivateMWINotify = new CMiniParameterExt<bool>(nameof(ActivateMWINotify), false, RaisePropertyChanged);
+            RtpCodecOnly = new CMiniParameterExt<string>(nameof(RtpCodecOnly), null, RaisePropertyChanged);
+            DivertMethod = new CMiniParameterExt<int>(nameof(DivertMethod), 0, RaisePropertyChanged);
         }
 
         public CMiniParameterExt<string> SidebarPreference { get; }
@@ -69,5 +73,9 @@ namespace TWS_Models
         public CMiniParameterExt<string> CallingQueueFileId { get; }
         public CMiniParameterExt<string> NotificationFileId { get; }
         public CMiniParameterExt<string> AddMessageInChatFileId { get; }
+        public CMiniParameterExt<bool> ShareTelephonyPresence { get; }
+        public CMiniParameterExt<bool> ActivateMWINotify { get; }
+        public CMiniParameterExt<string> RtpCodecOnly { get; }
+        public CMiniParameterExt<int> DivertMethod { get; }
     }
 }

@@ -19,11 +19,10 @@ namespace TWS_Models
     }
 
     /// <summary>
-    /// The monitored device, with whether it is a softphone the CTI server does not supervise.
+    /// The monitored device.
     /// </summary>
     public class CDeviceExt : CDevice
     {
-        public bool IsSoftphoneNotSupervised { get; set; }
     }
 
     /// <summary>

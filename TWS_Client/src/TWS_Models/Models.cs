@@ -13,6 +13,8 @@ namespace TWS_Models
     {
         public CContact Contact { get; set; }
 
+        public string Guid => Contact?.Guid;
+
         public CContact GetContact() => Contact;
     }
 

@@ -1,3 +1,4 @@
+using System;
 using TWS_Database;
 
 namespace TWS_Security
@@ -24,8 +25,25 @@ namespace TWS_Security
             Key = key;
         }
 
+        public CCryptage() : this(null) { }
+
         public string EncrypterChaine(string value) => value.Crypt();
 
         public string DecrypterChaine(string value) => value.Uncrypt();
+
+        /// <summary>
+        /// The value uncrypted when it is encrypted, else as it is.
+        /// </summary>
+        public string DecrypterChaineOuPas(string value)
+        {
+            try
+            {
+                return DecrypterChaine(value);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is System.Security.Cryptography.CryptographicException || ex is ArgumentException)
+            {
+                return value;
+            }
+        }
     }
 }

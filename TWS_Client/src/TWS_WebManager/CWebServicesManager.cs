@@ -6,16 +6,20 @@ using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using TWS_Database;
+using Telvirex.TWS.GenericClass;
 using TWS_Manager;
+using TWS_Models.Interfaces.WebServices;
 
 namespace TWS_WebManager
 {
     /// <summary>
     /// The client's web services on the back end it is signed in to (CSeldarexManager.SELDAREX_Url).
     /// </summary>
-    public class CWebServicesManager
+    public class CWebServicesManager : IWebServicesManager
     {
         public static CWebServicesManager Instance { get; } = new CWebServicesManager();
+
+        public CToolkitWebService Toolkit { get; } = new CToolkitWebService();
 
         public CUserWebService User { get; } = new CUserWebService();
         public CDirectoryWebService Directory { get; } = new CDirectoryWebService();
@@ -84,5 +88,17 @@ namespace TWS_WebManager
         public Task<CResult<CSyncResult>> TWS_GetSyncsByDirectoryResultsAsync(string guidToken, string collaborationInfosGuid) => Post<CResult<CSyncResult>>("TWS_GetSyncsByDirectoryResults", null, Q("guidToken", guidToken), Q("collaborationInfosGuid", collaborationInfosGuid));
 
         public Task<CResult<CSyncResult>> TWS_GetLastSyncsByDirectoryResultsAsync(string guidToken, string collaborationInfosGuid) => Post<CResult<CSyncResult>>("TWS_GetLastSyncsByDirectoryResults", null, Q("guidToken", guidToken), Q("collaborationInfosGuid", collaborationInfosGuid));
+    }
+
+    /// <summary>
+    /// The toolkit (api/TWS_ToolkitWebApi): numbers normalized and resolved for a call.
+    /// </summary>
+    public class CToolkitWebService : CWebApiClient
+    {
+        public CToolkitWebService() : base("TWS_ToolkitWebApi") { }
+
+        public Task<string> TWS_NormalizeNumberAsync(string tokenGuid, string szTo) => Post<string>("TWS_NormalizeNumber", null, Q("tokenGuid", tokenGuid), Q("szTo", szTo));
+
+        public Task<CGenericUser> SELDAREX_ResolveForCallAsync(string tokenGuid, string number) => Post<CGenericUser>("TWS_ResolveForCall", null, Q("tokenGuid", tokenGuid), Q("number", number));
     }
 }

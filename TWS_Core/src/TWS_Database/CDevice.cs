@@ -18,5 +18,7 @@ namespace TWS_Database
         public string PbxLinkGuid { get; set; }
         public EProtocol Protocole { get; set; }
         public CSipConfiguration SipConfiguration { get; set; }
+        /// <summary>A softphone the CTI server does not supervise (its calls are told by the softphone).</summary>
+        public bool IsSoftphoneNotSupervised { get; set; }
     }
 }

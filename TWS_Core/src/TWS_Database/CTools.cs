@@ -99,5 +99,28 @@ namespace TWS_Database
             using (var sha = SHA256.Create())
                 return sha.ComputeHash(Encoding.UTF8.GetBytes(key));
         }
+
+        /// <summary>
+        /// The object read from its UTF-8 XML (as XmlSerialize writes it).
+        /// </summary>
+        public static T XmlDeserializeUTF8<T>(string xml)
+        {
+            var serializer = new XmlSerializer(typeof(T));
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
+                return (T)serializer.Deserialize(stream);
+        }
+
+        /// <summary>
+        /// The text in ASCII letters: accents dropped, other characters outside ASCII as '?'.
+        /// </summary>
+        public static string Correct(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var letters = text.Normalize(NormalizationForm.FormD)
+                .Where(c => System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark)
+                .Select(c => c < 128 ? c : '?');
+            return new string(letters.ToArray());
+        }
     }
 }

@@ -14,6 +14,11 @@ namespace TWS_Logger
 
         public static void Info(string format = null, params object[] args) => Write("INFO", format ?? CallerName(), args);
 
+        /// <summary>
+        /// An information line of the given detail (the log keeps every detail).
+        /// </summary>
+        public static void Info(int detail, string format, params object[] args) => Write("INFO", format, args);
+
         public static void Debug(string format, params object[] args) => Write("DEBUG", format, args);
 
         public static void Warn(string format, params object[] args) => Write("WARN", format, args);
