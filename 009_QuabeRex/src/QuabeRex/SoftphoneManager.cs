@@ -33,6 +33,7 @@ using DaldaLia;
 using Daltatia.SipAPI.Sip.Header;
 using Daltatia.SipAPI.Sip.Message;
 using Daltatia.SipAPI.Sip.Parser;
+using DorraRex;
 using TWS_Manager;
 
 namespace QuabeRex
@@ -197,11 +198,11 @@ namespace QuabeRex
                 genericEvent.creationDate = DateTime.Now;
 
                 CLogger.Debug("IsUsingSoftphone={0}, IsMonitoredByServer={1}, IsOneNumber={2}",
-                    myUser.IsUsingSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer,
+                    myUser.IsSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer,
                     myUser.User.Devices[0].IsOneNumber);
                 // Generic call events go to the server only when the user actually uses the
                 // softphone; local messenger listeners are notified regardless.
-                if (myUser.IsUsingSoftphone)
+                if (myUser.IsSoftphone)
                 {
                     CTwsManager.EventManager.SendGenericEvent(genericEvent);
                 }
@@ -427,7 +428,7 @@ namespace QuabeRex
                     var PersonGuid = (Guid.NewGuid()).ToString();
                     var u = new CGenericUser();
                     u.PersonGuid = PersonGuid;
-                    u.m_publicUserNumber = user?.m_UserDisplay ?? "";
+                    u.m_publicUserNumber = user?.m_UserInfoDisplay ?? "";
                     if (!string.IsNullOrWhiteSpace(session.identity))
                     {
                         u.Lastname = session.identity;
@@ -736,7 +737,7 @@ namespace QuabeRex
                     session.updateUI = false;
                 }
 
-                if (session.updateUI && myUser.IsUsingSoftphone)
+                if (session.updateUI && myUser.IsSoftphone)
                 {
                     sendGenericCCO(genericCCos[session.getCcoId()]);
 
@@ -2959,7 +2960,7 @@ namespace QuabeRex
             _microDevices = new ConcurrentDictionary<int, string>();
             _videoDevices = new ConcurrentDictionary<int, string>();
             myAccounts = new ConcurrentDictionary<string, MyAccount>();
-            directoryCacheManager = new DirectoryCacheManager(this);
+            directoryCacheManager = new DirectoryCacheManager();
             sipParser = new SIPParser();
             _enableSoftphoneParams = String.Empty;
             CMessengerManager.GENERICEVENT_SERVER.Receive(this, (m) => onServerMessageEvent(m));

@@ -103,7 +103,7 @@ namespace TWS_Database
         /// <summary>
         /// The object read from its UTF-8 XML (as XmlSerialize writes it).
         /// </summary>
-        public static T XmlDeserializeUTF8<T>(string xml)
+        public static T XmlDeserializeUTF8<T>(this string xml)
         {
             var serializer = new XmlSerializer(typeof(T));
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
