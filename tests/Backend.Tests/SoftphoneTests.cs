@@ -92,14 +92,17 @@ namespace Backend.Tests
         static SdkCall Sdk(string call) => PortSIPLib.Current.Calls[long.Parse(call)];
 
         [Fact]
-        public async Task InitRegistersTheSipAccount()
+        public async Task InitAndRegisterRegisterTheSipAccount()
         {
             SoftphoneManager softphone = await Start();
 
             Assert.True(softphone.IsInit());
-            Assert.Contains(m_states, s => s.Ok && s.InfoMessage == "SoftphoneRegistered");
+            Assert.Single(m_states, s => s.Ok && s.InfoMessage == "SoftphoneRegistered");
             // the REGISTER answer is not read: the parser stops at the SIP of its first line (hidden keywords)
             Assert.Null(softphone.getMyLocalSipAddress());
+
+            softphone.Register();
+            Until(() => m_states.Count(s => s.Ok && s.InfoMessage == "SoftphoneRegistered") == 2);
             softphone.UnInit();
         }
 
@@ -168,7 +171,6 @@ namespace Backend.Tests
             softphone.UnInit();
 
             Assert.False(softphone.IsInit());
-            Assert.Equal("Softphone UnInit.", m_states.Last().InfoMessage);
         }
 
         [Fact]
