@@ -33,6 +33,7 @@ using DaldaLia;
 using Daltatia.SipAPI.Sip.Header;
 using Daltatia.SipAPI.Sip.Message;
 using Daltatia.SipAPI.Sip.Parser;
+using DorraRex;
 using TWS_Manager;
 
 namespace QuabeRex
@@ -197,11 +198,11 @@ namespace QuabeRex
                 genericEvent.creationDate = DateTime.Now;
 
                 CLogger.Debug("IsUsingSoftphone={0}, IsMonitoredByServer={1}, IsOneNumber={2}",
-                    myUser.IsUsingSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer,
+                    myUser.IsSoftphone, myUser.User.Devices[0].SipConfiguration.IsMonitoredByServer,
                     myUser.User.Devices[0].IsOneNumber);
                 // Generic call events go to the server only when the user actually uses the
                 // softphone; local messenger listeners are notified regardless.
-                if (myUser.IsUsingSoftphone)
+                if (myUser.IsSoftphone)
                 {
                     CTwsManager.EventManager.SendGenericEvent(genericEvent);
                 }
@@ -427,7 +428,7 @@ namespace QuabeRex
                     var PersonGuid = (Guid.NewGuid()).ToString();
                     var u = new CGenericUser();
                     u.PersonGuid = PersonGuid;
-                    u.m_publicUserNumber = user?.m_UserDisplay ?? "";
+                    u.m_publicUserNumber = user?.m_UserInfoDisplay ?? "";
                     if (!string.IsNullOrWhiteSpace(session.identity))
                     {
                         u.Lastname = session.identity;
@@ -736,7 +737,7 @@ namespace QuabeRex
                     session.updateUI = false;
                 }
 
-                if (session.updateUI && myUser.IsUsingSoftphone)
+                if (session.updateUI && myUser.IsSoftphone)
                 {
                     sendGenericCCO(genericCCos[session.getCcoId()]);
 
@@ -2134,7 +2135,7 @@ namespace QuabeRex
 
         public void HoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2181,7 +2182,7 @@ namespace QuabeRex
 
         public void UnHoldCallSip(string connectionId, string deviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2250,7 +2251,7 @@ namespace QuabeRex
 
         public async void SingleStepTransferSip(string connectionId, string deviveNumber, string number)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2294,7 +2295,7 @@ namespace QuabeRex
         public void TransferCallSip(string sourceConnectionId, string deviveNumber, string destinationConnectionId,
             string destinationDeviceNumber)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2383,7 +2384,7 @@ namespace QuabeRex
 
         public async Task DivertCallSipAsync(string connectionId, string deviceNumber, string number)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2728,7 +2729,7 @@ namespace QuabeRex
 
         private void muteMicrophone(bool muteOutgoingAudio, string connectionId = null)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2771,7 +2772,7 @@ namespace QuabeRex
 
         public void SendDTMF(string connectionId, int code)
         {
-            if (!_SIPInited && !_SIPLogined)
+            if (!_SIPInited || !_SIPLogined)
             {
                 CLogger.Debug("Softphone not initialized or registrered.");
                 return;
@@ -2959,7 +2960,7 @@ namespace QuabeRex
             _microDevices = new ConcurrentDictionary<int, string>();
             _videoDevices = new ConcurrentDictionary<int, string>();
             myAccounts = new ConcurrentDictionary<string, MyAccount>();
-            directoryCacheManager = new DirectoryCacheManager(this);
+            directoryCacheManager = new DirectoryCacheManager();
             sipParser = new SIPParser();
             _enableSoftphoneParams = String.Empty;
             CMessengerManager.GENERICEVENT_SERVER.Receive(this, (m) => onServerMessageEvent(m));

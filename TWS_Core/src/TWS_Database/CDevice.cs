@@ -30,5 +30,7 @@ namespace TWS_Database
         public string Pass { get; set; }
         public int AutoStart { get; set; }
         public string Alias { get; set; }
+        /// <summary>A softphone the CTI server does not supervise (its calls are told by the softphone).</summary>
+        public bool IsSoftphoneNotSupervised { get; set; }
     }
 }
