@@ -32,7 +32,9 @@ namespace Backend.Tests
         /// <summary>
         /// Users of one new domain, devices 201, 202 ... on the protocols given, and their tokens.
         /// </summary>
-        async Task<(CContact[] users, string[] tokens)> Users(params EProtocol[] protocols)
+        Task<(CContact[] users, string[] tokens)> Users(params EProtocol[] protocols) => Users(m_service, protocols);
+
+        internal static async Task<(CContact[] users, string[] tokens)> Users(ServiceFixture service, params EProtocol[] protocols)
         {
             string domainGuid = Guid.NewGuid().ToString();
             var users = protocols.Select((protocol, i) =>
@@ -41,7 +43,7 @@ namespace Backend.Tests
                 user.Devices[0] = new CDevice { Guid = Guid.NewGuid().ToString(), Number = (201 + i).ToString(), Protocole = protocol };
                 return CContext.Database.Save(user).Result;
             }).ToArray();
-            return (users, await Task.WhenAll(users.Select(u => m_service.Login(u))));
+            return (users, await Task.WhenAll(users.Select(u => service.Login(u))));
         }
 
         [Fact]

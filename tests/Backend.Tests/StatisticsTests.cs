@@ -34,7 +34,7 @@ namespace Backend.Tests
                 ?? CContext.Database.Save(new CApplication { ShortName = CConstantValues.SHORT_NAME }).Result;
             CContext.Database.Save(new CAuthorization { GuidWho = m_admin.Guid, GuidWhoType = EGuidType.USER, GuidWhat = application.Guid });
             foreach (var (guid, type) in new[] { (m_user1.Guid, EGuidType.USER), (m_group.Guid, EGuidType.GROUP) })
-                CContext.Database.Save(new CAuthorization { GuidWho = m_admin.Guid, GuidWhoType = EGuidType.ADMIN, GuidWhat = guid, GuidWhatType = type, DomainGuid = m_admin.DomainGuid });
+                CContext.Database.Save(new CAuthorization { GuidWho = guid, GuidWhoType = type, GuidWhat = m_admin.Guid, GuidWhatType = EGuidType.ADMIN, DomainGuid = m_admin.DomainGuid });
 
             // user1: two answered calls on Monday 09:xx (one incoming), one unanswered incoming on Tuesday 14:00;
             // user2: one answered call on Tuesday 14:30. Pickup after 10/20/30/5 s, ending 70/140/30/65 s after the start.

@@ -16,7 +16,7 @@ namespace TWS_V3WebSvc
     /// object in V4 (DomainGuid ...) and a V3 list of objects the list of their guids (Companies →
     /// CompaniesGuids); back in V3 such a link is an object holding only its Guid. Objects inside objects
     /// (devices, dialing plan rules ...) are converted the same way. The pairs whose shapes differ have
-    /// their own rules: user and contact, a device's SIP settings, the kinds of PBX links, directory
+    /// their own rules: user and contact, a V3 contact (its flat names, phones and mails), a device's SIP settings, the kinds of PBX links, directory
     /// connectors and user imports (a V4 directory), targeted parameters and rules.
     /// </summary>
     public class CDataConverter
@@ -182,6 +182,14 @@ namespace TWS_V3WebSvc
 
         #region Rules of the pairs whose shapes differ
 
+        /// <summary>
+        /// The first phone of the V4 contact whose key starts with that key (work, mobile ...).
+        /// </summary>
+        static string Phone(CContact contact, string key)
+        {
+            return contact.Phones?.FirstOrDefault(p => p.Key != null && p.Key.StartsWith(key))?.Value;
+        }
+
         void Rules(object source, object result)
         {
             switch (result)
@@ -197,6 +205,18 @@ namespace TWS_V3WebSvc
                     user.Username = contact.UserInfos?.Username;
                     user.Password = contact.UserInfos?.Password;
                     user.Enabled = contact.UserInfos?.Enabled ?? false;
+                    break;
+                case V3.CContact contactV3 when source is CContact contact:
+                    contactV3.ContactLastName = contact.Lastname;
+                    contactV3.ContactFirstName = contact.Firstname;
+                    contactV3.DirectoryGuid = contact.DirectoryInfos?.DirectoryGuid;
+                    contactV3.ProfessionalPhone = Phone(contact, EContactInfoKey.work);
+                    contactV3.GsmPhone = Phone(contact, EContactInfoKey.mobile);
+                    contactV3.PersonalPhone = Phone(contact, EContactInfoKey.home);
+                    contactV3.AssistantPhone = Phone(contact, EContactInfoKey.assistant);
+                    contactV3.StandardPhone = Phone(contact, EContactInfoKey.standard);
+                    contactV3.Mail1 = contact.Emails?.FirstOrDefault()?.Value;
+                    contactV3.Mail2 = contact.Emails?.Skip(1).FirstOrDefault()?.Value;
                     break;
                 case CDevice device when source is V3.CDevice deviceV3:
                     device.SipConfiguration = new CSipConfiguration

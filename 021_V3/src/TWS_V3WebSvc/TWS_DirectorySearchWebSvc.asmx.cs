@@ -142,7 +142,7 @@ namespace TWS_V3WebSvc
         {
             try
             {
-                return CContext.Database.Queryable<CDirectory>().Where(x => x.DomainGuid == guidDomain).Select(d => new V3.CMiniDirectory() { DirectoryName = d.Name, Guid = d.Guid, DirectoryServerType = d.ServerType, DirectoryType = d.Type }).ToArray();
+                return CContext.Database.Queryable<TWS_Database.CDirectory>().Where(x => x.DomainGuid == guidDomain).Select(d => new V3.CMiniDirectory() { DirectoryName = d.Name, Guid = d.Guid, DirectoryServerType = d.ServerType, DirectoryType = d.Type }).ToArray();
             }
             catch (Exception ex)
             {

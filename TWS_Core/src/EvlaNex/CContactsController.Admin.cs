@@ -23,6 +23,23 @@ namespace EvlaNex
         }
 
         /// <summary>
+        /// The people of the domain (every contact of it) whose text holds every word of the search.
+        /// </summary>
+        public CSearchResult SearchPeopleForAdmin(string guidDomain, string search, string[] guidsDirectories, bool onlyTwsUsers)
+        {
+            return Search(null, CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == guidDomain).ToList(), search, guidsDirectories, onlyTwsUsers);
+        }
+
+        /// <summary>
+        /// The people of the user's domain, as an administrator sees them.
+        /// </summary>
+        public CContact[] GetPeopleForAdmin(string userGuid, string[] guidsPeople)
+        {
+            string domainGuid = DomainOf(userGuid);
+            return (guidsPeople ?? new string[0]).Select(g => GetPersonForAdmin(domainGuid, g)).Where(p => p != null).ToArray();
+        }
+
+        /// <summary>
         /// A new directory of that server type, its fields named as its reader finds them.
         /// </summary>
         public CDirectory GetDiretoryTemplate(EDirectoryServerType serverType)

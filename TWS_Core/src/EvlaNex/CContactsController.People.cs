@@ -71,11 +71,19 @@ namespace EvlaNex
         {
             CContact user = CContext.Controllers.Tokens.GetUserByToken(guidToken);
             string domainGuid = user.DomainGuid;
+            return Search(user.Guid, Visible(user.Guid, CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid).ToList()), search, guidsDirectories, onlyTwsUsers);
+        }
+
+        /// <summary>
+        /// The people among the contacts whose text holds every word of the search, merged for the owner.
+        /// </summary>
+        static CSearchResult Search(string ownerGuid, IEnumerable<CContact> contacts, string search, string[] guidsDirectories, bool onlyTwsUsers)
+        {
             var words = (search ?? "").ToLower().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            var found = Visible(user.Guid, CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid).ToList())
+            var found = contacts
                 .Where(c => (!onlyTwsUsers || c.IsUser) && (guidsDirectories == null || guidsDirectories.Contains(c.DirectoryInfos?.DirectoryGuid))
                     && words.All(w => Text(c).Contains(w)))
-                .GroupBy(PersonOf).Select(g => Merge(user.Guid, g.ToList())).OrderBy(c => c.Lastname).ThenBy(c => c.Firstname).ToList();
+                .GroupBy(PersonOf).Select(g => Merge(ownerGuid, g.ToList())).OrderBy(c => c.Lastname).ThenBy(c => c.Firstname).ToList();
             return new CSearchResult { Count = found.Count, Results = found };
         }
 

@@ -39,5 +39,7 @@ namespace TWS_Interfaces
         CResult IndexDirectory(string guidDirectory);
         CContact GetPersonForAdmin(string domainGuid, string personGuid);
         CDirectory GetDiretoryTemplate(EDirectoryServerType serverType);
+        CSearchResult SearchPeopleForAdmin(string guidDomain, string search, string[] guidsDirectories, bool onlyTwsUsers);
+        CContact[] GetPeopleForAdmin(string userGuid, string[] guidsPeople);
     }
 }

@@ -55,6 +55,26 @@ namespace TWS_Context.Controllers
             return CContext.Database.Queryable<CGroup>().Where(g => g.Guid == groupGuid).Select(g => g.UsersGuids).FirstOrDefault()?.ToArray() ?? new string[0];
         }
 
+        /// <summary>
+        /// The users, groups and directories of the domain, as the types ask, each with its name.
+        /// </summary>
+        public CMiniData[] GetMiniDataByDomain(EGuidType[] types, string domainGuid)
+        {
+            var data = new List<CMiniData>();
+            if (types.Contains(EGuidType.USER))
+                data.AddRange(CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == domainGuid && c.IsUser).Select(c => c.Guid).ToList()
+                    .Select(g => new CMiniData { Guid = g, Type = EGuidType.USER }));
+            if (types.Contains(EGuidType.GROUP))
+                data.AddRange(CContext.Database.Queryable<CGroup>().Where(g => g.DomainGuid == domainGuid).Select(g => g.Guid).ToList()
+                    .Select(g => new CMiniData { Guid = g, Type = EGuidType.GROUP }));
+            if (types.Contains(EGuidType.DIRECTORY))
+                data.AddRange(CContext.Database.Queryable<CDirectory>().Where(d => d.DomainGuid == domainGuid).Select(d => d.Guid).ToList()
+                    .Select(g => new CMiniData { Guid = g, Type = EGuidType.DIRECTORY }));
+            foreach (CMiniData item in data)
+                item.Label = CAuthorizationsController.LabelOf(item.Guid, item.Type);
+            return data.ToArray();
+        }
+
         public CApplication GetApplicationByShortName(string shortName)
         {
             return CContext.Database.Queryable<CApplication>().FirstOrDefault(a => a.ShortName == shortName);

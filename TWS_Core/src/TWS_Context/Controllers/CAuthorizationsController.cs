@@ -49,23 +49,42 @@ namespace TWS_Context.Controllers
         }
 
         /// <summary>
-        /// The things of those types in the domain (any domain when none is given) that someone is directly authorized to, each with its name.
+        /// The someones of those types in the domain (any domain when none is given) directly authorized to something, each
+        /// with its name (the parameters of the admin service's TWS_GetAuthorizedMiniDataBySomething: what, then who).
         /// </summary>
-        public CMiniData[] GetAuthorizedMiniDataBySomething(EGuidType someoneType, string someoneGuid, EGuidType[] somethingTypes, string domainGuid)
+        public CMiniData[] GetAuthorizedMiniDataBySomething(EGuidType somethingType, string somethingGuid, EGuidType[] someoneTypes, string domainGuid)
         {
             bool anyDomain = string.IsNullOrEmpty(domainGuid);
-            var authorizations = CContext.Database.Queryable<CAuthorization>().Where(a => a.GuidWho == someoneGuid && a.GuidWhoType == someoneType
-                && somethingTypes.Contains(a.GuidWhatType) && (anyDomain || a.DomainGuid == domainGuid)).ToList();
-            return authorizations.GroupBy(a => a.GuidWhat).Select(g => new CMiniData { Guid = g.Key, Type = g.First().GuidWhatType, Label = LabelOf(g.Key, g.First().GuidWhatType) }).ToArray();
+            var authorizations = CContext.Database.Queryable<CAuthorization>().Where(a => a.GuidWhat == somethingGuid && a.GuidWhatType == somethingType
+                && someoneTypes.Contains(a.GuidWhoType) && (anyDomain || a.DomainGuid == null || a.DomainGuid == domainGuid)).ToList();
+            return authorizations.GroupBy(a => a.GuidWho).Select(g => new CMiniData { Guid = g.Key, Type = g.First().GuidWhoType, Label = LabelOf(g.Key, g.First().GuidWhoType) }).ToArray();
         }
 
-        static string LabelOf(string guid, EGuidType type)
+        internal static string LabelOf(string guid, EGuidType type)
         {
             if (type == EGuidType.GROUP)
                 return CContext.Database.Queryable<CGroup>().Where(g => g.Guid == guid).Select(g => g.Name).FirstOrDefault();
+            if (type == EGuidType.DIRECTORY)
+                return CContext.Database.Queryable<CDirectory>().Where(d => d.Guid == guid).Select(d => d.Name).FirstOrDefault();
             CContact contact = CContext.Database.Queryable<CContact>().FirstOrDefault(c => c.Guid == guid);
             return contact == null ? null : contact.IsUser ? contact.UserInfos?.Username : (contact.Firstname + " " + contact.Lastname).Trim();
         }
+
+        /// <summary>
+        /// Removes the authorizations of the someones to something.
+        /// </summary>
+        public CResult RemoveAuthorizations(string[] guidsSomeones, string guidSomething, EGuidType somethingType)
+        {
+            var someones = guidsSomeones ?? new string[0];
+            var guids = CContext.Database.Queryable<CAuthorization>().Where(a => a.GuidWhat == guidSomething && a.GuidWhatType == somethingType && someones.Contains(a.GuidWho))
+                .Select(a => a.Guid).ToList();
+            return CContext.Database.Delete<CAuthorization>(guids);
+        }
+
+        /// <summary>
+        /// The authorizations are read from the database at each call: there is no cache to clear.
+        /// </summary>
+        public void ClearAuthorizationsCache() { }
 
         public string[] GetAuthorizedSomethingsGuidsByUser(string userGuid, EGuidType somethingType)
         {
