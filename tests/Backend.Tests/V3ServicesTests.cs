@@ -51,22 +51,23 @@ namespace Backend.Tests
             string domain = user1.DomainGuid;
             var group = CContext.Database.Save(new CGroup { Name = "sales", DomainGuid = domain, UsersGuids = new List<string> { user2.Guid } }).Result;
             var directory = CContext.Database.Save(new CDirectory { Name = "Partners", DomainGuid = domain, Type = EDirectoryType.Private }).Result;
-            string who = "<guidsSomeones><string>" + user1.Guid + "</string><string>" + group.Guid + "</string></guidsSomeones>";
+            XElement Authorizations(string method, string parameters = "") => Call("TWS_AuthorizationsWebSvc", Telvirex, method, parameters);
             string what = "<guidSomething>" + directory.Guid + "</guidSomething><guidSomethingType>DIRECTORY</guidSomethingType>";
-            Assert.Equal("0", Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_AddAuthorizedSomeonesToSomething", who.Replace("<string>" + group.Guid + "</string>", "") + "<guidSomeoneType>USER</guidSomeoneType>" + what).Value);
-            Assert.Equal("0", Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_AddAuthorizedSomeoneToSomething", "<guidSomeone>" + group.Guid + "</guidSomeone><guidSomeoneType>GROUP</guidSomeoneType>" + what).Value);
+            Assert.Equal("0", Authorizations("TWS_AddAuthorizedSomeonesToSomething", "<guidsSomeones><string>" + user1.Guid + "</string></guidsSomeones><guidSomeoneType>USER</guidSomeoneType>" + what).Value);
+            Assert.Equal("0", Authorizations("TWS_AddAuthorizedSomeoneToSomething", "<guidSomeone>" + group.Guid + "</guidSomeone><guidSomeoneType>GROUP</guidSomeoneType>" + what).Value);
 
             // user2 through its group
-            Assert.Equal(new[] { directory.Guid }, Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_GetAuthorizedSomethingsGuidsByUser", "<guidUser>" + user2.Guid
-                + "</guidUser><guidSomethingsType>DIRECTORY</guidSomethingsType>").Elements().Select(e => e.Value));
-            Assert.Equal(2, Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_GetAllAuthorizations").Elements().Count(a => a.Element(Telvirex + "GuidWhat").Value == directory.Guid));
+            XElement somethings = Authorizations("TWS_GetAuthorizedSomethingsGuidsByUser", "<guidUser>" + user2.Guid + "</guidUser><guidSomethingsType>DIRECTORY</guidSomethingsType>");
+            Assert.Equal(new[] { directory.Guid }, somethings.Elements().Select(e => e.Value));
+            Assert.Equal(2, Authorizations("TWS_GetAllAuthorizations").Elements().Count(a => a.Element(Telvirex + "GuidWhat").Value == directory.Guid));
             string whoTypes = "<guidDomain>" + domain + "</guidDomain><guidWhoTypes><EGuidType>USER</EGuidType><EGuidType>GROUP</EGuidType></guidWhoTypes>";
-            XElement effective = Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_GetMiniAuthorizationsWhoEffective", whoTypes + "<guidWhat>" + directory.Guid + "</guidWhat><guidWhatType>DIRECTORY</guidWhatType>");
+            XElement effective = Authorizations("TWS_GetMiniAuthorizationsWhoEffective", whoTypes + "<guidWhat>" + directory.Guid + "</guidWhat><guidWhatType>DIRECTORY</guidWhatType>");
             Assert.Equal(new[] { user1.UserInfos.Username, "sales" }.OrderBy(l => l), Values(effective, "Label").OrderBy(l => l));
-            XElement all = Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_GetMiniAuthorizations", "<guidDomain>" + domain + "</guidDomain><guidTypes><EGuidType>USER</EGuidType><EGuidType>DIRECTORY</EGuidType></guidTypes>");
+            XElement all = Authorizations("TWS_GetMiniAuthorizations", "<guidDomain>" + domain + "</guidDomain><guidTypes><EGuidType>USER</EGuidType><EGuidType>DIRECTORY</EGuidType></guidTypes>");
             Assert.Equal(new[] { "Partners", user1.UserInfos.Username, user2.UserInfos.Username }.OrderBy(l => l, StringComparer.Ordinal), Values(all, "Label"));
 
-            Assert.Equal("0", Call("TWS_AuthorizationsWebSvc", Telvirex, "TWS_RemoveAuthorizedSomeonesToSomething", who + what).Value);
+            string who = "<guidsSomeones><string>" + user1.Guid + "</string><string>" + group.Guid + "</string></guidsSomeones>";
+            Assert.Equal("0", Authorizations("TWS_RemoveAuthorizedSomeonesToSomething", who + what).Value);
             Assert.Empty(CContext.Controllers.Authorizations.GetAuthorizedSomethingsGuidsByUser(user2.Guid, EGuidType.DIRECTORY));
             Assert.Empty(CContext.Database.Queryable<CAuthorization>().Where(a => a.GuidWhat == directory.Guid));
         }
