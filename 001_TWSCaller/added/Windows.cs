@@ -1,3 +1,4 @@
+// Holds a stand-in besides the client code: CInactivityTime (Windows inactivity watch, not in this repository).
 using System;
 using System.Windows;
 using QuabeNor;

@@ -1,3 +1,4 @@
+// Holds stand-ins besides the client code: CheckWebView2 (the WebView2 runtime check) and HookKeyboard (a Windows keyboard hook).
 using System;
 using System.Collections.Generic;
 using System.Windows;

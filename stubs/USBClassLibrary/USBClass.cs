@@ -11,10 +11,7 @@ namespace USBClassLibrary
         const int DBT_DEVICEARRIVAL = 0x8000;
         const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
 
-        public class USBDeviceEventArgs : EventArgs
-        {
-            public bool HookCheck;
-        }
+        public class USBDeviceEventArgs : EventArgs { }
 
         public delegate void USBDeviceEventHandler(object sender, USBDeviceEventArgs e);
 

@@ -103,8 +103,7 @@ namespace pjsip
     /// </summary>
     public class AudioMediaRecorder : AudioMedia
     {
-        public string FileName { get; private set; }
-        public void createRecorder(string file_name, uint enc_type = 0, int max_size = 0, uint options = 0) { FileName = file_name; }
+        public void createRecorder(string file_name, uint enc_type = 0, int max_size = 0, uint options = 0) { }
     }
 
     public class AudioDevInfo
@@ -228,13 +227,12 @@ namespace pjsip
     public class AuthCredInfo
     {
         public string scheme, realm, username, data;
-        public int dataType;
 
         public AuthCredInfo() { }
 
         public AuthCredInfo(string scheme, string realm, string user_name, int data_type, string data)
         {
-            this.scheme = scheme; this.realm = realm; username = user_name; dataType = data_type; this.data = data;
+            this.scheme = scheme; this.realm = realm; username = user_name; this.data = data;
         }
     }
 
@@ -273,7 +271,6 @@ namespace pjsip
     {
         public int id;
         public string uri;
-        public bool regIsActive;
         public pjsip_status_code regStatus;
     }
 
@@ -316,16 +313,12 @@ namespace pjsip
                 return;
             Endpoint.Instance.raise(() =>
             {
-                _info.regIsActive = true;
                 _info.regStatus = pjsip_status_code.PJSIP_SC_OK;
                 onRegState(new OnRegStateParam { code = pjsip_status_code.PJSIP_SC_OK, reason = "OK" });
             });
         }
 
-        public void shutdown()
-        {
-            _info.regIsActive = false;
-        }
+        public void shutdown() { }
 
         public AccountInfo getInfo() => _info;
 
@@ -394,7 +387,6 @@ namespace pjsip
         readonly AudioMedia _audio = new AudioMedia();
 
         public bool Held { get; private set; }
-        public List<string> DtmfDigits { get; } = new List<string>();
 
         /// <summary>
         /// Every call made, by id.
@@ -468,8 +460,8 @@ namespace pjsip
         public void xfer(string dest, CallOpParam prm) { }
         public void xferReplaces(Call dest_call, CallOpParam prm) { }
 
-        public void dialDtmf(string digits) { lock (DtmfDigits) DtmfDigits.Add(digits); }
-        public void sendDtmf(CallSendDtmfParam param) { lock (DtmfDigits) DtmfDigits.Add(param.digits); }
+        public void dialDtmf(string digits) { }
+        public void sendDtmf(CallSendDtmfParam param) { }
 
         public string dump(bool with_media, string indent) => $"{indent}call {_info.id} {_info.state} to {_info.remoteUri}";
 

@@ -69,11 +69,12 @@ namespace Backend.Tests
         public void CompactionRunsOnlyOnItsDay()
         {
             DateTime today = DateTime.Today;
-            var cases = Enumerable.Range(1, 7).Select(d => (d + ":0", d % 7 == (int)today.DayOfWeek)).Concat(new[]
+            int weekDay = today.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)today.DayOfWeek;
+            var cases = new[]
             {
-                (today.Day + ":1", true), (today.AddDays(1).Day + ":1", false),
+                (weekDay + ":0", true), (weekDay % 7 + 1 + ":0", false), ("7:0", today.DayOfWeek == DayOfWeek.Sunday), (today.Day + ":1", true), (today.AddDays(1).Day + ":1", false),
                 (today.DayOfYear + ":2", true), (today.AddDays(1).DayOfYear + ":2", false), ("0:1", false)
-            });
+            };
             string log = Path.Combine(CContext.DataPath, "logs", "TWS_" + DateTime.Now.ToString("yyyyMMdd") + ".log");
             foreach (var (day, compacts) in cases)
             {

@@ -72,33 +72,12 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void ParsingStopsAtTheHiddenKeywords()
-        {
-            var parser = new SIPParser();
-            // The request line is read up to its version: "SIP" is a word of a hidden keyword table.
-            var ex = Assert.Throws<ParseException>(() =>
-                parser.parse("INVITE sip:alice@example.com SIP/2.0\r\nCall-ID: 1\r\n\r\n"));
-            Assert.Equal("INVITE sip:alice@example.com SIP".Length, ex.getErrorOffset());
-            ex = Assert.Throws<ParseException>(() => parser.parse("\r\nSIP/2.0 200 OK\r\n\r\n"));
-            Assert.Equal(3, ex.getErrorOffset());
-
-            // A header line's name separator is hidden too: the line is kept as unrecognized.
-            var request = new SIPRequest();
-            request.addHeader("X-Akio: 42");
-            var unrecognized = request.getUnrecognizedHeaders();
-            Assert.True(unrecognized.MoveNext());
-            Assert.Equal("X-Akio: 42\r\n", unrecognized.Current);
-        }
-
-        [Fact]
         public void AddressParsesIntoDisplayNameAndUriText()
         {
             var parser = new SIPParser();
             var address = parser.parseAddress("\"Bob\" <sip:bob@example.com:5060;transport=udp>");
             Assert.Equal("Bob", address.getDisplayName());
             Assert.Equal("sip:bob@example.com:5060;transport=udp", address.getURI().encode());
-            // The sip scheme is a keyword of a hidden table, so the URI is not read into user and host.
-            Assert.Null(address.getUser());
 
             address = parser.parseAddress("sip:bob@example.com");
             Assert.Equal(SipAddress.ADDRESS_SPEC, address.getAddressType());

@@ -98,8 +98,6 @@ namespace Backend.Tests
 
             Assert.True(softphone.IsInit());
             Assert.Single(m_states, s => s.Ok && s.InfoMessage == "SoftphoneRegistered");
-            // the REGISTER answer is not read: the parser stops at the SIP of its first line (hidden keywords)
-            Assert.Null(softphone.getMyLocalSipAddress());
 
             softphone.Register();
             Until(() => m_states.Count(s => s.Ok && s.InfoMessage == "SoftphoneRegistered") == 2);

@@ -4,6 +4,7 @@ using System.Xml;
 using TWS_Logger;
 using System.Xml.Serialization;
 using Telvirex.TWS.GenericClass;
+using DranoNex;
 
 namespace TWS_ToolkitWebSvc
 {
@@ -30,5 +31,11 @@ namespace TWS_ToolkitWebSvc
             return knownTypeResolver.ResolveName(typeName, typeNamespace, declaredType, null);
         }
 
+    }
+
+    public class MyEventState
+    {
+        public object previousState;
+        public ResolveProcedureAsyncStub asyncResolveStub;
     }
 }

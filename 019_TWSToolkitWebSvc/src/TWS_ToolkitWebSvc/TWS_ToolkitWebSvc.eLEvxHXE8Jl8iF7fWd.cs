@@ -217,7 +217,7 @@ namespace TWS_ToolkitWebSvc
             System.Runtime.Remoting.RemotingConfiguration.Configure(configFilePath, false);
           }
 
-          ServiceName = "172.17.15.191";
+          ServerIpAddress = CContext.Settings["EventServerAddress"];
           TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc New CCSTAMonitors");
 
           if (CstaMonitors == null)

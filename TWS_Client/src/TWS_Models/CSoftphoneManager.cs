@@ -1,3 +1,4 @@
+// Holds a stand-in besides the client code: DesktopIntegrationManager (Windows desktop integration, not in this repository).
 using GalaSoft.MvvmLight.Ioc;
 using TWS_Logger;
 using TWS_Models.Interfaces;

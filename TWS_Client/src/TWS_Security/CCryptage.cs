@@ -18,12 +18,7 @@ namespace TWS_Security
     /// </summary>
     public class CCryptage
     {
-        public string Key { get; }
-
-        public CCryptage(string key)
-        {
-            Key = key;
-        }
+        public CCryptage(string key) { }
 
         public CCryptage() : this(null) { }
 
