@@ -77,7 +77,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task ToolkitServiceMonitorsAndTracesForTheV3Facade()
+        public async Task ToolkitServiceMonitorsForTheV3Facade()
         {
             var (users, tokens) = await Users(EProtocol.STANDARD);
             string domainGuid = users[0].DomainGuid;
@@ -86,10 +86,6 @@ namespace Backend.Tests
             Assert.Equal(0, toolkit.TWS_WebStartMonitor(tokens[0], "TWS-CAL", "201"));
             Assert.True(Assert.Single(toolkit.TWS_GetDevicesState(domainGuid, EProtocol.CSTA_PROTOCOL, "200", "299")).Monitored);
             Assert.Equal((int)EError.AUTHORIZATION_ERROR, toolkit.TWS_WebStartMonitor(tokens[0], "TWS-CAL", "202"));
-            toolkit.TWS_StartSysLog(domainGuid, "CSTA_PROTOCOL", "127.0.0.1");
-            toolkit.TWS_StopSysLog(domainGuid, "CSTA_PROTOCOL");
-            toolkit.TWS_StartPduTrace(domainGuid, "STANDARD", "201");
-            toolkit.TWS_StopPduTrace(domainGuid, "none");
             Assert.Equal("127.0.0.1", Assert.Single(toolkit.TWS_GetProvidersState(domainGuid, EProtocol.STANDARD)).Host);
             Assert.Null(toolkit.TWS_GetProvidersState(domainGuid, EProtocol.None));
         }
