@@ -46,6 +46,8 @@ $listen
         location ~ \.(svc|asmx)(/|\$) {
             fastcgi_split_path_info ^(.+\.(?:svc|asmx))(.*)\$;
             include /etc/nginx/fastcgi_params;
+            # one port for the site, as its WCF services take the port of their first request for their address
+            fastcgi_param SERVER_PORT $(setting _TWS_WCFUSER);
             fastcgi_param PATH_INFO \$fastcgi_path_info;
             fastcgi_param SCRIPT_FILENAME $site\$fastcgi_script_name;
             fastcgi_pass 127.0.0.1:$fastcgi_port;

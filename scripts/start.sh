@@ -6,7 +6,8 @@ set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 dotnet build "$root/011_DranoNex/DranoNex.csproj" -v q -nologo
 dotnet build "$root/stubs/eventserver/EventServer.csproj" -v q -nologo
-for project in 019_TWSToolkitWebSvc/TWS_ToolkitWebSvc.csproj 020_BelmeRa/BelmeRa.csproj 021_V3/V3.csproj stubs/adminwebsvc/AdminWebSvc.csproj; do
+for project in 019_TWSToolkitWebSvc/TWS_ToolkitWebSvc.csproj 020_BelmeRa/BelmeRa.csproj 021_V3/V3.csproj stubs/adminwebsvc/AdminWebSvc.csproj \
+    stubs/ruleswebsvc/RulesWebSvc.csproj stubs/directorywebsvc/DirectoryWebSvc.csproj; do
     dotnet build "$root/$project" -v q -nologo
 done
 bin="$root/011_DranoNex/bin/Debug"

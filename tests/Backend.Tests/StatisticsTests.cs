@@ -45,7 +45,7 @@ namespace Backend.Tests
             Call(m_user1, new DateTime(2024, 3, 7, 8, 0, 0), 1, 2, 1, 1, "c4");
         }
 
-        static void Call(CContact user, DateTime start, int pickup, int end, int success, int incoming, string contact)
+        internal static void Call(CContact user, DateTime start, int pickup, int end, int success, int incoming, string contact)
         {
             start = DateTime.SpecifyKind(start, DateTimeKind.Utc);
             CContext.Database.Save(new CCallHistory

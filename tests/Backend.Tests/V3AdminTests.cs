@@ -48,16 +48,21 @@ namespace Backend.Tests
         /// <summary>
         /// The result element of a web method (the XML as it is sent: parameters in the service's namespace).
         /// </summary>
-        XElement Call(string method, string parameters = "")
+        XElement Call(string method, string parameters = "") => Soap(m_client, Url, Tws, method, parameters);
+
+        /// <summary>
+        /// The result element of a web method of a V3 service (of that XML namespace) at url; with fault, the call must fail.
+        /// </summary>
+        public static XElement Soap(HttpClient client, string url, XNamespace ns, string method, string parameters = "", bool fault = false)
         {
             string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-                + "<" + method + " xmlns=\"http://telvirex.fr/\">" + parameters + "</" + method + "></soap:Body></soap:Envelope>";
-            var request = new HttpRequestMessage(HttpMethod.Post, Url) { Content = new StringContent(envelope, Encoding.UTF8, "text/xml") };
-            request.Headers.Add("SOAPAction", "\"http://telvirex.fr/" + method + "\"");
-            var response = m_client.SendAsync(request).Result;
+                + "<" + method + " xmlns=\"" + ns + "\">" + parameters + "</" + method + "></soap:Body></soap:Envelope>";
+            var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new StringContent(envelope, Encoding.UTF8, "text/xml") };
+            request.Headers.Add("SOAPAction", "\"" + ns.NamespaceName.TrimEnd('/') + "/" + method + "\"");
+            var response = client.SendAsync(request).Result;
             string body = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, body);
-            return XDocument.Parse(body).Descendants(Tws + method + "Result").FirstOrDefault();
+            Assert.True(response.IsSuccessStatusCode != fault, body);
+            return XDocument.Parse(body).Descendants(ns + method + "Result").FirstOrDefault();
         }
 
         static readonly Lazy<XDocument> m_wsdl = new Lazy<XDocument>(() => XDocument.Load(Url + "?wsdl"));

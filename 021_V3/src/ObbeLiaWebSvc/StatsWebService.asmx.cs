@@ -4,6 +4,7 @@ using System.Text;
 using System.Web;
 using System.Web.Services;
 using TWS_Logger;
+using TWS_Context;
 using ObbeLia;
 
 namespace ObbeLiaWebSvc
@@ -13,7 +14,7 @@ namespace ObbeLiaWebSvc
     [ToolboxItem(false)]
     public class ObbeLia : System.Web.Services.WebService
     {
-        public string connectionString = @"Data Source=dbserver.example\TWS3;Initial Catalog=TWS;Persist Security Info=True;User ID=<db-user>;Password=<db-password>";
+        public string connectionString = CContext.Settings["StatsConnectionString"];
 
         [WebMethod]
         public CUsers[] TWS_GetUsers()
@@ -109,8 +110,8 @@ namespace ObbeLiaWebSvc
 
         private static string GetPathInFolder(string baseDirectory, string fileName)
         {
-            string lstrBase = System.IO.Path.GetFullPath(baseDirectory).TrimEnd('\\') + "\\";
-            string lstrPath = System.IO.Path.GetFullPath(baseDirectory + "\\" + fileName);
+            string lstrBase = System.IO.Path.GetFullPath(baseDirectory).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            string lstrPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(baseDirectory, fileName));
             if (!lstrPath.StartsWith(lstrBase, StringComparison.OrdinalIgnoreCase))
             {
                 throw new ArgumentException("File name must refer to a file inside the Database folder.", "fileName");

@@ -61,10 +61,10 @@ namespace TWS_Constants
     public enum ERuleActivationState { Activated, Deactivated, Forward }
     public enum ERuleContactType { C_DIRECTORY_RULE, C_GROUP, C_PERSONAL_RULE }
     public enum ERuleDaysOfWeek { mon, tue, wed, thur, fri, sat, sun }
-    public enum ERuleFilterType {  }
+    public enum ERuleFilterType { None } // no member named by the code; None is the default value (0), which the XML services write
     public enum ERuleFilterWhatType { ERF_WHAT_DIRECTORY, ERF_WHAT_GROUP, ERF_WHAT_PERSON }
-    public enum ERuleSearchType {  }
-    public enum ERuleType {  }
+    public enum ERuleSearchType { None } // no member named by the code; None is the default value (0), which the XML services write
+    public enum ERuleType { None } // no member named by the code; None is the default value (0), which the XML services write
     public enum EScriptStartEvent {  }
     public enum EScriptType {  }
     public enum EServerError { ERROR_CONNECTED, ERROR_DISCONNECTED, SERVER_EVENT_CONNECTED, SERVICE_NOT_READY }

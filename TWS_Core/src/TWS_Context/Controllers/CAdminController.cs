@@ -73,5 +73,23 @@ namespace TWS_Context.Controllers
             config.Guid = GetConfigStandalone()?.Guid ?? config.Guid;
             return CContext.Database.Save(config);
         }
+
+        /// <summary>
+        /// The users, the groups and the domain itself, as far as their types are asked, each with its name.
+        /// </summary>
+        public CMiniData[] GetMiniDataByDomain(EGuidType[] guidTypes, string guidDomain)
+        {
+            var data = new List<CMiniData>();
+            if (guidTypes.Contains(EGuidType.USER))
+                data.AddRange(CContext.Database.Queryable<CContact>().Where(c => c.DomainGuid == guidDomain && c.IsUser).ToList()
+                    .Select(c => new CMiniData { Guid = c.Guid, Label = c.UserInfos?.Username, Type = EGuidType.USER }));
+            if (guidTypes.Contains(EGuidType.GROUP))
+                data.AddRange(CContext.Database.Queryable<CGroup>().Where(g => g.DomainGuid == guidDomain).ToList()
+                    .Select(g => new CMiniData { Guid = g.Guid, Label = g.Name, Type = EGuidType.GROUP }));
+            if (guidTypes.Contains(EGuidType.DOMAIN))
+                data.AddRange(CContext.Database.Queryable<CDomain>().Where(d => d.Guid == guidDomain).ToList()
+                    .Select(d => new CMiniData { Guid = d.Guid, Label = d.Name, Type = EGuidType.DOMAIN }));
+            return data.ToArray();
+        }
     }
 }
