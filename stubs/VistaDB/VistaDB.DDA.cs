@@ -27,8 +27,9 @@ namespace VistaDB
   /// <summary>How a database file is opened through the DDA.</summary>
   public enum VistaDBDatabaseOpenMode
   {
-    /// <summary>Read-write, and no other connection may use the file until Close
-    /// (SQLite <c>PRAGMA locking_mode=EXCLUSIVE</c>).</summary>
+    /// <summary>Read-write. No exclusive lock is taken: in the web services site (Mono under
+    /// fastcgi-mono-server4), SQLite's <c>PRAGMA locking_mode=EXCLUSIVE</c> lost the writes to a new
+    /// file now and then, leaving it empty.</summary>
     ExclusiveReadWrite,
   }
 
@@ -43,8 +44,6 @@ namespace VistaDB
       var builder = new SqliteConnectionStringBuilder { DataSource = path, FailIfMissing = failIfMissing, Pooling = false };
       var connection = new SqliteConnection(builder.ToString());
       connection.Open();
-      if (exclusive)
-        Execute(connection, null, "PRAGMA locking_mode=EXCLUSIVE");
       return connection;
     }
 

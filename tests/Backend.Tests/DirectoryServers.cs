@@ -89,7 +89,10 @@ namespace Backend.Tests
             try { PgCtl("-m immediate stop"); }
             catch (InvalidOperationException) { }
             if (m_slapd != null && !m_slapd.HasExited)
+            {
                 m_slapd.Kill();
+                m_slapd.WaitForExit(); // the next test class starts its own on the same port
+            }
             Directory.Delete(m_folder, true);
         }
     }
