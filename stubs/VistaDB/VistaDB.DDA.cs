@@ -37,7 +37,7 @@ namespace VistaDB
   internal static class SqliteHelper
   {
     /// <summary>Opens the SQLite file at <paramref name="path"/>, exactly the path the caller names.</summary>
-    internal static SqliteConnection Open(string path, bool failIfMissing, bool exclusive)
+    internal static SqliteConnection Open(string path, bool failIfMissing)
     {
       if (string.IsNullOrEmpty(path))
         throw new ArgumentException("No database file given", nameof(path));
@@ -81,9 +81,8 @@ namespace VistaDB.DDA
 
   public interface IVistaDBDDA
   {
-    /// <summary>Creates a new database file (it must not exist yet) and returns it open. When
-    /// <paramref name="exclusive"/> is true the file is held as in
-    /// <see cref="VistaDBDatabaseOpenMode.ExclusiveReadWrite"/> until Close.</summary>
+    /// <summary>Creates a new database file (it must not exist yet) and returns it open. The file is not
+    /// locked for <paramref name="exclusive"/> (each caller has a file of its own).</summary>
     IVistaDBDatabase CreateDatabase(string fileName, bool exclusive);
 
     /// <summary>Opens an existing database file; a missing file throws FileNotFoundException. Only a
@@ -134,7 +133,7 @@ namespace VistaDB.DDA
     {
       if (File.Exists(fileName))
         throw new IOException($"Database file already exists: {fileName}");
-      return new Database(SqliteHelper.Open(fileName, false, exclusive));
+      return new Database(SqliteHelper.Open(fileName, false));
     }
 
     public IVistaDBDatabase OpenDatabase(string fileName, VistaDBDatabaseOpenMode mode, string password)
@@ -143,7 +142,7 @@ namespace VistaDB.DDA
         throw new NotSupportedException("The SQLite stand-in for VistaDB does not support encrypted databases");
       if (!File.Exists(fileName))
         throw new FileNotFoundException("Database file not found", fileName);
-      return new Database(SqliteHelper.Open(fileName, true, mode == VistaDBDatabaseOpenMode.ExclusiveReadWrite));
+      return new Database(SqliteHelper.Open(fileName, true));
     }
   }
 

@@ -35,7 +35,7 @@ namespace VistaDB.Provider
     public void Open()
     {
       if (m_connection != null) throw new InvalidOperationException("The connection is already open");
-      m_connection = VistaDB.SqliteHelper.Open(m_dataSource, true, false);
+      m_connection = VistaDB.SqliteHelper.Open(m_dataSource, true);
     }
 
     public VistaDBCommand CreateCommand()
