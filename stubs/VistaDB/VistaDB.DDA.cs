@@ -44,10 +44,6 @@ namespace VistaDB
       var builder = new SqliteConnectionStringBuilder { DataSource = path, FailIfMissing = failIfMissing, Pooling = false };
       var connection = new SqliteConnection(builder.ToString());
       connection.Open();
-      // The journal is kept in memory: each file is a caller's own temporary one, and in the web services site,
-      // with the journal on disk, the next connection to a file just written saw no table now and then
-      // (44 of 200 statistics calls; none with the journal in memory).
-      Execute(connection, null, "PRAGMA journal_mode=MEMORY");
       return connection;
     }
 

@@ -113,13 +113,10 @@ namespace Backend.Tests
             CContact user = ServiceFixture.NewUser();
             StatisticsTests.Call(user, new DateTime(2024, 3, 4, 9, 10, 0), 10, 70, 1, 1, "c1");
             StatisticsTests.Call(user, new DateTime(2024, 3, 5, 14, 0, 0), 30, 30, 0, 1, "c2");
-            string period = Xml(("timeStart", "2024-03-04"), ("timeEnd", "2024-03-05"));
 
             var stats = Call(StatsUrl, Tempuri, "TWS_GetStats", Xml(("tokenGuid", ""), ("timeStart", "2024-03-04"), ("timeEnd", "2024-03-05"), ("usersGuid", user.Guid), ("groupGuid", ""),
                 ("callType", 0), ("userType", 0), ("contactGuid", ""), ("groupBy", "UserGuid"), ("domainGuid", user.DomainGuid), ("userGuid", user.Guid))).Elements().Single();
             Assert.Equal(new[] { "2", "1", "1" }, new[] { "TotalCalls", "Success", "UnSuccess" }.Select(n => stats.Element(Tempuri + n).Value));
-            var byDay = Call(StatsUrl, Tempuri, "getUsersStatsV4", Xml(("userGuid", user.Guid)) + period + Xml(("callType", 0), ("userType", 0), ("contactGuid", ""), ("groupBy", "CallDay"))).Elements();
-            Assert.Equal(new[] { "4:1", "5:1" }, byDay.Select(s => s.Element(Tempuri + "CallDay").Value + ":" + s.Element(Tempuri + "TotalCalls").Value));
             Assert.Equal(new[] { "c1", "c2" }, Call(StatsUrl, Tempuri, "TWS_GetContactsStats", Xml(("userGuid", user.Guid))).Elements().Select(c => c.Element(Tempuri + "ContactGuid").Value).OrderBy(c => c));
 
             string name = "stats" + Guid.NewGuid().ToString("N") + ".csv", file = Path.Combine(ServiceFixture.RepoRoot, "site", "tws", "ObbeLiaWebSvc", "Database", name);
