@@ -27,9 +27,7 @@ namespace VistaDB
   /// <summary>How a database file is opened through the DDA.</summary>
   public enum VistaDBDatabaseOpenMode
   {
-    /// <summary>Read-write. No exclusive lock is taken: in the web services site (Mono under
-    /// fastcgi-mono-server4), SQLite's <c>PRAGMA locking_mode=EXCLUSIVE</c> lost the writes to a new
-    /// file now and then, leaving it empty.</summary>
+    /// <summary>Read-write. No exclusive lock is taken (each caller has a file of its own).</summary>
     ExclusiveReadWrite,
   }
 
@@ -41,7 +39,10 @@ namespace VistaDB
     {
       if (string.IsNullOrEmpty(path))
         throw new ArgumentException("No database file given", nameof(path));
-      var builder = new SqliteConnectionStringBuilder { DataSource = path, FailIfMissing = failIfMissing, Pooling = false };
+      // Enlist = false: the file takes no part in an ambient System.Transactions transaction, so Close commits as
+      // VistaDB's does. Mono's WCF leaves one on a site thread (TransactionChannelListener.OnOpen, a TransactionScope
+      // never disposed); a file written on it was rolled back on Close, and the next connection found no table.
+      var builder = new SqliteConnectionStringBuilder { DataSource = path, FailIfMissing = failIfMissing, Pooling = false, Enlist = false };
       var connection = new SqliteConnection(builder.ToString());
       connection.Open();
       return connection;
