@@ -22,16 +22,22 @@ namespace EvlaNex
             try
             {
                 using (var entry = new DirectoryEntry(_directory.Server, _directory.Username, _directory.Password.Uncrypt(), AuthenticationTypes.None))
-                using (var searcher = new DirectorySearcher(entry, string.IsNullOrEmpty(_directory.Query) ? DefaultFilter : _directory.Query, GetFields().Distinct().ToArray()))
-                using (var results = searcher.FindAll())
                 {
-                    foreach (SearchResult result in results)
+                    var searcher = new DirectorySearcher(entry, string.IsNullOrEmpty(_directory.Query) ? DefaultFilter : _directory.Query, GetFields().Distinct().ToArray());
+                    using (var results = searcher.FindAll())
                     {
-                        var record = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-                        foreach (string name in result.Properties.PropertyNames)
-                            record[name] = result.Properties[name].Count > 0 ? result.Properties[name][0] : null;
-                        records.Add(record);
+                        foreach (SearchResult result in results)
+                        {
+                            var record = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                            foreach (string name in result.Properties.PropertyNames)
+                                record[name] = result.Properties[name].Count > 0 ? result.Properties[name][0] : null;
+                            records.Add(record);
+                        }
                     }
+                    // The search is done: Mono's LDAP disconnect (DirectorySearcher.Dispose) now and then throws a
+                    // NullReferenceException in its connection shutdown, which does not make the read fail.
+                    try { searcher.Dispose(); }
+                    catch (NullReferenceException e) { CLogger.Warn("{0} LDAP disconnect: {1}", filename, e.Message); }
                 }
             }
             catch (Exception e)
