@@ -210,11 +210,8 @@ namespace TWS_V3WebSvc
                     contactV3.ContactLastName = contact.Lastname;
                     contactV3.ContactFirstName = contact.Firstname;
                     contactV3.DirectoryGuid = contact.DirectoryInfos?.DirectoryGuid;
-                    contactV3.ProfessionalPhone = Phone(contact, EContactInfoKey.work);
-                    contactV3.GsmPhone = Phone(contact, EContactInfoKey.mobile);
-                    contactV3.PersonalPhone = Phone(contact, EContactInfoKey.home);
-                    contactV3.AssistantPhone = Phone(contact, EContactInfoKey.assistant);
-                    contactV3.StandardPhone = Phone(contact, EContactInfoKey.standard);
+                    foreach (string[] phone in m_phones)
+                        SetText(contactV3, phone[0], Phone(contact, phone[1]));
                     contactV3.Mail1 = contact.Emails?.FirstOrDefault()?.Value;
                     contactV3.Mail2 = contact.Emails?.Skip(1).FirstOrDefault()?.Value;
                     break;
