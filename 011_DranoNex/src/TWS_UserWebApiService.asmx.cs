@@ -601,6 +601,21 @@ namespace DranoNex
             return r;
         }
 
+        public CApplication[] TWS_GetAllApplications( string guidToken )
+        {
+            CApplication[] applications = null;
+            try
+            {
+                if ( CContext.Controllers.Tokens.GetUserByToken( guidToken , true ) != null )
+                    applications = CContext.Database.Queryable<CApplication>( ).ToArray( );
+            }
+            catch ( Exception e )
+            {
+                CLogger.Error(e);
+            }
+            return applications;
+        }
+
         public CContactPicture[] TWS_GetPictures( string guidToken, string guidPerson )
         {
             try

@@ -74,10 +74,19 @@ namespace TWS_AdminWebSvc
 
         #region Users, groups, devices
 
+        /// <summary>
+        /// Stored as a user (type USER, read by the clean-up and the statistics) that is its own person when it has
+        /// none, as the calls find users by person.
+        /// </summary>
         public CContact TWS_SaveUser(CContact user)
         {
             CContact stored = Where<CContact>("_id", user.Guid ?? "").FirstOrDefault();
             user.IsUser = true;
+            user.Type = EContactType.USER;
+            if (string.IsNullOrEmpty(user.Guid))
+                user.Guid = Guid.NewGuid().ToString();
+            if (string.IsNullOrEmpty(user.PersonGuid))
+                user.PersonGuid = user.Guid;
             if (user.UserInfos != null)
                 user.UserInfos.Password = Hashed(user.UserInfos.Password, stored?.UserInfos?.Password);
             return Save(user);

@@ -1,7 +1,8 @@
 // Part of the administration service stand-in. Its clients reach it on two ports (settings Admin and
-// Tws_AdminWebSvc), and the host the site makes at the first request knows only that request's address (Mono
-// keeps ServiceBehaviorAttribute.AddressFilterMode without applying it). This behavior, named anyAddress in the
-// site's web.config, lets each endpoint take messages addressed to either.
+// Tws_AdminWebSvc), BelmeRa's on two too (_TWS_WCFUSER and BelmeRa), and the host the site makes at the first
+// request knows only that request's address (Mono keeps ServiceBehaviorAttribute.AddressFilterMode without
+// applying it). This behavior, named anyAddress in the site's web.config, lets each endpoint take messages
+// addressed to either.
 using System;
 using System.Collections.ObjectModel;
 using System.ServiceModel;

@@ -55,7 +55,7 @@ namespace Backend.Tests
             SetDefault(CParameters.Task_Clean_ByUser_Name, "true");
             var keepTwo = GeneralUser("2", "30");
             var keepNone = GeneralUser("0", "100");
-            var other = ServiceFixture.NewUser();
+            var other = CContext.Database.Save(new CContact { Lastname = "not a user" }).Result;
             string[] kept = { RecordedCall(keepTwo, 1), RecordedCall(keepTwo, 40), RecordedCall(keepTwo, 60, recorded: false), RecordedCall(keepNone, 40), RecordedCall(other, 400) };
             string[] gone = { RecordedCall(keepTwo, 50), RecordedCall(keepTwo, 60), RecordedCall(keepNone, 150) };
 
@@ -88,8 +88,6 @@ namespace Backend.Tests
         static CContact GeneralUser(string keep, string days)
         {
             var user = ServiceFixture.NewUser();
-            user.Type = (EContactType)CDataModel.GeneralContact;
-            CContext.Database.Save(user);
             CContext.Controllers.Parameters.SetParameter(user.Guid, new CMiniParameter { Name = CParameters.Task_Clean_RecordKeep_Name, Value = keep });
             CContext.Controllers.Parameters.SetParameter(user.Guid, new CMiniParameter { Name = CParameters.Task_Clean_RecordDay_Name, Value = days });
             return user;

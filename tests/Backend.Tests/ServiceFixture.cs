@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using DranoNex;
@@ -10,6 +11,7 @@ using Newtonsoft.Json;
 using TWS_Context.Controllers;
 using TWS_Database;
 using TWS_Context;
+using TWS_AdminWebSvcV5;
 using Xunit;
 
 namespace Backend.Tests
@@ -67,7 +69,7 @@ namespace Backend.Tests
         }
 
         /// <summary>
-        /// A new enabled user of a new domain, stored as the program stores it.
+        /// A new enabled user of a new domain, stored as the program stores it (the administration service's TWS_SaveUser).
         /// </summary>
         public static CContact NewUser(string password = "secret", string domainGuid = null)
         {
@@ -75,10 +77,12 @@ namespace Backend.Tests
             var user = new CContact
             {
                 IsUser = true, DomainGuid = domainGuid ?? Guid.NewGuid().ToString(), Firstname = "First", Lastname = name,
-                UserInfos = new CUserInfos { Username = name, Password = CTokensController.HashPassword(password), Enabled = true },
+                UserInfos = new CUserInfos { Username = name, Password = password, Enabled = true },
                 Devices = new List<CDevice> { new CDevice { Number = "201" } }
             };
-            return CContext.Database.Save(user).Result;
+            var admin = new AdminServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
+                new EndpointAddress("http://localhost:" + CContext.Ports[EPortsName.Admin.ToString()] + "/tws/tws_adminwebsvc/tws_adminwebsvc.svc"));
+            return admin.TWS_SaveUser(user);
         }
 
         /// <summary>

@@ -96,9 +96,19 @@ namespace Backend.Tests
             Assert.Equal("0", await m_service.Post(Toolkit + "TWS_ClearConnectionActive?" + tokens[0] + "&szDevice=4101"));
 
             string today = "&timeStart=" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "&timeEnd=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd");
-            var stats = await m_service.PostJson<CStatsData[]>(Api + "TWS_GetStats?tokenGuid=" + await m_service.Login(m_admin) + today + "&usersGuid=" + m_user1.Guid + "," + m_user2.Guid
-                + "&groupGuid=&callType=0&userType=0&contactGuid=&groupBy=UserGuid&domainGuid=" + m_admin.DomainGuid + "&userGuid=" + m_admin.Guid);
-            Assert.All(new[] { m_user1, m_user2 }, user => Assert.Equal(new[] { 1, 1 }, stats.Where(s => s.UserGuid == user.Guid).Select(s => new[] { s.TotalCalls, s.Success }).Single()));
+            string token = await m_service.Login(m_admin);
+            // callType 1: the outgoing calls (the caller's leg), 2: the incoming ones; calls and answered calls of user1, user2
+            async Task<int[]> Calls(int callType)
+            {
+                var stats = await m_service.PostJson<CStatsData[]>(Api + "TWS_GetStats?tokenGuid=" + token + today + "&usersGuid=" + m_user1.Guid + "," + m_user2.Guid
+                    + "&groupGuid=&callType=" + callType + "&userType=0&contactGuid=&groupBy=UserGuid&domainGuid=" + m_admin.DomainGuid + "&userGuid=" + m_admin.Guid);
+                return new[] { m_user1, m_user2 }.SelectMany(user => new[] { stats.Where(s => s.UserGuid == user.Guid).Sum(s => s.TotalCalls), stats.Where(s => s.UserGuid == user.Guid).Sum(s => s.Success) }).ToArray();
+            }
+            Assert.Equal(new[] { 1, 1, 0, 0 }, await Calls(1));
+            Assert.Equal(new[] { 0, 0, 1, 1 }, await Calls(2));
+            // each history row names the other user (users are found by their person)
+            var names = CContext.Database.Queryable<CCallHistory>().Where(h => h.CallId != null && (h.UserGuid == m_user1.Guid || h.UserGuid == m_user2.Guid)).ToList();
+            Assert.Equal(new[] { m_user2.Lastname, m_user1.Lastname }, new[] { m_user1, m_user2 }.Select(user => names.Single(h => h.UserGuid == user.Guid).ContactLastName));
         }
 
         [Fact]

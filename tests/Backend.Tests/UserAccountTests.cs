@@ -10,6 +10,8 @@ using Newtonsoft.Json.Linq;
 using TWS_Constants;
 using TWS_Context;
 using TWS_Database;
+using TWS_Manager;
+using TWS_WebManager;
 using Xunit;
 
 namespace Backend.Tests
@@ -162,8 +164,14 @@ namespace Backend.Tests
             Assert.True((await m_service.PostJson<CResult>(Api + "TWS_DeleteUserPresences?guidToken=" + token, new[] { presence.Result.Guid })).Ok);
             Assert.Empty(await m_service.PostJson<CUserPresence[]>(Api + "TWS_GetUserPresences?guidToken=" + token));
 
-            Assert.True((await m_service.PostJson<CResult>(Api + "TWS_SetCollaborationInfos?guidToken=" + token, new CCollaborationInfos { Email = "a@b.c", ServerType = EServerType.ExchangeWebServices })).Ok);
+            // the client's calls (CWebServicesManager): the saved account read back from the answer, the applications
+            CSeldarexManager.SELDAREX_Url = m_service.Http;
+            var saved = await CWebServicesManager.Instance.User.TWS_SaveCollaborationInfosAsync(token, new CCollaborationInfos { Email = "a@b.c", ServerType = EServerType.ExchangeWebServices });
+            Assert.Equal(user.Guid, saved.Result.UserGuid);
             Assert.Equal("a@b.c", Assert.Single(await m_service.PostJson<CCollaborationInfos[]>(Api + "TWS_GetCollaborationInfos?guidToken=" + token)).Email);
+            CContext.Controllers.Admin.InitDefaultData(ETwsVariant.None);
+            Assert.Contains(await CWebServicesManager.Instance.User.TWS_GetAllApplicationsAsync(token), a => a.ShortName == "TWS-CAL");
+            Assert.Null(await CWebServicesManager.Instance.User.TWS_GetAllApplicationsAsync("unknown"));
         }
 
         [Fact]

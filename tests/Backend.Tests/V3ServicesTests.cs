@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using BelmeRa;
 using TWS_Constants;
 using TWS_Context;
 using TWS_Database;
@@ -148,6 +150,10 @@ namespace Backend.Tests
             CContext.Database.Save(new CContactsList { OwnerGuid = user.Guid, DomainGuid = user.DomainGuid, Name = "Friends" });
             CContext.Database.Save(new CContactsList { OwnerGuid = ServiceFixture.NewUser().Guid, DomainGuid = user.DomainGuid, Name = "Others" });
 
+            // BelmeRa on its own port, then through RalmeVik on _TWS_WCFUSER: the site's host answers both
+            var belmeRa = new UserServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
+                new EndpointAddress("http://localhost:" + CContext.Ports[EPortsName.BelmeRa.ToString()] + "/tws/belmera/belmera.svc"));
+            Assert.Equal(user.Guid, belmeRa.TWS_GetMyProfile(token).User.Guid);
             XElement profile = Call("RalmeVikWebSvc", Tempuri, "TWS_GetUserProfileByToken", "<guidToken>" + token + "</guidToken>");
             Assert.Equal(user.UserInfos.Username, profile.Element(Tempuri + "User").Element(Tempuri + "Username").Value);
             Assert.Equal(user.Lastname, profile.Element(Tempuri + "User").Element(Tempuri + "Lastname").Value);

@@ -69,7 +69,7 @@ namespace TWS_WebManager
 
         public Task<CCollaborationInfos[]> TWS_GetCollaborationInfosAsync(string guidToken) => Post<CCollaborationInfos[]>("TWS_GetCollaborationInfos", null, Q("guidToken", guidToken));
 
-        public Task<CResult<CCollaborationInfos>> TWS_SaveCollaborationInfosAsync(string guidToken, CCollaborationInfos collaborationInfos) => Post<CResult<CCollaborationInfos>>("TWS_SaveCollaborationInfos", collaborationInfos, Q("guidToken", guidToken));
+        public Task<CResult<CCollaborationInfos>> TWS_SaveCollaborationInfosAsync(string guidToken, CCollaborationInfos collaborationInfos) => Post<CResult<CCollaborationInfos>>("TWS_SetCollaborationInfos", collaborationInfos, Q("guidToken", guidToken));
 
         public Task<CResult> TWS_SetUserCultureAsync(string guidToken, string newCulture) => Post<CResult>("TWS_SetUserCulture", null, Q("guidToken", guidToken), Q("newCulture", newCulture));
 

@@ -17,11 +17,11 @@ namespace TWS_Database
         public CQueriesDocuments QueriesDocuments => new CQueriesDocuments(this);
 
         /// <summary>
-        /// The documents of the user (owned, shared with its Acls, or to its person), matching search.
+        /// The documents of the user (owned by it or its person, or shared with its Acls), matching search.
         /// </summary>
         public List<CDocument> GetMyDocumentsWithAcls(string userGuid, string personGuid, string[] acls, int page, int lenght, string search, bool addMobileNumbers)
         {
-            return Page(Documents(acls, new[] { userGuid }, personGuid), search, addMobileNumbers, page, lenght);
+            return Page(Documents(acls, new[] { userGuid, personGuid }), search, addMobileNumbers, page, lenght);
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace TWS_Database
         /// </summary>
         public List<CDocument> GetMyDocumentsByTypeWithAcls(string userGuid, string personGuid, string[] acls, int page, int lenght, EActionType type, bool addMobileNumbers = false)
         {
-            return Page(Documents(acls, new[] { userGuid }, personGuid).Where(d => d.ActionType == type), null, addMobileNumbers, page, lenght);
+            return Page(Documents(acls, new[] { userGuid, personGuid }).Where(d => d.ActionType == type), null, addMobileNumbers, page, lenght);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace TWS_Database
         /// </summary>
         public List<CDocument> GetPersonDocumentsWithAcls(string personGuid, string[] acls, int page, int lenght, string search, string[] mobileNumbers = null)
         {
-            return Page(Documents(acls, null, null).Where(d => ToPerson(d, personGuid, mobileNumbers)), search, mobileNumbers != null, page, lenght);
+            return Page(Documents(acls, null).Where(d => ToPerson(d, personGuid, mobileNumbers)), search, mobileNumbers != null, page, lenght);
         }
 
         /// <summary>
@@ -45,20 +45,18 @@ namespace TWS_Database
         /// </summary>
         public List<CDocument> GetPersonDocumentsByTypeWithAcls(string userGuid, string userPersonGuid, string personGuid, string[] acls, int page, int lenght, EActionType type, string[] mobileNumbers)
         {
-            return Page(Documents(acls, new[] { userGuid, userPersonGuid }, null).Where(d => d.ActionType == type && ToPerson(d, personGuid, mobileNumbers)), null, mobileNumbers != null, page, lenght);
+            return Page(Documents(acls, new[] { userGuid, userPersonGuid }).Where(d => d.ActionType == type && ToPerson(d, personGuid, mobileNumbers)), null, mobileNumbers != null, page, lenght);
         }
 
         /// <summary>
-        /// The documents that the acls see, of the owners, or to the person toGuid.
+        /// The documents that the acls see, or of the owners.
         /// </summary>
-        IEnumerable<CDocument> Documents(string[] acls, string[] owners, string toGuid)
+        IEnumerable<CDocument> Documents(string[] acls, string[] owners)
         {
             acls = acls ?? new string[0];
             var users = acls.Where(a => !a.StartsWith("g|") && !a.StartsWith("d|")).Select(a => a.StartsWith("u|") ? a.Substring(2) : a);
             var builder = Builders<CDocument>.Filter;
             var filter = builder.AnyIn(d => d.Acls, acls) | builder.In(d => d.OwnerGuid, users.Concat(owners ?? new string[0]).Where(o => o != null));
-            if (!string.IsNullOrEmpty(toGuid))
-                filter = filter | builder.Eq(d => d.ToGuid, toGuid);
             return Collection<CDocument>().Find(filter).ToList();
         }
 
