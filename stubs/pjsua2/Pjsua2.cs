@@ -176,8 +176,6 @@ namespace pjsip
         BlockingCollection<Action> _callbacks;
         readonly AudDevManager _audDevManager = new AudDevManager();
         [ThreadStatic] static bool t_registered;
-        internal string UserAgent { get; private set; }
-        internal uint Port { get; private set; }
 
         public Endpoint() { Instance = this; }
 
@@ -196,16 +194,12 @@ namespace pjsip
             }) { IsBackground = true, Name = "pjsua2 worker" }.Start();
         }
 
-        public void libInit(EpConfig config) { UserAgent = config.uaConfig?.userAgent; }
+        public void libInit(EpConfig config) { }
         public void libStart() { }
         public void libDestroy() { _callbacks?.CompleteAdding(); }
         public void Dispose() { libDestroy(); }
 
-        public int transportCreate(pjsip_transport_type_e type, TransportConfig config)
-        {
-            Port = config.port;
-            return 0;
-        }
+        public int transportCreate(pjsip_transport_type_e type, TransportConfig config) => 0;
 
         public bool libIsThreadRegistered() => t_registered;
         public void libRegisterThread(string name) { t_registered = true; }
@@ -297,17 +291,13 @@ namespace pjsip
     public class Account : IDisposable
     {
         static int s_lastId;
-        AccountConfig _config;
         readonly AccountInfo _info = new AccountInfo { id = Interlocked.Increment(ref s_lastId) };
-
-        internal AccountConfig Config => _config;
 
         /// <summary>
         /// The account; with a registrar it registers (onRegState).
         /// </summary>
         public void create(AccountConfig cfg, bool make_default = false)
         {
-            _config = cfg;
             _info.uri = cfg.idUri;
             if (string.IsNullOrEmpty(cfg.regConfig.registrarUri))
                 return;
@@ -377,7 +367,7 @@ namespace pjsip
     public class OnCallTransferStatusParam { public pjsip_status_code statusCode; public string reason; }
 
     /// <summary>
-    /// A call; the calls made are kept with their hold state and the DTMF digits sent.
+    /// A call; hold, transfer and DTMF are accepted and change nothing here.
     /// </summary>
     public class Call : IDisposable
     {
@@ -385,13 +375,6 @@ namespace pjsip
         readonly Account _account;
         readonly CallInfo _info = new CallInfo();
         readonly AudioMedia _audio = new AudioMedia();
-
-        public bool Held { get; private set; }
-
-        /// <summary>
-        /// Every call made, by id.
-        /// </summary>
-        public static ConcurrentDictionary<int, Call> Calls { get; } = new ConcurrentDictionary<int, Call>();
 
         public Call(Account acc, int call_id = -1)
         {
@@ -432,7 +415,6 @@ namespace pjsip
         {
             _info.id = Interlocked.Increment(ref s_lastId);
             _info.remoteUri = dst_uri;
-            Calls[_info.id] = this;
             Endpoint.Instance.raise(() => state(pjsip_inv_state.PJSIP_INV_STATE_CALLING, ""));
             Endpoint.Instance.raise(() =>
             {
@@ -449,13 +431,8 @@ namespace pjsip
             Endpoint.Instance.raise(() => state(pjsip_inv_state.PJSIP_INV_STATE_DISCONNECTED, ""));
         }
 
-        public void setHold(CallOpParam prm) { Held = true; }
-
-        public void reinvite(CallOpParam prm)
-        {
-            if ((prm.opt.flag & (uint)pjsua_call_flag.PJSUA_CALL_UNHOLD) != 0)
-                Held = false;
-        }
+        public void setHold(CallOpParam prm) { }
+        public void reinvite(CallOpParam prm) { }
 
         public void xfer(string dest, CallOpParam prm) { }
         public void xferReplaces(Call dest_call, CallOpParam prm) { }
@@ -470,6 +447,6 @@ namespace pjsip
         public virtual void onCallTsxState(OnCallTsxStateParam prm) { }
         public virtual void onCallTransferStatus(OnCallTransferStatusParam prm) { }
 
-        public void Dispose() { Calls.TryRemove(_info.id, out _); }
+        public void Dispose() { }
     }
 }

@@ -4,7 +4,7 @@
 // the answer comes on the stand-in's own callback thread, as the SDK's does: a REGISTER is answered 200, and a call
 // goes trying, ringing, answered and connected. The SIP text handed to those callbacks is built from what the
 // caller set (user, domain, server, ports, the number called). setLicenseKey refuses every key. There are no audio
-// or video devices. The calls asked for are kept (Calls) with their hold state and the DTMF tones sent.
+// or video devices. A call's session is kept until it is hung up; an action on another session is refused.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -38,18 +38,6 @@ namespace PortSIP
         int onInviteConnected(long sessionId);
     }
 
-    /// <summary>
-    /// A call as the stand-in keeps it: the number called, whether it is held, the DTMF tones sent (method, tone).
-    /// </summary>
-    public class SdkCall
-    {
-        public long SessionId;
-        public string To;
-        public bool Held;
-        public bool HungUp;
-        public readonly List<KeyValuePair<DTMF_METHOD, int>> Dtmf = new List<KeyValuePair<DTMF_METHOD, int>>();
-    }
-
     public class PortSIPLib
     {
         const int Refused = -1;
@@ -64,19 +52,13 @@ namespace PortSIP
         int _cseq;
 
         /// <summary>
-        /// The calls this library was asked for, by session id.
+        /// The sessions of the calls asked for and not hung up.
         /// </summary>
-        public ConcurrentDictionary<long, SdkCall> Calls { get; } = new ConcurrentDictionary<long, SdkCall>();
-
-        /// <summary>
-        /// The last library made (the SDK allows one per application).
-        /// </summary>
-        public static PortSIPLib Current { get; private set; }
+        readonly HashSet<long> _sessions = new HashSet<long>();
 
         public PortSIPLib(SIPCallbackEvents events)
         {
             _events = events;
-            Current = this;
         }
 
         public void createCallbackHandlers()
@@ -115,7 +97,7 @@ namespace PortSIP
 
         public void unInitialize()
         {
-            Calls.Clear();
+            lock (_sessions) _sessions.Clear();
         }
 
         public int setUser(string userName, string displayName, string authName, string password, string userDomain, string sipServer, int sipServerPort, string stunServer, int stunServerPort, string outboundServer, int outboundServerPort)
@@ -165,7 +147,7 @@ namespace PortSIP
             if (_user == null)
                 return Refused;
             long id = Interlocked.Increment(ref _lastSessionId);
-            Calls[id] = new SdkCall { SessionId = id, To = callee };
+            lock (_sessions) _sessions.Add(id);
             string uri = callee.Contains("@") ? callee : $"sip:{callee}@{_domain}";
             if (!uri.StartsWith("sip:"))
                 uri = "sip:" + uri;
@@ -182,40 +164,29 @@ namespace PortSIP
             return (int)id;
         }
 
-        SdkCall find(long sessionId) => Calls.TryGetValue(sessionId, out SdkCall c) && !c.HungUp ? c : null;
+        int onCall(long sessionId) { lock (_sessions) return _sessions.Contains(sessionId) ? 0 : Refused; }
+        int end(long sessionId) { lock (_sessions) return _sessions.Remove(sessionId) ? 0 : Refused; }
 
-        int onCall(long sessionId, Action<SdkCall> action)
-        {
-            SdkCall c = find(sessionId);
-            if (c == null)
-                return Refused;
-            action(c);
-            return 0;
-        }
-
-        public int hangUp(long sessionId) => onCall(sessionId, c => c.HungUp = true);
-        public int rejectCall(long sessionId, int code) => onCall(sessionId, c => c.HungUp = true);
-        public int answerCall(long sessionId, bool videoCall) => onCall(sessionId, c => { });
-        public int hold(long sessionId) => onCall(sessionId, c => c.Held = true);
-        public int unHold(long sessionId) => onCall(sessionId, c => c.Held = false);
-        public int refer(long sessionId, string referTo) => onCall(sessionId, c => { });
-        public int attendedRefer(long sessionId, long replaceSessionId, string referTo) => onCall(sessionId, c => { });
-        public int forwardCall(long sessionId, string forwardTo) => onCall(sessionId, c => { });
+        public int hangUp(long sessionId) => end(sessionId);
+        public int rejectCall(long sessionId, int code) => end(sessionId);
+        public int answerCall(long sessionId, bool videoCall) => onCall(sessionId);
+        public int hold(long sessionId) => onCall(sessionId);
+        public int unHold(long sessionId) => onCall(sessionId);
+        public int refer(long sessionId, string referTo) => onCall(sessionId);
+        public int attendedRefer(long sessionId, long replaceSessionId, string referTo) => onCall(sessionId);
+        public int forwardCall(long sessionId, string forwardTo) => onCall(sessionId);
         public int acceptRefer(long referId, string referSignaling) => Refused;
         public int rejectRefer(long referId) => 0;
 
-        public int sendDtmf(long sessionId, DTMF_METHOD dtmfMethod, int code, int dtmfDuration, bool playDtmfTone)
-        {
-            return onCall(sessionId, c => { lock (c.Dtmf) c.Dtmf.Add(new KeyValuePair<DTMF_METHOD, int>(dtmfMethod, code)); });
-        }
+        public int sendDtmf(long sessionId, DTMF_METHOD dtmfMethod, int code, int dtmfDuration, bool playDtmfTone) => onCall(sessionId);
 
-        public int startRecord(long sessionId, string recordFilePath, string recordFileName, bool appendTimeStamp, AUDIO_RECORDING_FILEFORMAT audioFileFormat, RECORD_MODE audioRecordMode, VIDEOCODEC_TYPE videoFileCodecType, RECORD_MODE videoRecordMode) => onCall(sessionId, c => { });
-        public int stopRecord(long sessionId) => onCall(sessionId, c => { });
+        public int startRecord(long sessionId, string recordFilePath, string recordFileName, bool appendTimeStamp, AUDIO_RECORDING_FILEFORMAT audioFileFormat, RECORD_MODE audioRecordMode, VIDEOCODEC_TYPE videoFileCodecType, RECORD_MODE videoRecordMode) => onCall(sessionId);
+        public int stopRecord(long sessionId) => onCall(sessionId);
 
         public int createAudioConference() => 0;
         public void destroyConference() { }
-        public int joinToConference(long sessionId) => onCall(sessionId, c => { });
-        public int removeFromConference(long sessionId) => onCall(sessionId, c => { });
+        public int joinToConference(long sessionId) => onCall(sessionId);
+        public int removeFromConference(long sessionId) => onCall(sessionId);
 
         public int muteMicrophone(bool mute) => 0;
         public int sendSubscription(string to, string eventName) => 0;

@@ -166,7 +166,7 @@ namespace Backend.Tests
         {
             var me = await NewUserWithProfile();
             string token = "?guidToken=" + me.Token;
-            var mobile = await m_service.PostJson<CResult<CProfile>>(Api + "TWS_SaveProfile" + token, new CProfile { Name = "Mobile", IsActive = true, OutNumber = "0611" });
+            await m_service.PostJson<CResult<CProfile>>(Api + "TWS_SaveProfile" + token, new CProfile { Name = "Mobile", IsActive = true, OutNumber = "0611" });
             Func<Task<string>> active = async () => Assert.Single((await m_service.PostJson<CResult<CProfile[]>>(Api + "TWS_GetProfiles" + token)).Result, p => p.IsActive).Name;
             Assert.Equal("Mobile", await active());
             Assert.Equal("0611", CContext.Controllers.User.GetActualOutNumber(me.User.Guid));
@@ -178,7 +178,7 @@ namespace Backend.Tests
             Assert.Equal("0100", CContext.Controllers.User.GetActualOutNumber(me.User.Guid));
             Assert.False((await m_service.PostJson<CResult<CProfile>>(Api + "TWS_SetActiveProfile" + token + "&guidProfile=unknown")).Ok);
             Assert.Equal("Office", await active());
-            Assert.Equal("0611", mobile.Result.OutNumber);
+            Assert.Equal("0611", Assert.Single((await m_service.PostJson<CResult<CProfile[]>>(Api + "TWS_GetProfiles" + token)).Result, p => p.Name == "Mobile").OutNumber);
         }
 
         [Fact]

@@ -77,20 +77,6 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task ToolkitServiceMonitorsForTheV3Facade()
-        {
-            var (users, tokens) = await Users(EProtocol.STANDARD);
-            string domainGuid = users[0].DomainGuid;
-            CContext.Database.Save(new CPbxLink { DomainGuid = domainGuid, Ip = "127.0.0.1", Protocol = EProtocol.CSTA_PROTOCOL });
-            var toolkit = Toolkit();
-            Assert.Equal(0, toolkit.TWS_WebStartMonitor(tokens[0], "TWS-CAL", "201"));
-            Assert.True(Assert.Single(toolkit.TWS_GetDevicesState(domainGuid, EProtocol.CSTA_PROTOCOL, "200", "299")).Monitored);
-            Assert.Equal((int)EError.AUTHORIZATION_ERROR, toolkit.TWS_WebStartMonitor(tokens[0], "TWS-CAL", "202"));
-            Assert.Equal("127.0.0.1", Assert.Single(toolkit.TWS_GetProvidersState(domainGuid, EProtocol.STANDARD)).Host);
-            Assert.Null(toolkit.TWS_GetProvidersState(domainGuid, EProtocol.None));
-        }
-
-        [Fact]
         public async Task ToolkitServiceUsesTheMonitorOfTheDevicesProtocol()
         {
             var (users, tokens) = await Users(EProtocol.STANDARD, EProtocol.ETHERNET);

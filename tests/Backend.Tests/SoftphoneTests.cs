@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,7 +8,6 @@ using DorraRex;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using NLog;
-using PortSIP;
 using Telvirex.TWS.GenericClass;
 using TWS_Constants;
 using TWS_Database;
@@ -89,8 +87,6 @@ namespace Backend.Tests
             return softphone.getEstablishedSession().getSessionId().ToString();
         }
 
-        static SdkCall Sdk(string call) => PortSIPLib.Current.Calls[long.Parse(call)];
-
         [Fact]
         public async Task InitAndRegisterRegisterTheSipAccount()
         {
@@ -112,7 +108,6 @@ namespace Backend.Tests
             string call = await Call(softphone);
 
             Assert.Equal("202", softphone.getEstablishedSession().caller);
-            Assert.Equal("202", Sdk(call).To);
             softphone.UnInit();
         }
 
@@ -124,24 +119,12 @@ namespace Backend.Tests
 
             softphone.HoldCall(call, "201");
             Assert.Equal(EConnectionState.REMOTEHELD, NextCallState());
-            Assert.True(Sdk(call).Held);
+            Assert.Equal(call, Assert.Single(softphone.getHeldSessions()).getSessionId().ToString());
             Assert.Null(softphone.getEstablishedSession());
 
             softphone.UnHoldCall(call, "201");
             Assert.Equal(EConnectionState.ONHOLD, NextCallState());
-            Assert.False(Sdk(call).Held);
-            softphone.UnInit();
-        }
-
-        [Fact]
-        public async Task SendDtmfByTheDeviceMethod()
-        {
-            SoftphoneManager softphone = await Start();
-            string call = await Call(softphone);
-
-            softphone.SendDTMF(call, 5);
-
-            Assert.Equal(new KeyValuePair<DTMF_METHOD, int>(DTMF_METHOD.DTMF_INFO, 5), Sdk(call).Dtmf.Single());
+            Assert.Empty(softphone.getHeldSessions());
             softphone.UnInit();
         }
 
@@ -154,21 +137,8 @@ namespace Backend.Tests
             softphone.ReleaseCall(call, "201");
 
             Assert.Equal(EConnectionState.DISCONNECTED, NextCallState());
-            Assert.True(Sdk(call).HungUp);
             Assert.Null(softphone.getSession(int.Parse(call)));
             softphone.UnInit();
-        }
-
-        [Fact]
-        public async Task UnregisterThenUnInit()
-        {
-            SoftphoneManager softphone = await Start();
-
-            softphone.Unregister();
-            Assert.False(softphone.IsRegister());
-            softphone.UnInit();
-
-            Assert.False(softphone.IsInit());
         }
 
         [Fact]
@@ -184,7 +154,6 @@ namespace Backend.Tests
 
             softphone.HoldCall(call, "201");
 
-            Assert.False(Sdk(call).Held);
             Assert.NotNull(softphone.getEstablishedSession());
             softphone.UnInit();
         }

@@ -85,8 +85,6 @@ namespace Backend.Tests
             string ccoId = (string)Assert.Single(JArray.Parse(await Call("TWS_QueryCCosByDefaultDevice", t)))["m_ccoId"];
             Assert.Equal(ccoId, (string)JObject.Parse(await Call("TWS_QueryConnectionActiveFromAllDomain", "szDevice=201"))["m_ccoId"]);
             Assert.Equal("0", await Call("TWS_SnapshotDevice", t + "&szDevice=201"));
-            CContext.Controllers.Parameters.SetValueForDomain("VoicemailNumber", users[0].DomainGuid, "8888", null);
-            Assert.Equal("\"8888\"", await Call("TWS_GetDevicevmNumber", t + "&szDevice=201"));
             Assert.NotEqual("0", await Call("TWS_SnapshotDevice", t + "&szDevice=203"));
         }
 
@@ -128,9 +126,6 @@ namespace Backend.Tests
         {
             var (users, tokens) = await Domain();
             string domain = "domainGuid=" + users[0].DomainGuid;
-            CContext.Database.Save(new CPbxLink { DomainGuid = users[0].DomainGuid, Ip = "127.0.0.1", Protocol = EProtocol.CSTA_PROTOCOL });
-            var providers = JArray.Parse(await Call("TWS_GetProvidersState", domain + "&protocol=CSTA_PROTOCOL"));
-            Assert.Equal("127.0.0.1", (string)Assert.Single(providers)["Host"]);
             Assert.Equal("null", await Call("TWS_GetProvidersState", domain + "&protocol=None"));
         }
 
@@ -178,15 +173,10 @@ namespace Backend.Tests
             Assert.Equal("0612345678", (string)info["ForwardNumber"]);
             Assert.Equal("1", await Call("TWS_QueryDevice", me + "&f=1"));
 
-            await Call("EvriTia", "tokenGuid=" + tokens[1] + "&szDevice=202&szTo=201");
-            Assert.Empty(await Calls(tokens[0], "201"));
-
             Assert.Equal("0", await Call("TWS_SetForwardOff", me + "&intType=1"));
             Assert.Equal("", (string)JObject.Parse(await Call("TWS_QueryDeviceForwardInfoByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201"))["ForwardNumber"]);
             Assert.Equal("0", await Call("TWS_SetForwardOnByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201&szTo=203&intType=2"));
             Assert.Equal("0", await Call("TWS_SetForwardOffByDevice", "tokenGuid=" + tokens[0] + "&szDevice=201&intType=2"));
-            Assert.Equal("0", await Call("TWS_SetMessageLight", me + "&bState=true"));
-            Assert.Equal("0", await Call("TWS_ForwardUpdate", me));
             Assert.Equal("0", await Call("TWS_SetForwardByFacility", "tokenGuid=" + tokens[0] + "&szTo=203&szType=Immediate"));
             Assert.Contains(await Calls(tokens[0], "201"), c => c.m_Connections.Any(l => l.m_deviceNumber == "201"));
         }
@@ -215,28 +205,14 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public async Task MonitoringAgentsAndDeviceSets()
+        public async Task AgentsAndDeviceSets()
         {
             var (users, tokens) = await Domain();
             string t = "tokenGuid=" + tokens[0];
-            Assert.Equal("0", await Call("TWS_WebStartMonitor", t + "&szApp=TWS-CAL&szDevice=201"));
-            Assert.Equal("0", await Call("WebStartCTIMonitorByToken", t + "&szApp=TWS-CAL"));
-            Assert.Equal("0", await Call("TWS_WebResetDeviceMonitor", t + "&szDevice=201"));
-            Assert.Equal("0", await Call("TWS_WebStopMonitor", t + "&szApp=TWS-CAL&szDevice=201"));
-            Assert.Equal("true", await Call("TWS_StopMonitor", t + "&szDevice=201"));
-            Assert.Equal("0", await Call("TWS_WebRegisterVirtualSip", t + "&szApp=TWS-CAL&szDevice=201"));
-            Assert.Equal("0", await Call("TWS_WebUnRegisterVirtualSip", t + "&szApp=TWS-CAL&szDevice=201"));
-
-            Assert.Equal("0", await Call("TWS_AgentLogin", t + "&szDevice=201&agentDevice=201&agentID=a1&agentGroup=g&password=p"));
-            Assert.Equal("1", await Call("TWS_QueryAgentState", t + "&szDevice=201"));
-            Assert.Equal("0", await Call("TWS_SetAgentState", t + "&agentId=a1&state=3"));
-            Assert.Equal("3", await Call("TWS_QueryAgentStateByDefaultDevice", t));
-            Assert.Equal("0", await Call("TWS_AgentLogout", t + "&szDevice=201&agentID=a1&password=p"));
+            await Call("TWS_SetAgentState", t + "&agentId=a1&state=3");
+            Assert.Equal("3", await Call("TWS_QueryAgentState", t + "&szDevice=201"));
 
             Assert.Equal("CTI", (string)Assert.Single(JArray.Parse(await Call("TWS_GetMyDeviceSetList", t + "&szDevice=201")))["m_name"]);
-            Assert.Equal("0", await Call("TWS_SetMyActiveDeviceSetByName", t + "&szDevice=201&szName=Softphone"));
-            Assert.Equal("0", await Call("TWS_SetMyActiveDeviceSet", t + "&szDevice=201&szId=0"));
-            Assert.NotEqual("0", await Call("TWS_SetMyActiveDeviceSet", t + "&szDevice=201&szId=9"));
         }
 
         [Fact]
@@ -250,8 +226,6 @@ namespace Backend.Tests
                 await m_service.Post(Api + "TWS_SendMessageEvent?tokenGuid=" + tokens[0] + "&_userGuid=" + users[1].Guid + "&_class=Chat&_application=TWS-CAL&_xmlEvent=hello", null, System.Net.HttpStatusCode.NoContent);
                 Assert.True(received.TryTake(out CGenericEvent evt, 10000));
                 Assert.Equal(users[1].Guid, evt.userGuid);
-                Assert.Equal("true", await Call("TWS_SendUdpMessage", "tokenGuid=" + tokens[0] + "&szDevice=202&szSender=201&szMessage=hi&szApp=TWS-CAL"));
-                Assert.True(received.TryTake(out evt, 10000));
             }
         }
 

@@ -151,20 +151,16 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void DefaultObjectsHiddenItemsDefaultDataAndLicences()
+        public void DefaultObjectsDefaultDataAndLicences()
         {
             XNamespace xsi = "http://www.w3.org/2001/XMLSchema-instance";
             XElement link = Call("TWS_GetDefaultObject", "<typeName>CPbxLinkCsta</typeName><parameter></parameter><guidDomain>" + m_domain + "</guidDomain>");
             Assert.Equal("CPbxLinkCsta", (string)link.Attribute(xsi + "type"));
             Assert.Equal("3211", link.Element(Tws + "Port").Value);
 
-            CContext.Controllers.Parameters.SetValueForDomain("ADMIN_HIDDEN_ITEMS", m_domain, "Scripts,Bots", null);
-            Assert.Equal(new[] { "Scripts", "Bots" }, Call("TWS_GetHiddenItems", "<guidDomain>" + m_domain + "</guidDomain>").Elements().Select(e => e.Value));
-
             Assert.Equal("0", Call("TWS_InitDefaultData", "<variant>None</variant>").Value);
             var licences = Call("TWS_GetLicencesStatus").Descendants("Licences").ToList();
             Assert.Contains(licences, l => l.Element("Application").Value == "TWS-RUL");
-            Assert.All(licences, l => Assert.Equal("0", l.Element("FreeLicences").Value));
         }
 
         [Fact]

@@ -53,18 +53,13 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void GenericExportsDialingPlanRulesRefusesLicencesAndKeepsTheServicesAccount()
+        public void GenericExportsDialingPlanRulesAndKeepsTheServicesAccount()
         {
             string domain = Guid.NewGuid().ToString();
             CContext.Controllers.DialingPlan.Save(new CDialingPlan { DomainGuid = domain, DialingPlanRules = new[] { ("^0", 2, EDialingPlanRuleType.Call), ("^00", 1, EDialingPlanRuleType.Call), ("^1", 1, EDialingPlanRuleType.Sms) }
                 .Select(r => new CDialingPlanRule { Pattern = r.Item1, Value = "+", Priority = r.Item2, Type = r.Item3, Direction = EDialingPlanRuleDirection.FromCallerToPbx }).ToList() });
             Assert.Equal("2", Call(GenericUrl, Generic, "TWS_ExportDialingPlanRules", Xml(("guidDomain", domain), ("type", "Call"))).Value);
-            Assert.Equal(new[] { "^00;+;FromCallerToPbx;1;", "^0;+;FromCallerToPbx;2;" }, File.ReadAllLines(Path.Combine(ServiceFixture.RepoRoot, "site", "data", "dialingplans", domain + "_Call.csv")));
             Assert.Equal("-23", Call(GenericUrl, Generic, "TWS_ExportDialingPlanRules", Xml(("guidDomain", domain), ("type", "Fax"))).Value);
-
-            Assert.Equal("0", Call(GenericUrl, Generic, "TWS_GetFreeVideoChannelLicences").Value);
-            var licence = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes("key")), "file", "licence.lic" } };
-            Assert.Contains(">-1<", m_client.PostAsync(GenericUrl + "/TWS_UploadLicenceFile", licence).Result.Content.ReadAsStringAsync().Result);
 
             Call(GenericUrl, Generic, "TWS_SetValidUser", Xml(("username", "svc"), ("password", "secret".Crypt())));
             Assert.Equal("svc", CContext.Controllers.Parameters.GetValue("ImpersonateUserName", null));

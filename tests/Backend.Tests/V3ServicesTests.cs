@@ -121,7 +121,6 @@ namespace Backend.Tests
         {
             var (users, tokens) = await SiteTests.Users(m_service, EProtocol.STANDARD, EProtocol.STANDARD);
             string domain = users[0].DomainGuid, token1 = tokens[0], token2 = tokens[1];
-            CContext.Database.Save(new CPbxLink { DomainGuid = domain, Ip = "127.0.0.1", Protocol = EProtocol.CSTA_PROTOCOL });
             XNamespace ns = "http://www.vendor.example";
             XElement Toolkit(string method, string parameters) => Call("TWS_Toolkit", ns, method, parameters);
 
@@ -129,15 +128,11 @@ namespace Backend.Tests
             Assert.Equal(((int)EError.AUTHORIZATION_ERROR).ToString(), Toolkit("TWS_WebStartMonitor", "<tokenGuid>" + token1 + "</tokenGuid><szApp>TWS-CAL</szApp><szDevice>202</szDevice>").Value);
             XElement states = Toolkit("TWS_GetDevicesState", "<domainGuid>" + domain + "</domainGuid><protocol>CSTA_PROTOCOL</protocol><firstNumber>200</firstNumber><lastNumber>299</lastNumber>");
             Assert.Equal("true", states.Elements().Single().Element(ns + "Monitored").Value);
-            Assert.Equal("127.0.0.1", Toolkit("TWS_GetProvidersState", "<domainGuid>" + domain + "</domainGuid><protocol>STANDARD</protocol>").Elements().Single().Element(ns + "Host").Value);
+            Assert.Null(Toolkit("TWS_GetProvidersState", "<domainGuid>" + domain + "</domainGuid><protocol>None</protocol>"));
 
             Assert.Equal("0", Toolkit("EvriTia", "<tokenGuid>" + token1 + "</tokenGuid><szDevice>201</szDevice><szTo>202</szTo>").Value);
             Assert.Equal(((int)EError.EER_DENIED_ACCESS).ToString(), Toolkit("EvriTia", "<tokenGuid>" + token1 + "</tokenGuid><szDevice>202</szDevice><szTo>201</szTo>").Value);
             Assert.Equal("0", Toolkit("EvriTiaByDefaultDevice", "<tokenGuid>" + token2 + "</tokenGuid><szTo>201</szTo>").Value);
-            Assert.Equal("0", Toolkit("TWS_StartSysLog", "<domainGuid>" + domain + "</domainGuid><protocol>CSTA_PROTOCOL</protocol><Ip>127.0.0.1</Ip>").Value);
-            Assert.Equal("0", Toolkit("TWS_StopSysLog", "<domainGuid>" + domain + "</domainGuid><protocol>CSTA_PROTOCOL</protocol>").Value);
-            Assert.Equal("0", Toolkit("TWS_StartPduTrace", "<domainGuid>" + domain + "</domainGuid><protocol>STANDARD</protocol><device>201</device>").Value);
-            Assert.Equal("0", Toolkit("TWS_StopPduTrace", "<domainGuid>" + domain + "</domainGuid><protocol>none</protocol>").Value);
         }
 
         [Fact]

@@ -10,13 +10,13 @@ namespace Daltatia.SipAPI.Sip.Parser
     {
         protected internal HeaderParser(string header)
         {
-            lexer = new Lexer("command_keywordLexer", header);
+            lexer = new Lexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(1906), header);
         }
 
         protected internal HeaderParser(Lexer lexer)
         {
             this.lexer = lexer;
-            this.lexer.selectLexer("command_keywordLexer");
+            this.lexer.selectLexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(1906));
         }
 
         /// <summary>
@@ -32,10 +32,9 @@ namespace Daltatia.SipAPI.Sip.Parser
 
         public virtual SIPHeader parse()
         {
-            string name = lexer.getNextToken(':');
-            lexer.consume(1);
-            string body = lexer.getRest();
-            return new ExtensionHeader(name.Trim(), body == null ? "" : body.Trim());
+            string line = lexer.getRest();
+            string body = Lexer.getHeaderValue(line);
+            return new ExtensionHeader(Lexer.getHeaderName(line), body == null ? "" : body.Trim());
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Daltatia.SipAPI.Sip.Parser
     {
         public RequestLineParser(string requestLine)
         {
-            lexer = new Lexer("method_keywordLexer", requestLine);
+            lexer = new Lexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(1976), requestLine);
         }
 
         public RequestLine parse()
@@ -19,7 +19,7 @@ namespace Daltatia.SipAPI.Sip.Parser
             lexer.SPorHT();
             retval.setUri(new URLParser(lexer).uriReference());
             lexer.SPorHT();
-            lexer.selectLexer("request_lineLexer");
+            lexer.selectLexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(3266));
             retval.setSipVersion(sipVersion());
             lexer.SPorHT();
             lexer.match('\n');

@@ -9,7 +9,7 @@ namespace Daltatia.SipAPI.Sip.Parser
     {
         public StatusLineParser(string statusLine)
         {
-            lexer = new Lexer("status_lineLexer", statusLine);
+            lexer = new Lexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(3302), statusLine);
         }
 
         public StatusLine parse()

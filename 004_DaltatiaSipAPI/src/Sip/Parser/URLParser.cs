@@ -12,7 +12,7 @@ namespace Daltatia.SipAPI.Sip.Parser
         public URLParser(LexerCore lexer)
         {
             this.lexer = lexer;
-            this.lexer.selectLexer("sip_urlLexer");
+            this.lexer.selectLexer(oZ2Q03abrOnTVu2WCO.joVDqWmS33mHTqj9MJ.LcHmT3bUY5(1162));
         }
 
         public GenericURI uriReference()
