@@ -80,8 +80,7 @@ namespace Backend.Tests
                 UserInfos = new CUserInfos { Username = name, Password = password, Enabled = true },
                 Devices = new List<CDevice> { new CDevice { Number = "201" } }
             };
-            var admin = new AdminServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
-                new EndpointAddress("http://localhost:" + CContext.Ports[EPortsName.Admin.ToString()] + "/tws/tws_adminwebsvc/tws_adminwebsvc.svc"));
+            var admin = new AdminServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, SiteTests.Address("/tws/tws_adminwebsvc/tws_adminwebsvc.svc", EPortsName.Admin));
             return admin.TWS_SaveUser(user);
         }
 

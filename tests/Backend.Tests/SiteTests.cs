@@ -25,7 +25,7 @@ namespace Backend.Tests
 
         public SiteTests(ServiceFixture service) { m_service = service; }
 
-        static EndpointAddress Address(string path) => new EndpointAddress("http://localhost:" + CContext.Ports[EPortsName._TWS_WCFUSER.ToString()] + path);
+        internal static EndpointAddress Address(string path, EPortsName port = EPortsName._TWS_WCFUSER) => new EndpointAddress("http://localhost:" + CContext.Ports[port.ToString()] + path);
 
         static ToolkitWebSvcClient Toolkit() => new ToolkitWebSvcClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, Address("/tws/tws_toolkitwebsvc/tws_toolkitwebsvc.svc"));
 

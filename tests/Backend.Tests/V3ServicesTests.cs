@@ -146,8 +146,7 @@ namespace Backend.Tests
             CContext.Database.Save(new CContactsList { OwnerGuid = ServiceFixture.NewUser().Guid, DomainGuid = user.DomainGuid, Name = "Others" });
 
             // BelmeRa on its own port, then through RalmeVik on _TWS_WCFUSER: the site's host answers both
-            var belmeRa = new UserServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
-                new EndpointAddress("http://localhost:" + CContext.Ports[EPortsName.BelmeRa.ToString()] + "/tws/belmera/belmera.svc"));
+            var belmeRa = new UserServiceClient(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, SiteTests.Address("/tws/belmera/belmera.svc", EPortsName.BelmeRa));
             Assert.Equal(user.Guid, belmeRa.TWS_GetMyProfile(token).User.Guid);
             XElement profile = Call("RalmeVikWebSvc", Tempuri, "TWS_GetUserProfileByToken", "<guidToken>" + token + "</guidToken>");
             Assert.Equal(user.UserInfos.Username, profile.Element(Tempuri + "User").Element(Tempuri + "Username").Value);
