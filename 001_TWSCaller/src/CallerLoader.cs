@@ -201,7 +201,12 @@ namespace TWS_Caller
             CLogger.Info("TWS closed by other !");
             // A forced close skips the confirmation and passes Caller as the sender so that window
             // is not closed twice.
-            close(Caller);
+            Application.Current.ExecOnUiThread(() =>
+            {
+                if (Caller != null)
+                    Caller.Closing -= caller_Closing;
+                close(Caller);
+            });
         }
 
         /// <summary>
