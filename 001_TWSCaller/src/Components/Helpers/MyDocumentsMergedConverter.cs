@@ -33,12 +33,11 @@ namespace TWS_Caller.Components.Helpers
                         if (res.LastOrDefault() is CDocumentExt)
                         {
                             CDocumentExt lastRes = res.LastOrDefault() as CDocumentExt;
-                            // A document is kept only when contact, direction and success all
-                            // differ from the last kept one; a match on any one of the three drops
-                            // it.
+                            // A document is kept when contact, direction or success differs
+                            // from the last kept one; it is dropped only when all three match.
                             if ((lastRes.Contact.Guid != doc.Contact.Guid)
-                            && (lastRes.Document.Call.IncomingCall != doc.Document.Call.IncomingCall)
-                            && (lastRes.Document.Call.Success != doc.Document.Call.Success))
+                            || (lastRes.Document.Call.IncomingCall != doc.Document.Call.IncomingCall)
+                            || (lastRes.Document.Call.Success != doc.Document.Call.Success))
                             {
                                 res.Add(doc);
                             }
