@@ -555,7 +555,7 @@ namespace ObbeLia
       // user rows, which carry an empty GroupGuid.
       for (int i = 0; i < arrayOfGroups.Length; i++)
       {
-        var testResult            = getRawData(timeStart, timeEnd, users, callType, userType, contactGuid);
+        var testResult            = getRawData(timeStart, timeEnd, string.Join(CConstantValues.SPLIT_STR, CContext.Controllers.Admin.GetUsersGuidsByGroup(arrayOfGroups[i])), callType, userType, contactGuid);
         fillLocalTable(this.m_databaseFileFullPath, this.m_localTableName, testResult, arrayOfGroups[i], file_exist);
         if(file_exist == false)
         {
@@ -631,14 +631,14 @@ namespace ObbeLia
               if(groupBy.IndexOf("CallDayOfWeek") >= 0)
               {
                 // CallDayOfWeek is tested before CallDay because "CallDay" is also found inside
-                // "CallDayOfWeek". Only one of day of week, day and hour is read per row.
+                // "CallDayOfWeek". Only one of day of week and day is read per row.
                 cs.CallDayOfWeek        = Convert.ToInt32(reader["CallDayOfWeek"]);
               }
               else if(groupBy.IndexOf("CallDay") >= 0)
               {
                 cs.CallDay              = Convert.ToInt32(reader["CallDay"]);
               }
-              else if(groupBy.IndexOf("CallHour") >= 0)
+              if(groupBy.IndexOf("CallHour") >= 0)
               {
                 cs.CallHour             = Convert.ToInt32(reader["CallHour"]);
               }
@@ -957,7 +957,7 @@ namespace ObbeLia
 
         foreach (string user in arrayOfUsers)
         {
-          cs                    = new CUsersData(user, getStats(timeStart, timeEnd, usersGuid, groupsGuid, callType, userType, contactGuid, groupBy));
+          cs                    = new CUsersData(user, getStats(timeStart, timeEnd, user, groupsGuid, callType, userType, contactGuid, groupBy));
           results.Add(cs);
         }
       }
