@@ -80,7 +80,7 @@ namespace Daltatia.SipAPI.Sip.Header
 
         /// <summary>
         /// Parts are written in a fixed order: state, reason, expires, retry-after, then the other
-        /// parameters. The reason code is written bare after the ';'.
+        /// parameters. The reason code is written as the reason parameter after the ';'.
         /// </summary>
         protected internal override string encodeBody()
         { 
@@ -89,7 +89,7 @@ namespace Daltatia.SipAPI.Sip.Header
                 retval += state; 
             }
             if  (reasonCode != null) 
-                retval += Gen.SEMICOLON + reasonCode;
+                retval += Gen.SEMICOLON + "reason" + Gen.EQUALS + reasonCode;
             // -1 marks expires as absent. The setters reject values below 1, so -1 can never be
             // set through them.
             if  (expires != -1)
