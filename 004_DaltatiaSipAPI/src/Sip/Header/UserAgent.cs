@@ -29,7 +29,8 @@ namespace Daltatia.SipAPI.Sip.Header
 		{
 			var encoding = new StringBuilder();
 			var iter = productTokens.GetEnumerator();
-			iter.MoveNext();
+			if (!iter.MoveNext())
+				return encoding.ToString();
 		    while (iter.Current != null)
 		    {
 		        encoding.Append((string) iter.Current);
