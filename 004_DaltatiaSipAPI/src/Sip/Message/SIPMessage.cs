@@ -29,8 +29,7 @@ namespace Daltatia.SipAPI.Sip.Message
         protected ContentLength contentLength;
         protected MaxForwards maxForwards;
         /// <summary>
-        /// At most one of these three body fields is set by the setters, except setContent, which
-        /// leaves the others unchanged.
+        /// At most one of these three body fields is set by the setters.
         /// </summary>
         private string messageContent;
         private byte[] messageContentBytes;
@@ -410,7 +409,7 @@ namespace Daltatia.SipAPI.Sip.Message
             {
                 // This is the first header of this type.
                 // Add it to the hash table.
-                nameTable.Add(header.getName().ToLower(), sipHeader);
+                nameTable[header.getName().ToLower()] = sipHeader;
                 headers.Add(sipHeader);
             }
             else if (sipHeader is SIPHeaderList)
@@ -671,13 +670,13 @@ namespace Daltatia.SipAPI.Sip.Message
 
 
 
-            // The key is hex-encoded from its UTF-8 bytes. Values shorter than 32 characters are
-            // returned whole, and longer ones are cut down from the end.
-            string hashValue = Utils.toHexString(Encoding.UTF8.GetBytes(retval.ToString().ToLower()));
+            // The key is hashed from its UTF-8 bytes and the digest is hex-encoded. Values shorter
+            // than 32 characters are returned whole, and longer ones keep their last 32 characters.
+            string hashValue = Utils.toHexString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(retval.ToString().ToLower())));
             if (hashValue.Length < 32)
                 return hashValue;
             else
-                return hashValue.Substring(hashValue.Length - 32, (hashValue.Length - 1) - (hashValue.Length - 32));
+                return hashValue.Substring(hashValue.Length - 32);
         }
 
         /// <summary>
@@ -1168,10 +1167,9 @@ namespace Daltatia.SipAPI.Sip.Message
 
             try
             {
-                // Content-Length is set to the number of UTF-16 characters here. For non-ASCII
-                // text this differs from the UTF-8 byte count that setMessageContent(String) uses,
-                // for example "é" counts as 1 here and as 2 bytes in UTF-8.
-                contentLength.setContentLength(messageContent.Length);
+                // Content-Length is set to the number of UTF-8 bytes here, the same count that
+                // setMessageContent(String) uses, for example "é" counts as 2.
+                contentLength.setContentLength(Encoding.UTF8.GetBytes(messageContent).Length);
             }
             catch (Exception ex)
             {
@@ -1191,8 +1189,9 @@ namespace Daltatia.SipAPI.Sip.Message
                 throw new System.ArgumentNullException("the content is null");
             }
             // Only the field matching the content's type is set, and the other two body fields
-            // keep whatever they held before.
+            // are cleared.
             setHeader(contentTypeHeader);
+            messageContent = null; messageContentBytes = null; messageContentObject = null;
             if (content is String)
             {
                 messageContent = (String)content;
@@ -1211,7 +1210,7 @@ namespace Daltatia.SipAPI.Sip.Message
                 int clen = -1;
                 if (content is String)
                 {
-                    clen = ((string)content).Length;
+                    clen = getRawContent().Length;
                 }
                 else if (content is byte[])
                 {
@@ -1219,9 +1218,9 @@ namespace Daltatia.SipAPI.Sip.Message
                 }
                 else
                 {
-                    // For object bodies, the length is the character count of ToString, the same
-                    // text that encode writes.
-                    clen = content.ToString().Length;
+                    // For object bodies, the length is the byte count of ToString in the
+                    // Content-Type charset, the same bytes that encode writes.
+                    clen = getRawContent().Length;
                 }
 
                 if (clen != -1)
