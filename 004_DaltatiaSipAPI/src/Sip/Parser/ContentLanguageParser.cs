@@ -51,7 +51,7 @@ namespace Daltatia.SipAPI.Sip.Parser
 					this.lexer.match(TokenTypes.ID);
 					Token token = lexer.getNextToken();
 					// The CultureInfo constructor throws CultureNotFoundException for a tag it
-					// does not know, and that exception is not caught here, so it is not turned
+					// does not know; that exception is caught below and turned
 					// into a parse exception.
 					contentLanguage.setContentLanguage(new System.Globalization.CultureInfo(token.getTokenValue()));
 					this.lexer.SPorHT();
@@ -74,6 +74,10 @@ namespace Daltatia.SipAPI.Sip.Parser
 
 			}
 			catch (ParseException ex)
+			{
+				throw this.createParseException(ex.Message);
+			}
+			catch (System.Globalization.CultureNotFoundException ex)
 			{
 				throw this.createParseException(ex.Message);
 			}
