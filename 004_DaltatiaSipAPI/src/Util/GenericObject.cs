@@ -270,9 +270,8 @@ namespace Daltatia.SipAPI.Util {
         }
         
         public override bool Equals(Object that) {
-            // Every GenericObject compares equal to any object unless a subclass overrides this
-            // method.
-            return true;
+            // GenericObject compares by reference unless a subclass overrides this method.
+            return base.Equals(that);
         }
 
         public override int GetHashCode() {
