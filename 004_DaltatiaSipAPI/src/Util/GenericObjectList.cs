@@ -476,8 +476,8 @@ namespace Daltatia.SipAPI.Util {
          * @since v1.0
          */
         public override bool Equals(Object other) {
-            // Lists of different runtime types are never equal. A null argument throws.
-            if (!GetType().Equals(other.GetType())) {
+            // Lists of different runtime types are never equal, and neither is a null argument.
+            if (other == null || !GetType().Equals(other.GetType())) {
                 return false;
             }
 
