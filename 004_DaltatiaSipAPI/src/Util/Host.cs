@@ -97,13 +97,13 @@ namespace Daltatia.SipAPI.Util {
          * @return true if this host equals the other host.
          */
         public override bool Equals(Object obj) {
-            if (!GetType().Equals(obj.GetType())) {
+            if (obj == null || !GetType().Equals(obj.GetType())) {
                 return false;
             }
 
             // The comparison is ordinal and case-sensitive on the stored text. Setters that
             // lowercase the name make comparisons of DNS names consistent.
-            return ((Host)obj).hostname.Equals(hostname);
+            return String.Equals(((Host)obj).hostname, hostname);
         }
 
         /** Return hash code function.
