@@ -56,7 +56,7 @@ namespace Daltatia.SipAPI.Util {
          * @since v1.0
          */
         public override bool Equals(Object other) {
-            if (!GetType().Equals(other.GetType())) {
+            if (other == null || !GetType().Equals(other.GetType())) {
                 return false;
             }
 
@@ -80,7 +80,7 @@ namespace Daltatia.SipAPI.Util {
          *
          */
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return port.GetHashCode();
         }
 
         /**
