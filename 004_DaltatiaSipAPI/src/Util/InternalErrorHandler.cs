@@ -13,15 +13,17 @@ namespace Daltatia.SipAPI.Util {
          * @since v1.0
          */
         public static void handleException(Exception ex) {
+            String text = ex.ToString();
+            String trace = ex.StackTrace;
             try {
                 // The exception is rethrown so it can be caught. The stack trace printed
-                // afterwards is taken from the caught exception.
+                // afterwards is the one recorded before the rethrow.
                 throw ex;
             } catch (Exception e) {
-                Console.Error.WriteLine("!" + e);
+                Console.Error.WriteLine("!" + text);
                 Console.Error.WriteLine("ERROR! please email support@sipparser.example: " + ex.Message);
                 Console.Error.WriteLine("STACK: ");
-                Console.Error.WriteLine(e.StackTrace);
+                Console.Error.WriteLine(trace);
                 // Every platform except Windows CE exits the process with code 0. Callers that
                 // check for a null return only reach that code on Windows CE.
                 if (Environment.OSVersion.Platform != PlatformID.WinCE)
@@ -37,9 +39,10 @@ namespace Daltatia.SipAPI.Util {
         public static void handleException(String emsg) {
             try {
                 // A new exception is thrown only to get a stack trace for the message. The message
-                // itself is never printed.
+                // itself is printed before the stack trace.
                 throw new Exception(emsg);
             } catch (Exception e) {
+                Console.Error.WriteLine(e.Message);
                 Console.Error.WriteLine(e.StackTrace);
                 if (Environment.OSVersion.Platform != PlatformID.WinCE)
                     Environment.Exit(0);
