@@ -373,7 +373,7 @@ namespace QuabeNor.Alerter
                 FontSize = 16,
                 FontFamily = XamlTools.GetResource<FontFamily>("FontLight"),
                 Margin = new Thickness(10, 0, 10, 0),
-                NavigateUri = !string.IsNullOrWhiteSpace(alerterContent.Action) && Uri.IsWellFormedUriString(alerterContent.Action, UriKind.RelativeOrAbsolute) ? new Uri(alerterContent.Action) : null
+                NavigateUri = !string.IsNullOrWhiteSpace(alerterContent.Action) && Uri.IsWellFormedUriString(alerterContent.Action, UriKind.RelativeOrAbsolute) ? new Uri(alerterContent.Action, UriKind.RelativeOrAbsolute) : null
             };
 
             if (alerterContent.IsAcceptReturn)
@@ -546,7 +546,7 @@ namespace QuabeNor.Alerter
                             var queryStringIndex = url.IndexOf("?");
 
                             if (!bValid && queryStringIndex > 0 && url.Length > queryStringIndex + 1)
-                                url = url.Substring(0, queryStringIndex + 1) + WebUtility.UrlEncode(url.Substring(queryStringIndex + 1));
+                                url = url.Substring(0, queryStringIndex + 1) + string.Join("&", url.Substring(queryStringIndex + 1).Split('&').Select(s => string.Join("=", s.Split('=').Select(v => WebUtility.UrlEncode(v)))));
 
                             bValid = Uri.IsWellFormedUriString(url, UriKind.Absolute);
                             CLogger.Info("after replace URL=" + url + " / IsWellFormed=" + bValid);
@@ -562,7 +562,7 @@ namespace QuabeNor.Alerter
                                 frameworkElement = new MyHyperlinkButton();
                                 (frameworkElement as MyHyperlinkButton).Text = title;
                                 (frameworkElement as MyHyperlinkButton).Tag = exe;
-                                (frameworkElement as MyHyperlinkButton).NavigateUri = url != null && Uri.IsWellFormedUriString(url, UriKind.RelativeOrAbsolute) ? new Uri(url) : null;
+                                (frameworkElement as MyHyperlinkButton).NavigateUri = url != null && Uri.IsWellFormedUriString(url, UriKind.RelativeOrAbsolute) ? new Uri(url, UriKind.RelativeOrAbsolute) : null;
                                 (frameworkElement as MyHyperlinkButton).Click += alerterButton_Click;
                                 (frameworkElement as MyHyperlinkButton).FontSize = 12;
                                 (frameworkElement as MyHyperlinkButton).FontWeight = isBold ? FontWeights.Bold : FontWeights.Normal;
