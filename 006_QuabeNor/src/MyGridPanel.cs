@@ -19,6 +19,7 @@ namespace QuabeNor
         /// </summary>
         private void MyGridPanel_Loaded(object sender, RoutedEventArgs e)
         {
+            ColumnDefinitions.Clear();
             for (int i = 0; i < Children.Count; i++)
             {
                 ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1.0, GridUnitType.Star) });
