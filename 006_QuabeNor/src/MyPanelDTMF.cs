@@ -26,6 +26,7 @@ namespace QuabeNor
         #region Fields
 
         private MyTextBox _myTextBox;
+        private Window _hostWindow;
 
         #endregion Fields
 
@@ -68,11 +69,18 @@ namespace QuabeNor
             Window w = Window.GetWindow(this);
             w.SizeToContent = SizeToContent.WidthAndHeight;
             w.KeyUp += MyPanelDTMF_KeyUp;
+            _hostWindow = w;
             w.Background = new SolidColorBrush(Colors.Transparent); ;
         }
 
         private void myPanelDTMF_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (_hostWindow != null)
+            {
+                _hostWindow.KeyUp -= MyPanelDTMF_KeyUp;
+                _hostWindow = null;
+            }
+
             //clear textbox
             if (_myTextBox != null)
             {
