@@ -42,7 +42,7 @@ namespace QuabeRex
             {
                 // If deserialization throws, the default instance built above is returned, so
                 // callers never see an exception, only defaults.
-                nEnableSoftphoneParams = JsonConvert.DeserializeObject<CEnableSoftphoneParams>(json);
+                nEnableSoftphoneParams = JsonConvert.DeserializeObject<CEnableSoftphoneParams>(json) ?? nEnableSoftphoneParams;
             }
             catch (Exception ex)
             {
