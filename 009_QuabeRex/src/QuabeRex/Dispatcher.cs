@@ -45,11 +45,23 @@ namespace QuabeRex
 
             var tcs = new TaskCompletionSource<bool>();
 
+            var done = new ManualResetEventSlim(false);
+            Exception error = null;
+
             var actionWrapper = new Action(() =>
             {
-                wait.Reset();
-                action?.Invoke();
-                wait.Set();
+                try
+                {
+                    action?.Invoke();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
+                    done.Set();
+                }
             });
 
             actionQueue.Enqueue(actionWrapper);
@@ -57,9 +69,13 @@ namespace QuabeRex
 
             // Blocks the caller until the wrapper has run, so Invoke finishes only after the
             // action has completed on the dispatcher thread.
-            wait.WaitOne();
+            done.Wait();
+            done.Dispose();
 
-            tcs.SetResult(true);
+            if (error != null)
+                tcs.SetException(error);
+            else
+                tcs.SetResult(true);
 
             await tcs.Task;
         }
