@@ -281,7 +281,7 @@ namespace QuabeRex
 
                 MyCall call = new MyCall(this, resaid);
 
-                pjsip.CallOpParam op = new pjsip.CallOpParam();
+                pjsip.CallOpParam op = new pjsip.CallOpParam(true);
                 string uniqueSipUri = getSipUri(number);
 
                 SoftphoneManager.dispatcher.Invoke(() =>
