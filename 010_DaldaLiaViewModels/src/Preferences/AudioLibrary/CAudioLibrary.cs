@@ -350,7 +350,11 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                     // ToList forces the lazy Select to run, so each IsOnline flag is really set to
                     // false.
                     _mySoundsList.Select(ann => { ann.IsOnline = false; return ann; }).ToList();
-                    _mySoundsList.FirstOrDefault(ann => ann.Guid == selectedVoiceMailMediaGuid).IsOnline = true;
+                    var selectedSound = _mySoundsList.FirstOrDefault(ann => ann.Guid == selectedVoiceMailMediaGuid);
+                    if (selectedSound != null)
+                    {
+                        selectedSound.IsOnline = true;
+                    }
                 }
 
                 //Add new
@@ -362,7 +366,11 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                 {
                     _myAnnouncementList.Remove(_myAnnouncementList.FirstOrDefault(ann => ann.MediaReferenceGuid == _selectedVoiceMailMediaGuid));
                     _myAnnouncementList.Select(ann => { ann.IsOnline = false; return ann; }).ToList();
-                    _myAnnouncementList.FirstOrDefault(ann => ann.Guid == selectedVoiceMailMediaGuid).IsOnline = true;
+                    var selectedAnnouncement = _myAnnouncementList.FirstOrDefault(ann => ann.Guid == selectedVoiceMailMediaGuid);
+                    if (selectedAnnouncement != null)
+                    {
+                        selectedAnnouncement.IsOnline = true;
+                    }
                 }
 
                 //Add new
@@ -370,7 +378,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                 RaisePropertyChanged("MyAnnouncementList");
 
                 //Set Guid after beeing modified
-                if (_selectedVoiceMailMediaGuid != null)
+                if (_selectedVoiceMailMediaGuid != selectedVoiceMailMediaGuid)
                 {
                     setSelectedVoiceMailMediaGuid(selectedVoiceMailMediaGuid);
                 }
@@ -392,7 +400,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
         {
             if (SelectedSpeakerDevice == null || !SpeakerDevices.Any(u => u.Guid == SelectedSpeakerDevice.Guid))
             {
-                SelectedSpeakerDevice = SpeakerDevices.First();
+                SelectedSpeakerDevice = SpeakerDevices.FirstOrDefault();
             }
             else
             {
@@ -503,6 +511,7 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
                         MySoundsList.ClearAndAddRange(voices);
                        
                         buildAnnouncementList();
+                        selectDefaultSoundAlerts();
                         // These lists are computed on read, so they are refreshed by name once the
                         // sounds have been replaced.
                         RaisePropertyChanged("MySoundsAlertList");
