@@ -15,15 +15,15 @@ namespace DranoNex
         public void ConnectToEventService(string ip)
         {
             TWS_Logger.ClTrace.WriteLine("CEvent->ConnectToEventService()");
-            _genericRecvEventProvider = new Telvirex.TWS.GenericClass.CGenericSocketClient("", new Telvirex.TWS.GenericClass.OnEventDelegate(this.OnEventDelegateMethod),
-                true, true, TWS_Constants.ESocketServerType.PROTOCOL_TYPE_TCP, null, 0);
-            _genericEvtSerializer = new Telvirex.TWS.GenericClass.CGenericEventSerializer();
             _userList = new Dictionary<string, CUserEvent>();
+            _genericEvtSerializer = new Telvirex.TWS.GenericClass.CGenericEventSerializer();
+            _genericRecvEventProvider = new Telvirex.TWS.GenericClass.CGenericSocketClient(ip, new Telvirex.TWS.GenericClass.OnEventDelegate(this.OnEventDelegateMethod),
+                true, true, TWS_Constants.ESocketServerType.PROTOCOL_TYPE_TCP, null, 0);
         }
 
         private void OnEventDelegateMethod(object eventMessage)
         {
-            lock (this)
+            lock (_userList)
             {
                 try
                 {
@@ -183,9 +183,14 @@ namespace DranoNex
             string user = word[1];
 
 
-            if (_userList.ContainsKey(user))
+            CUserEvent userEvent = null;
+            lock (_userList)
             {
-                var userEvent = (CUserEvent)_userList[user];
+                if (_userList.ContainsKey(user))
+                    userEvent = (CUserEvent)_userList[user];
+            }
+            if (userEvent != null)
+            {
 
 
                 var clientEvent = userEvent.AddClient(eventGuid);
