@@ -23,7 +23,7 @@ namespace DranoNex
                     Request.Content.ReadAsMultipartAsync(streamProvider).ContinueWith(async (tsk) => {
                             foreach (var content in streamProvider.Contents)
                             {
-                                switch (content.Headers.ContentType.MediaType)
+                                switch (content.Headers.ContentType?.MediaType)
                                 {
                                     case "text/plain":
                                         string st = content.ReadAsStringAsync().Result;
