@@ -147,6 +147,11 @@ namespace DranoNex
 
                 var gcController = CContext.Controllers.GroupCollab;
 
+                if (TWS_GetGroupCollab(guidToken, guidGroupCollab) == null)
+                {
+                    throw new Exception("not_authorized");
+                }
+
                 Task<CContact> trsk = gcController.AddParticipants(guidGroupCollab, participants);
                 trsk.Wait();
 
@@ -171,6 +176,10 @@ namespace DranoNex
                 }
 
                 var gcController = CContext.Controllers.GroupCollab;
+                if (TWS_GetGroupCollab(guidToken, guidGroupCollab) == null)
+                {
+                    throw new Exception("not_authorized");
+                }
                 var result = gcController.RemoveParticipants(guidGroupCollab, participants);
                 result.Wait();
                 return result.Result;
@@ -194,6 +203,10 @@ namespace DranoNex
                 }
 
                 var gcController = CContext.Controllers.GroupCollab;
+                if (TWS_GetGroupCollab(guidToken, guidGroupCollab) == null)
+                {
+                    throw new Exception("not_authorized");
+                }
                 gcController.Delete(guidGroupCollab);
                 
             }
