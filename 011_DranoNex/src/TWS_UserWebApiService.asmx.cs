@@ -303,7 +303,11 @@ namespace DranoNex
             var r = new CResult();
             try
             {
-                r = CContext.Controllers.Notifications.SendNotification(notification, includeOwner);
+                string userGuid = CContext.Controllers.Tokens.GetUserGuidByToken(guidToken);
+                if (!string.IsNullOrEmpty(userGuid))
+                {
+                    r = CContext.Controllers.Notifications.SendNotification(notification, includeOwner);
+                }
             }
             catch (Exception e)
             {
@@ -1067,7 +1071,12 @@ namespace DranoNex
             var r = new CResult();
             try
             {
-                r = CContext.Controllers.User.DeleteUserPresences( guidsUserPresences );
+                string userGuid = CContext.Controllers.Tokens.GetUserGuidByToken( guidToken );
+                if ( !string.IsNullOrEmpty( userGuid ) && guidsUserPresences != null )
+                {
+                    var ownGuids = ( CContext.Controllers.User.GetUserPresences( userGuid ) ?? new CUserPresence[0] ).Select( p => p.Guid ).ToList( );
+                    r = CContext.Controllers.User.DeleteUserPresences( guidsUserPresences.Where( g => ownGuids.Contains( g ) ).ToArray( ) );
+                }
             }
             catch ( Exception e )
             {
