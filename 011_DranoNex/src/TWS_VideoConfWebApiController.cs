@@ -41,12 +41,15 @@ namespace DranoNex
         {
             try
             {
-                var openRoom = roomList.FirstOrDefault(r => r.Name == room);
-                if(openRoom != null)
+                lock (roomList)
                 {
-                    if(openRoom.PeerIds.Any(s => s.Contains("TWS")))
+                    var openRoom = roomList.FirstOrDefault(r => r.Name == room);
+                    if(openRoom != null)
                     {
-                        return true;
+                        if(openRoom.PeerIds.Any(s => s.Contains("TWS")))
+                        {
+                            return true;
+                        }
                     }
                 }
             }
@@ -64,13 +67,16 @@ namespace DranoNex
         {
             try
             {
-                if (roomList.Find(r => r.Name == Room) == null)
+                lock (roomList)
                 {
-                    roomList.Add(new Room { Name = Room, PeerIds = new List<string> { PeerId } });
-                }
-                else if (!roomList.First(r => r.Name == Room).PeerIds.Contains(PeerId))
-                {
-                    roomList.First(r => r.Name == Room).PeerIds.Add(PeerId);
+                    if (roomList.Find(r => r.Name == Room) == null)
+                    {
+                        roomList.Add(new Room { Name = Room, PeerIds = new List<string> { PeerId } });
+                    }
+                    else if (!roomList.First(r => r.Name == Room).PeerIds.Contains(PeerId))
+                    {
+                        roomList.First(r => r.Name == Room).PeerIds.Add(PeerId);
+                    }
                 }
                 return "OK";
             }
@@ -88,10 +94,13 @@ namespace DranoNex
         {
             try
             {
-                if (roomList.Find(r => r.Name == Room) != null)
+                lock (roomList)
                 {
-                    roomList.First(r => r.Name == Room).PeerIds.RemoveAll(p => p == PeerId);
-                    roomList.First(r => r.Name == Room).PeerIds.RemoveAll(p => p == "TWSV5" + PeerId);
+                    if (roomList.Find(r => r.Name == Room) != null)
+                    {
+                        roomList.First(r => r.Name == Room).PeerIds.RemoveAll(p => p == PeerId);
+                        roomList.First(r => r.Name == Room).PeerIds.RemoveAll(p => p == "TWSV5" + PeerId);
+                    }
                 }
                 return "OK";
             }
