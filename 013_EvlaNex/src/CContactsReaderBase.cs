@@ -312,7 +312,7 @@ namespace EvlaNex {
                     value = applyFieldOptions(field, fieldMap, ref contactInfoType, true);
                     if (value.StartsWith("Label(") && value.EndsWith(")")) {
                         value = value.Substring(0, value.Length - 1);
-                        value = value.Substring(1);
+                        value = value.Substring("Label(".Length);
                         value = getFieldRawValue(value, fieldMap, currentContact);
                     }
                 }
