@@ -42,7 +42,10 @@ namespace Telvirex.TWS.GenericClass
                         genericConnexion.p_genericQueueSpeakers[0].m_needUpdate = false;
                         ClTrace.WriteLine("#Contact# updateQueueSpeakerInfo Renseigne le num de tel set en cours queue host/r : {0}/{1}", genericConnexion.m_deviceNumber, genericConnexion.p_genericQueueSpeakers[0].m_rawUserNumber);
                         CContact tmpContactSpeaker = (genericConnexion.p_genericSpeakers != null && genericConnexion.p_genericSpeakers.Length > 0) ? genericConnexion.p_genericSpeakers[0] : null;
-                        CContext.Controllers.Contacts.Resolve(ref tmpContactSpeaker, genericConnexion.p_genericSpeakers[0].m_publicUserNumber, genericConnexion.m_userGuid, genericConnexion.m_domainGuid);
+                        if (tmpContactSpeaker != null)
+                        {
+                            CContext.Controllers.Contacts.Resolve(ref tmpContactSpeaker, genericConnexion.p_genericSpeakers[0].m_publicUserNumber, genericConnexion.m_userGuid, genericConnexion.m_domainGuid);
+                        }
                         // A null PersonGuid after Resolve means no existing contact matched. A
                         // local contact is then built with a fresh guid that serves as both
                         // PersonGuid and Guid.
@@ -172,7 +175,7 @@ namespace Telvirex.TWS.GenericClass
                                 addr.RedList = "RedList";
                                 addr.Value = "Numéro masqué";
                                 addr.RawValue = "Numéro masqué";
-                                genericConnexion.p_genericSpeakers[0].m_publicUserNumber = "Numéro masqué";
+                                genericConnexion.p_genericLastRedirectedSpeaker.m_publicUserNumber = "Numéro masqué";
                             }
                             else
                             {
