@@ -22,7 +22,7 @@ namespace Telvirex.TWS.GenericClass
             if (call != null)
             {
                 call.Success = 1;
-                call.LastRedirectionDevice = docQueue.Call.Speakers.FirstOrDefault(x => x.DeviceType == 0).Phone;
+                call.LastRedirectionDevice = docQueue.Call.Speakers.FirstOrDefault(x => x.DeviceType == 0)?.Phone;
                 TWS_Logger.CLogger.Debug("update CCallHistory callhistory:{0} LastRedirectionDevice:{1}", call.Guid, call.LastRedirectionDevice);
                 TWS_Context.CContext.Database.Save(call);
             }
