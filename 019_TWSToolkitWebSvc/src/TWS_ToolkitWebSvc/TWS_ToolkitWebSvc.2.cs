@@ -151,6 +151,8 @@ namespace TWS_ToolkitWebSvc
                 szCalledId = TWS_ResolveNumber(szDevice, szTo);
 
             CLogger.Debug("DivertCallActive szCaller: " + szCalledId + " szTo: " + szTo + " agentNumber: " + szDevice);
+            if (activeMonitor == null)
+                return Convert.ToInt32(EError.EER_INTERNAL);
             var lRet = activeMonitor.DivertCallActive(szDevice, szCalledId);
             // The control thread is started only after the divert has been issued.
             StartControlThread(lDomain);
@@ -227,6 +229,8 @@ namespace TWS_ToolkitWebSvc
                 szCalledId = TWS_ResolveNumber(DeviceNumber, szTo);
 
             CLogger.Debug("DivertCallQueued szCaller: " + szCalledId + " szTo: " + szTo + " agentNumber: " + DeviceNumber);
+            if (activeMonitor == null)
+                return Convert.ToInt32(EError.EER_INTERNAL);
             var lRet = activeMonitor.DivertCallQueued(DeviceNumber, szCalledId);
             StartControlThread(lDomain);
             return (int)lRet;
@@ -346,7 +350,7 @@ namespace TWS_ToolkitWebSvc
             var lBackupMonitor = activeMonitor;
             // Contacts are looked up before the device context is switched, using the caller's
             // domain, so that the line types of both parties can be compared.
-            var lContacts = CContext.Controllers.Contacts.GetByPhoneNumber(szTo, currentContact.DomainGuid);
+            var lContacts = CContext.Controllers.Contacts.GetByPhoneNumber(szTo, currentContact != null ? currentContact.DomainGuid : PendingUserGuid);
 
             if (currentToken != null)
             {
@@ -447,7 +451,7 @@ namespace TWS_ToolkitWebSvc
             if (!InitContext(tokenGuid, true).Ok)
                 return Convert.ToInt32(EError.EER_NO_OPENED_CONNEXION);
             var lDevMonitor = activeMonitor;
-            var lContacts = CContext.Controllers.Contacts.GetByPhoneNumber(szTo, currentContact.DomainGuid);
+            var lContacts = CContext.Controllers.Contacts.GetByPhoneNumber(szTo, currentContact != null ? currentContact.DomainGuid : PendingUserGuid);
 
             // Same line-type test as TWS_InterceptCall. On a mismatch the target's context is
             // loaded, and szTo becomes the default device number, captured before the switch.
