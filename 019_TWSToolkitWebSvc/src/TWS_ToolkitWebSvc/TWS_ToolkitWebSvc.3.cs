@@ -31,7 +31,7 @@ namespace TWS_ToolkitWebSvc
                 CContact user = null;
                 if (!string.IsNullOrEmpty(username_or_email))
                 {
-                    if (Regex.IsMatch(username_or_email, "\\b[A-Z0-9._%+-]+@[A-Z0-9.-]+\\.[A-Z]{2,}\\b"))
+                    if (Regex.IsMatch(username_or_email, "\\b[A-Z0-9._%+-]+@[A-Z0-9.-]+\\.[A-Z]{2,}\\b", RegexOptions.IgnoreCase))
                     {
                         user = CContext.Controllers.Contacts.GetUserByEmail(username_or_email.ToLower());
                     }
