@@ -197,7 +197,7 @@ namespace TWS_ToolkitWebSvc
                 return (int) EError.BadParam;
             }
 
-            string destination = "";
+            string destination = TWS_GetBisNumber(tokenGuid, DeviceNumber);
             destination = NormalizeNumber(destination);
             return (int) activeMonitor.MakeCall(DeviceNumber, destination);
         }
