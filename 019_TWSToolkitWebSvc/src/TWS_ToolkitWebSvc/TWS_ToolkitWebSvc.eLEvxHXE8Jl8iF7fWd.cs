@@ -74,7 +74,8 @@ namespace TWS_ToolkitWebSvc
     {
       TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc Constructor");
 
-      bool gotLock = Monitor.TryEnter(InitLock, 1000);
+      bool gotLock = false;
+      Monitor.Enter(InitLock, ref gotLock);
 
       if (!gotLock)
       {
@@ -187,7 +188,8 @@ namespace TWS_ToolkitWebSvc
     {
       TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc Constructor");
 
-      bool gotLock = Monitor.TryEnter(InitLock, 1000);
+      bool gotLock = false;
+      Monitor.Enter(InitLock, ref gotLock);
 
       if (!gotLock)
       {
@@ -248,6 +250,12 @@ namespace TWS_ToolkitWebSvc
             AstMonitors = new CASTMonitors();
           }
 
+          TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc New CASTARIMonitors");
+
+          if (AstAriMonitors == null)
+          {
+            AstAriMonitors = new CASTARIMonitors();
+          }
 
           TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc New CPJSIPMonitors");
 
@@ -343,6 +351,7 @@ namespace TWS_ToolkitWebSvc
       catch (Exception e)
       {
         TWS_Logger.ClTrace.WriteLine("Exception CheckApplicationAuthorized e.Message={0}", e.Message);
+        isAuthorized = false;
       }
       return isAuthorized;
     }
@@ -575,11 +584,11 @@ namespace TWS_ToolkitWebSvc
               }
               if (pbxFound == true)
               {
-                activeMonitor = AstAriMonitors.getControl(this.currentContact.DomainGuid);
+                activeMonitor = AstAriMonitors.getControl(domainGuid);
               }
               else
               {
-                activeMonitor = CstaMonitors.getControl(currentContact.DomainGuid);
+                activeMonitor = CstaMonitors.getControl(domainGuid);
               }
               break;
             case EProtocol.ETHERNET:
