@@ -34,15 +34,16 @@ namespace TWS_ToolkitWebSvc
         /// <returns></returns>
         public static string GetInviteUrl(string _roomGuid, string servername, int _timeoutInMinute)
         {
+            string host = _serverUrl;
             if (!string.IsNullOrWhiteSpace(servername))
             {
-                _serverUrl = servername;
+                host = servername;
             }
 
             DateTime dtNow = DateTime.Now;
             DateTime dtOut = dtNow.AddMinutes(_timeoutInMinute);
             string roomGuid = _roomGuid;
-            string serverUrl = GetServerUrl();
+            string serverUrl = string.Format("http://{0}:{1}", host, _serverPort);
             // the data data string that will be encrypted to be transmited into the url
             string crypt = WebUtility.UrlEncode(CHelps.Crypt($"VideoGuid={roomGuid}&DTNOW={dtNow}&DTOut={dtOut}", "CRYPT_KEY_PLACEHOLDER"));
             string longUrl = $"{serverUrl}/index.html?ic={crypt}";
