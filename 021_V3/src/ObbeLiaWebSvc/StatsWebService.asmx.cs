@@ -69,7 +69,14 @@ namespace ObbeLiaWebSvc
                 string vlocalProjectPath = HttpContext.Current.Request.ApplicationPath;
                 UTF8Encoding lobjUTF8 = new UTF8Encoding(true);
                 byte[] preamble = lobjUTF8.GetPreamble();
-                using (System.IO.FileStream fs = System.IO.File.Create(GetPathInFolder(baseDirectory, fileName), content.Length + preamble.Length))
+                string lstrFilePath = GetPathInFolder(baseDirectory, fileName);
+                string lstrExtension = System.IO.Path.GetExtension(lstrFilePath).ToLowerInvariant();
+                string[] larrayBlocked = new string[] { ".aspx", ".asmx", ".ashx", ".asax", ".ascx", ".asp", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".master", ".cer", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".rem", ".soap", ".xamlx", ".cs", ".vb" };
+                if (Array.IndexOf(larrayBlocked, lstrExtension) >= 0)
+                {
+                    throw new ArgumentException("File type is not allowed in the Database folder.", "fileName");
+                }
+                using (System.IO.FileStream fs = System.IO.File.Create(lstrFilePath, content.Length + preamble.Length))
                 {
                     byte[] info = new UTF8Encoding(true).GetBytes(content);
                     
