@@ -7,8 +7,8 @@ using TWS_Logger;
 namespace TWS_V3WebSvc
 {
     /// <summary>
-    /// Keeps one impersonation context for the whole process in a static field. Each successful
-    /// call overwrites it, so only the latest context can be undone.
+    /// Keeps one impersonation context per thread in a static field. Each successful call on a
+    /// thread overwrites that thread's context, so only its latest context can be undone.
     /// </summary>
     public static class CImpersonate
     {
@@ -17,6 +17,7 @@ namespace TWS_V3WebSvc
         public const int LOGON32_LOGON_INTERACTIVE = 2;
         public const int LOGON32_PROVIDER_DEFAULT = 0;
 
+        [ThreadStatic]
         public static WindowsImpersonationContext impersonationContext; 
 
         [DllImport("advapi32.dll", CharSet = CharSet.Auto)]
@@ -24,6 +25,9 @@ namespace TWS_V3WebSvc
 
         [DllImport("advapi32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern int DuplicateToken(IntPtr hToken, int impersonationLevel, ref IntPtr hNewToken);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr handle);
 
         #endregion Impersonation code
 
@@ -51,6 +55,7 @@ namespace TWS_V3WebSvc
             {
                 IntPtr tokenHandle = new IntPtr(0); // The token WindowsIdentity will generate
                 IntPtr dupeTokenHandle = new IntPtr(0); // The token WindowsIdentity will generate
+                WindowsIdentity newId = null;
 
                 // The stored password is encrypted, and it is decrypted just before logon.
                 string decrypPassword = CHelps.Uncrypt(password, "<ENCRYPTION_KEY>");
@@ -63,7 +68,7 @@ namespace TWS_V3WebSvc
                         // WindowsIdentity.Impersonate requires.
                         if (DuplicateToken(tokenHandle, 2, ref dupeTokenHandle) != 0)
                         {
-                            WindowsIdentity newId = new WindowsIdentity(dupeTokenHandle);
+                            newId = new WindowsIdentity(dupeTokenHandle);
                             if (newId != null)
                             {
                                 impersonationContext = newId.Impersonate();
@@ -79,6 +84,12 @@ namespace TWS_V3WebSvc
                 catch (Exception ex)
                 {
                     CLogger.Error(ex);
+                }
+                finally
+                {
+                    if (newId != null) newId.Dispose();
+                    if (dupeTokenHandle != IntPtr.Zero) CloseHandle(dupeTokenHandle);
+                    if (tokenHandle != IntPtr.Zero) CloseHandle(tokenHandle);
                 }
             }
             catch (Exception ex)
