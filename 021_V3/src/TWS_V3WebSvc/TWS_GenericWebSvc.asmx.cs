@@ -144,15 +144,21 @@ namespace TWS_V3WebSvc
                 var services = ServiceController.GetServices();
                 foreach (var tmp in services)
                 {
-                    if (tmp.ServiceName == service.ServiceName || tmp.DisplayName == service.ServiceName)
+                    if ((tmp.ServiceName == service.ServiceName || tmp.DisplayName == service.ServiceName) && service.ServiceName.StartsWith(CTwsWindowsServices.SearchServiceNamePrefix) == true)
                     {
                         if (tmp.Status == ServiceControllerStatus.Stopped)
                         {
                             if (CImpersonate.ImpersonateValidUser() == true)
                             {
-                                tmp.Start();
-                                tmp.Refresh();
-                                CImpersonate.UndoImpersonation();
+                                try
+                                {
+                                    tmp.Start();
+                                    tmp.Refresh();
+                                }
+                                finally
+                                {
+                                    CImpersonate.UndoImpersonation();
+                                }
                             }
                         }
                     }
@@ -175,15 +181,21 @@ namespace TWS_V3WebSvc
                 var services = ServiceController.GetServices();
                 foreach (var temp in services)
                 {
-                    if (temp.ServiceName == service.ServiceName || temp.DisplayName == service.ServiceName)
+                    if ((temp.ServiceName == service.ServiceName || temp.DisplayName == service.ServiceName) && service.ServiceName.StartsWith(CTwsWindowsServices.SearchServiceNamePrefix) == true)
                     {
                         if (temp.Status == ServiceControllerStatus.Running)
                         {
                             if (CImpersonate.ImpersonateValidUser() == true)
                             {
-                                temp.Stop();
-                                temp.Refresh();
-                                CImpersonate.UndoImpersonation();
+                                try
+                                {
+                                    temp.Stop();
+                                    temp.Refresh();
+                                }
+                                finally
+                                {
+                                    CImpersonate.UndoImpersonation();
+                                }
                             }
                         }
                     }
