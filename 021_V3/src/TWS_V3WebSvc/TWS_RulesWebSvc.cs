@@ -223,19 +223,19 @@ namespace TWS_V3WebSvc
         {
             try
             {
-                if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresPermanent.ToString())
+                if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresPermanent.ToString().ToUpper())
                 {
                     return (Int32)V3.CRuleRangeDate.GetInstantIntByString(TWS_Constants.EPresenceType.wPresPermanent, state);
                 }
-                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresCustom.ToString())
+                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresCustom.ToString().ToUpper())
                 {
                     return (Int32)V3.CRuleRangeDate.GetInstantIntByString(TWS_Constants.EPresenceType.wPresCustom, state);
                 }
-                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresWorking.ToString())
+                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresWorking.ToString().ToUpper())
                 {
                     return (Int32)V3.CRuleRangeDate.GetInstantIntByString(TWS_Constants.EPresenceType.wPresWorking, state);
                 }
-                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresTimerActivity.ToString())
+                else if (presenceType.ToUpper() == TWS_Constants.EPresenceType.wPresTimerActivity.ToString().ToUpper())
                 {
                     return (Int32)V3.CRuleRangeDate.GetInstantIntByString(TWS_Constants.EPresenceType.wPresTimerActivity, state);
                 }
