@@ -104,9 +104,8 @@ namespace V3
 		/// <returns>Code de hachage pour l'instance actuelle.</returns>
 		public override int GetHashCode()
 		{
-			// Hashes Guid case-sensitively while Equals ignores case, so two equal tokens whose
-			// Guid differs only in case get different hash codes. A null Guid throws.
-			return Guid.GetHashCode();
+			// Hashes the lower-cased Guid, consistent with the case-insensitive Equals. A null Guid throws.
+			return Guid.ToLower().GetHashCode();
 		}
 
 		#endregion
