@@ -220,12 +220,13 @@ namespace V3
             _dbRule = new CDatabaseAppRule();
         }
         /// <summary>
-        /// Guid writes to the database record and not to _guid, so Get receives _guid still null.
+        /// Guid writes to the database record and not to _guid, so _guid is set separately before Get.
         /// </summary>
         public CRule(string guid)
         {
             _dbRule = new CDatabaseAppRule();
             Guid = guid;
+            _guid = guid;
             Get(_guid);
         }
 
