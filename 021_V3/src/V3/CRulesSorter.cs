@@ -52,9 +52,14 @@ namespace V3
             }
             else if (x != null && y != null) /// Others rules than phone preferences
             {
-                // A mixed pair, with one phone-preference rule and one other, also falls here, so
-                // the order is not consistent across mixed lists.
-                result = x.Priority - y.Priority;
+                // A mixed pair, with one phone-preference rule and one other, also falls here; the
+                // phone-preference rule is placed first so the order is consistent across mixed lists.
+                bool _xPhp = x.ApplicationShortName == "TWS-PHP";
+                bool _yPhp = y.ApplicationShortName == "TWS-PHP";
+                if (_xPhp != _yPhp)
+                    result = _xPhp ? -1 : 1;
+                else
+                    result = x.Priority - y.Priority;
             }
             else
             {
