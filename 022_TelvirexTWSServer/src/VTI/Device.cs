@@ -398,7 +398,7 @@ namespace Telvirex.TWS.Server.VTI
 						cGenericConnection3.m_connectionDirection = EConnectionDirection.ecInboundLocal;
 						cGenericCCo2.m_Connections = new CGenericConnection[1];
 						cGenericCCo2.m_Connections[0] = cGenericConnection3;
-						p_genericCCos.Add(cGenericCCo2.m_ccoId, cGenericCCo2);
+						p_genericCCos[cGenericCCo2.m_ccoId] = cGenericCCo2;
 					}
 				}
 				else if (p_genericCCos.ContainsKey("2" + cGenericCCo.m_ccoId))
@@ -498,7 +498,7 @@ namespace Telvirex.TWS.Server.VTI
 					// When connection 1 has ended but connection 2 lives on, connection 2 takes
 					// over connection 1's id. It is removed under its old key first, so the table
 					// never holds it under two ids.
-					if (cGenericConnection.m_currentState == EConnectionState.csInactive && cGenericConnection2.m_currentState != EConnectionState.csInactive)
+					if (cGenericConnection != null && cGenericConnection.m_currentState == EConnectionState.csInactive && cGenericConnection2.m_currentState != EConnectionState.csInactive)
 					{
 						p_genericConnections.Remove(cGenericConnection2.m_connectionId);
 						cGenericConnection2.m_connectionId = cGenericConnection.m_connectionId;
