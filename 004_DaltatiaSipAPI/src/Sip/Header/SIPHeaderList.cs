@@ -292,7 +292,7 @@ namespace Daltatia.SipAPI.Sip.Header
         /// </summary>
         public override bool Equals(Object other)
         {
-            if (!GetType().Equals(other.GetType()))
+            if (other == null || !GetType().Equals(other.GetType()))
             {
                 return false;
             }

@@ -22,7 +22,7 @@ namespace Daltatia.SipAPI.Sip.Header
             {
                 return false;
             }
-            if (!otherHeader.GetType().Equals(GetType()))
+            if (otherHeader == null || !otherHeader.GetType().Equals(GetType()))
             {
                 return false;
             }
