@@ -111,15 +111,14 @@ namespace TWS_ToolkitWebSvc
 
             ClTrace.WriteLine("Event Service connecting...");
 
-            _genericRecvEventProvider = new CGenericSocketClient("", RecvEvent, true, true, TWS_Constants.ESocketServerType.SYNCHRONE, null, 0);
-
             evtSerializer = new CGenericEventSerializer();
             userEventList = new Dictionary<string, CUserEvent>();
+            _genericRecvEventProvider = new CGenericSocketClient(ip, RecvEvent, true, true, TWS_Constants.ESocketServerType.SYNCHRONE, null, 0);
         }
 
         void RecvEvent(object evt)
         {
-            lock (this)
+            lock (userEventList)
             {
                 try
                 {
@@ -256,9 +255,14 @@ namespace TWS_ToolkitWebSvc
             string eventGuid = data[0];
             string userGuid = data[1];
 
-            if (userEventList.ContainsKey(userGuid))
+            CUserEvent userEvent = null;
+            lock (userEventList)
             {
-                CUserEvent userEvent = userEventList[userGuid];
+                if (userEventList.ContainsKey(userGuid))
+                    userEvent = userEventList[userGuid];
+            }
+            if (userEvent != null)
+            {
                 CClient client = userEvent.AddClient(eventGuid);
                 {
                     if (client.evtlist.Count > 0)
