@@ -273,6 +273,7 @@ namespace DranoNex
             catch (Exception ex)
             {
                 TWS_Logger.ClTrace.WriteLine("CToolkit()->InitAuthorizedDeviceContext()->Exception: {0}", ex.Message);
+                valid = false;
             }
 
             return valid;
