@@ -108,6 +108,7 @@ namespace Backend.Tests
             group = await m_service.PostJson<CContact>(GroupApi + "TWS_RemoveParticipants?guidToken=" + token + "&guidGroupCollab=" + list.Guid, new[] { other.Guid });
             Assert.Equal(new[] { user.Guid, third.Guid }, group.GroupCollab.Userguids);
 
+            await m_service.Post(GroupApi + "TWS_Delete?guidToken=" + thirdToken + "&guidGroupCollab=" + duo.Guid, expected: System.Net.HttpStatusCode.NoContent);
             await m_service.Post(GroupApi + "TWS_Delete?guidToken=" + token + "&guidGroupCollab=" + list.Guid, expected: System.Net.HttpStatusCode.NoContent);
             await m_service.Post(GroupApi + "TWS_Delete?guidToken=" + token + "&guidGroupCollab=" + user.Guid, expected: System.Net.HttpStatusCode.NoContent);
             Assert.Equal(duo.Guid, (await m_service.PostJson<List<CContact>>(GroupApi + "TWS_GetMyGroupCollab?guidToken=" + token)).Single().Guid);
@@ -121,7 +122,9 @@ namespace Backend.Tests
             var content = new MultipartFormDataContent();
             var file = new ByteArrayContent(new byte[] { 80, 75, 3, 4, 1, 2 });
             file.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
-            content.Add(new StringContent("a note"), "note");
+            var note = new StringContent("a note");
+            note.Headers.ContentType = null;
+            content.Add(note, "note");
             content.Add(file, "file", "upload.zip");
 
             Assert.True(Newtonsoft.Json.JsonConvert.DeserializeObject<CResult>(await m_service.Post("api/TWS_FileSharingWebApi/UploadFiles", content)).Ok);

@@ -66,6 +66,8 @@ namespace Backend.Tests
             request.setMessageContent("text", "plain", "hello");
             Assert.Equal("MESSAGE sip:bob@example.com SIP/2.0\r\nContent-Type: text/plain\r\nContent-Length: 5\r\n\r\nhello",
                 request.encode());
+            request.setMessageContent("text", "plain", "h\u00e9llo");
+            Assert.EndsWith("Content-Length: 6\r\n\r\nh\u00e9llo", request.encode());
 
             request.removeContent();
             Assert.EndsWith("Content-Length: 0\r\n\r\n", request.encode());

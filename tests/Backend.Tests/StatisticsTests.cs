@@ -156,6 +156,7 @@ namespace Backend.Tests
             var byUserAndDay = Stats("UserGuid,GroupGuid,CallDay");
             var user1Tuesday = byUserAndDay.Single(s => s.UserGuid == m_user1.Guid && s.GroupGuid == "" && s.CallDay == 5);
             Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { user1Tuesday.TotalCalls, user1Tuesday.Success, user1Tuesday.AvgCallTime, user1Tuesday.AvgPickupTime });
+            Assert.Equal(2, Stats("CallDay,CallHour").Single(s => s.CallDay == 4 && s.CallHour == Hour(9)).TotalCalls);
 
             var byWeekDay = Stats("CallDayOfWeek");
             Assert.Equal(Enumerable.Range(0, 7), byWeekDay.Select(s => s.CallDayOfWeek));

@@ -95,6 +95,8 @@ namespace Backend.Tests
             string token = await m_service.Login(user), otherToken = await m_service.Login(other);
             var document = CContext.Database.Save(new CDocument { OwnerGuid = user.Guid, Subject = "hello", Acls = new List<string> { user.Guid, other.Guid } }).Result;
 
+            await m_service.PostJson<CResult>(Api + "TWS_SendNotification?guidToken=unknown&includeOwner=false",
+                new CNotification { NotifGuid = "x-" + document.Guid, OwnerGuid = user.Guid, Acls = document.Acls, Parameter = document.Guid, Summary = "forged" });
             var sent = await m_service.PostJson<CResult>(Api + "TWS_SendNotification?guidToken=" + token + "&includeOwner=false",
                 new CNotification { NotifGuid = "n-" + document.Guid, OwnerGuid = user.Guid, Acls = document.Acls, Parameter = document.Guid, Summary = "hello" });
             Assert.True(sent.Ok);
@@ -160,6 +162,8 @@ namespace Backend.Tests
             Assert.Empty(await m_service.PostJson<CUserPhone[]>(Api + "TWS_GetUserPhones?guidToken=" + token));
 
             var presence = await m_service.PostJson<CResult<CUserPresence>>(Api + "TWS_SaveUserPresence?guidToken=" + token, new CUserPresence { Status = "away" });
+            string otherToken = await m_service.Login(ServiceFixture.NewUser(domainGuid: user.DomainGuid));
+            await m_service.PostJson<CResult>(Api + "TWS_DeleteUserPresences?guidToken=" + otherToken, new[] { presence.Result.Guid });
             Assert.Equal(user.Guid, Assert.Single(await m_service.PostJson<CUserPresence[]>(Api + "TWS_GetUserPresences?guidToken=" + token)).UserGuid);
             Assert.True((await m_service.PostJson<CResult>(Api + "TWS_DeleteUserPresences?guidToken=" + token, new[] { presence.Result.Guid })).Ok);
             Assert.Empty(await m_service.PostJson<CUserPresence[]>(Api + "TWS_GetUserPresences?guidToken=" + token));
