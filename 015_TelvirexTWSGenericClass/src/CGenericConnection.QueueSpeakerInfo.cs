@@ -153,7 +153,7 @@ namespace Telvirex.TWS.GenericClass
                         // retried on a later pass.
                         genericConnexion.p_genericLastRedirectedSpeaker.m_needUpdate = false;
                         ClTrace.WriteLine("#Contact# updateQueueSpeakerInfo Renseigne le num de tel initial en cours queue host/i : {0}/{1}", genericConnexion.m_deviceNumber, genericConnexion.p_genericLastRedirectedSpeaker.m_publicUserNumber);
-                        CContact tmpContactSpeaker = (genericConnexion.p_genericLastRedirectedSpeaker != null) ? genericConnexion.p_genericLastRedirectedSpeaker : null;
+                        CContact tmpContactSpeaker = genericConnexion.p_genericLastRedirectedSpeaker;
                         CContext.Controllers.Contacts.Resolve(ref tmpContactSpeaker, genericConnexion.p_genericLastRedirectedSpeaker.m_publicUserNumber, genericConnexion.m_userGuid, genericConnexion.m_domainGuid);
                         if (tmpContactSpeaker != null && tmpContactSpeaker.PersonGuid == null)
                         {
@@ -200,7 +200,7 @@ namespace Telvirex.TWS.GenericClass
                         if (genericConnexion.p_genericForwardedSpeaker.m_needUpdate && !string.IsNullOrEmpty(genericConnexion.p_genericForwardedSpeaker.m_rawUserNumber))
                         {
                             ClTrace.WriteLine("#Contact# updateQueueSpeakerInfo Renseigne le num de call forward en cours queue host/f : {0}/{1}", genericConnexion.m_deviceNumber, genericConnexion.p_genericForwardedSpeaker);
-                            CContact tmpContactSpeaker = (genericConnexion.p_genericForwardedSpeaker != null) ? genericConnexion.p_genericForwardedSpeaker : null;
+                            CContact tmpContactSpeaker = genericConnexion.p_genericForwardedSpeaker;
                             CContext.Controllers.Contacts.Resolve(ref tmpContactSpeaker, genericConnexion.p_genericForwardedSpeaker.m_publicUserNumber, genericConnexion.m_userGuid, genericConnexion.m_domainGuid);
                             if (tmpContactSpeaker.PersonGuid == null)
                             {
