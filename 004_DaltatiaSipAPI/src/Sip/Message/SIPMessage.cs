@@ -1208,17 +1208,13 @@ namespace Daltatia.SipAPI.Sip.Message
             try
             {
                 int clen = -1;
-                if (content is String)
-                {
-                    clen = getRawContent().Length;
-                }
-                else if (content is byte[])
+                if (content is byte[])
                 {
                     clen = ((byte[])content).Length;
                 }
                 else
                 {
-                    // For object bodies, the length is the byte count of ToString in the
+                    // For string and object bodies, the length is the byte count in the
                     // Content-Type charset, the same bytes that encode writes.
                     clen = getRawContent().Length;
                 }
