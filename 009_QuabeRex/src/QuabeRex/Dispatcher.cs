@@ -12,7 +12,6 @@ namespace QuabeRex
     public class Dispatcher
     {
         AutoResetEvent onInvokeAction = new AutoResetEvent(false);
-        AutoResetEvent wait = new AutoResetEvent(false);
 
         TaskCompletionSource<bool> tcs;
         readonly ConcurrentQueue<Action> actionQueue = new ConcurrentQueue<Action>();
