@@ -20,12 +20,12 @@ namespace TWS_ToolkitWebSvc
         private static int _serverPort = 9017;
 
         /// <summary>
-        /// To obtain the URL that allows to call the web page.
+        /// To obtain the URL that allows to call the web page, on the given host or else the default server.
         /// </summary>
         /// <returns></returns>
-        public static string GetServerUrl()
+        public static string GetServerUrl(string host = null)
         {
-            return string.Format("http://{0}:{1}", _serverUrl, _serverPort);
+            return string.Format("http://{0}:{1}", host ?? _serverUrl, _serverPort);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace TWS_ToolkitWebSvc
             DateTime dtNow = DateTime.Now;
             DateTime dtOut = dtNow.AddMinutes(_timeoutInMinute);
             string roomGuid = _roomGuid;
-            string serverUrl = string.Format("http://{0}:{1}", host, _serverPort);
+            string serverUrl = GetServerUrl(host);
             // the data data string that will be encrypted to be transmited into the url
             string crypt = WebUtility.UrlEncode(CHelps.Crypt($"VideoGuid={roomGuid}&DTNOW={dtNow}&DTOut={dtOut}", "CRYPT_KEY_PLACEHOLDER"));
             string longUrl = $"{serverUrl}/index.html?ic={crypt}";
