@@ -77,11 +77,6 @@ namespace TWS_ToolkitWebSvc
       bool gotLock = false;
       Monitor.Enter(InitLock, ref gotLock);
 
-      if (!gotLock)
-      {
-        TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc lock error={0}", gotLock);
-      }
-
       try // lock try
       {
         // static var all threads
@@ -190,11 +185,6 @@ namespace TWS_ToolkitWebSvc
 
       bool gotLock = false;
       Monitor.Enter(InitLock, ref gotLock);
-
-      if (!gotLock)
-      {
-        TWS_Logger.ClTrace.WriteLine("TWS_ToolkitWebSvc lock error={0}", gotLock);
-      }
 
       try // lock try
       {
