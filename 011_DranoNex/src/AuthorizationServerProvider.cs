@@ -4,6 +4,7 @@ namespace DranoNex
     using System.Security.Claims;
     using System.Threading.Tasks;
     using System;
+    using TWS_Context;
 
     public class AuthorizationServerProvider : OAuthAuthorizationServerProvider
     {
@@ -17,8 +18,8 @@ namespace DranoNex
         {
             context.OwinContext.Response.Headers.Add("Access-Control-Allow-Origin", new[] { "*" });
 
-            // Auth user with a fixed password.
-            if (context.Password != "password")
+            // Auth the stored user by its password.
+            if (CContext.Controllers.Tokens.GetMyToken(context.UserName, context.Password) == null)
             {
                 context.SetError("invalid_grant", "The user name or password is incorrect.");
                 return Task.FromResult<object>(null);

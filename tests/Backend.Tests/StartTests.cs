@@ -18,20 +18,24 @@ namespace Backend.Tests
 
         public StartTests(ServiceFixture service) { m_service = service; }
 
-        static FormUrlEncodedContent Credentials(string password) => new FormUrlEncodedContent(new Dictionary<string, string>
+        static FormUrlEncodedContent Credentials(string username, string password) => new FormUrlEncodedContent(new Dictionary<string, string>
         {
-            ["grant_type"] = "password", ["username"] = "alice", ["password"] = password
+            ["grant_type"] = "password", ["username"] = username, ["password"] = password
         });
 
         [Fact]
         public async Task OAuthToken_RightPasswordGivesToken_WrongOneIsRefused()
         {
-            var token = JObject.Parse(await m_service.Post("getsecuretoken", Credentials("password")));
+            string username = ServiceFixture.NewUser("secret").UserInfos.Username;
+            var token = JObject.Parse(await m_service.Post("getsecuretoken", Credentials(username, "secret")));
             Assert.Equal("bearer", (string)token["token_type"]);
             Assert.False(string.IsNullOrEmpty((string)token["access_token"]));
 
-            var refused = JObject.Parse(await m_service.Post("getsecuretoken", Credentials("wrong"), HttpStatusCode.BadRequest));
-            Assert.Equal("invalid_grant", (string)refused["error"]);
+            foreach (string password in new[] { "wrong", "password" })
+            {
+                var refused = JObject.Parse(await m_service.Post("getsecuretoken", Credentials(username, password), HttpStatusCode.BadRequest));
+                Assert.Equal("invalid_grant", (string)refused["error"]);
+            }
         }
 
         [Fact]
