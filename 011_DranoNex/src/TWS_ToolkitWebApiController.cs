@@ -86,7 +86,7 @@ namespace DranoNex
                     if (configFile != "")
                         System.Runtime.Remoting.RemotingConfiguration.Configure(configFile, false);
 
-                    m_Security = "None";
+                    m_Security = "Device";
 
                     TWS_Logger.ClTrace.WriteLine("CToolkit()->new CCSTAMonitors()");
                     if (cstaMonitors == null) cstaMonitors = new CCSTAMonitors();
@@ -161,7 +161,7 @@ namespace DranoNex
                     if (configFile != "")
                         System.Runtime.Remoting.RemotingConfiguration.Configure(configFile, false);
 
-                    m_Security = "None";
+                    m_Security = "Device";
 
                     TWS_Logger.ClTrace.WriteLine("CToolkit()->new CCSTAMonitors()");
                     if (cstaMonitors == null) cstaMonitors = new CCSTAMonitors();
@@ -2798,7 +2798,7 @@ namespace DranoNex
                     return ((int)CError.WS_INVALID_LOGIN);
             }
 
-            szTo = TWS_ResolveNumberByUserGuid(tokenGuid, userGuid, szTo);
+            szTo = TWS_ResolveNumberByUserGuid(tokenGuid, m_user != null ? m_user.Guid : userGuid, szTo);
 
             if (String.IsNullOrEmpty(szTo))
             {
@@ -3561,6 +3561,7 @@ namespace DranoNex
         public void TWS_SendMessageEvent(string tokenGuid, string _userGuid,
                                               string _class, string _application, string _xmlEvent)
         {
+            if (!InitContext(tokenGuid, false).Ok) return;
             CGenericMessageEvent private0 = new CGenericMessageEvent(_class, _application, _xmlEvent);
             CGenericEvent evt = new CGenericEvent(_userGuid, string.Empty, string.Empty, private0);
             m_genericEventProvider.sendGenericEvent(evt, false);

@@ -96,6 +96,7 @@ namespace Backend.Tests
             using (var client = new CGenericSocketClient("", e => messages.Add(((Telvirex.TWS.GenericClass.CGenericEvent)e).genericMessageEvent), false, false, ESocketServerType.SYNCHRONE, users[0].Guid, 0))
             {
                 Assert.True(SpinWait.SpinUntil(() => client.IsConnected, 10000));
+                Toolkit().TWS_SendMessageEvent("unknown", users[0].Guid, "Chat", "TWS-CAL", "forged");
                 Toolkit().TWS_SendMessageEvent(tokens[0], users[0].Guid, "Chat", "TWS-CAL", "hello " + users[0].Guid);
                 Assert.True(messages.TryTake(out CGenericMessageEvent message, 10000));
                 Assert.Equal("hello " + users[0].Guid, message.Message);

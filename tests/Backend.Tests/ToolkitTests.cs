@@ -53,6 +53,7 @@ namespace Backend.Tests
             var (users, tokens) = await Domain();
             Assert.Equal("0", await Call("EvriTia", "tokenGuid=" + tokens[0] + "&szDevice=201&szTo=202"));
             var call = Assert.Single(await Calls(tokens[0], "201"));
+            Assert.Null(await Calls(tokens[1], "201"));
             Assert.Equal(EConnectionState.ECONNECTION_STATE_ALERTING, call.m_Connections.Single(c => c.m_deviceNumber == "202").m_currentState);
 
             Assert.Equal("0", await Call("TWS_AnswerCall", "tokenGuid=" + tokens[1] + "&szCall=" + call.m_ccoId + "&szDevice=202"));
@@ -169,6 +170,7 @@ namespace Backend.Tests
             var (users, tokens) = await Domain();
             string me = "tokenGuid=" + tokens[0] + "&userGuid=" + users[0].Guid;
             Assert.Equal("0", await Call("TWS_SetForwardOn", me + "&szTo=0612345678&intType=1"));
+            await Call("TWS_SetForwardOn", "tokenGuid=" + tokens[1] + "&userGuid=" + users[0].Guid + "&szTo=0699&intType=1");
             var info = JObject.Parse(await Call("TWS_QueryDeviceForwardInfo", me));
             Assert.Equal("0612345678", (string)info["ForwardNumber"]);
             Assert.Equal("1", await Call("TWS_QueryDevice", me + "&f=1"));
@@ -223,9 +225,11 @@ namespace Backend.Tests
             using (var listener = new CGenericSocketClient("", evt => received.Add((CGenericEvent)evt), false, false, ESocketServerType.SYNCHRONE, users[1].Guid, 0))
             {
                 Assert.True(SpinWait.SpinUntil(() => listener.IsConnected, 10000));
-                await m_service.Post(Api + "TWS_SendMessageEvent?tokenGuid=" + tokens[0] + "&_userGuid=" + users[1].Guid + "&_class=Chat&_application=TWS-CAL&_xmlEvent=hello", null, System.Net.HttpStatusCode.NoContent);
+                foreach (string token in new[] { "unknown", tokens[0] })
+                    await m_service.Post(Api + "TWS_SendMessageEvent?tokenGuid=" + token + "&_userGuid=" + users[1].Guid + "&_class=Chat&_application=TWS-CAL&_xmlEvent=" + token, null, System.Net.HttpStatusCode.NoContent);
                 Assert.True(received.TryTake(out CGenericEvent evt, 10000));
                 Assert.Equal(users[1].Guid, evt.userGuid);
+                Assert.Equal(tokens[0], evt.genericMessageEvent.Message);
             }
         }
 

@@ -111,10 +111,12 @@ namespace TWS_ToolkitWebSvc
         }
 
         /// <summary>
-        /// Sends a message event to the user through the event server.
+        /// Sends a message event to the user through the event server; an invalid token sends nothing.
         /// </summary>
         public void TWS_SendMessageEvent(string tokenGuid, string _userGuid, string _class, string _application, string _xmlEvent)
         {
+            if (!InitContext(tokenGuid, false).Ok)
+                return;
             EventProvider.sendGenericEvent(new CGenericEvent(_userGuid, string.Empty, string.Empty, new CGenericMessageEvent(_class, _application, _xmlEvent)), false);
         }
     }
