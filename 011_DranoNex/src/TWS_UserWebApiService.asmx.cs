@@ -1277,9 +1277,10 @@ namespace DranoNex
         }
 
         // Parameters 
-        public CMiniParameter TWS_GetMiniParameter( string parameterName , string userGuid , string domainGuid )
+        public CMiniParameter TWS_GetMiniParameter( string guidToken , string parameterName , string domainGuid )
         {
-            return CContext.Controllers.Parameters.GetParameter( parameterName , userGuid , domainGuid );
+            string userGuid = CContext.Controllers.Tokens.GetUserGuidByToken( guidToken , true );
+            return string.IsNullOrEmpty( userGuid ) ? null : CContext.Controllers.Parameters.GetParameter( parameterName , userGuid , domainGuid );
         }
         public string TWS_GetParameterValue( string parameterName, string defaultValue, string guidUserOrDomain, string appShortName )
         {

@@ -129,8 +129,9 @@ namespace Backend.Tests
 
             Assert.Equal("0", await m_service.PostJson(Api + "TWS_SetParametersForUserAndCaller?guidToken=" + token, new[] { new CMiniParameter { Name = "Other" + user.Guid, Value = "1" } }));
             Assert.True((await m_service.PostJson<CResult>(Api + "TWS_SetMiniParameter?guidToken=" + token, new CMiniParameter { Name = parameter.Name, Value = "again" })).Ok);
-            var mini = await m_service.PostJson<CMiniParameter>(Api + "TWS_GetMiniParameter?parameterName=" + parameter.Name + "&userGuid=" + user.Guid + "&domainGuid=" + user.DomainGuid);
-            Assert.Equal("again", mini.Value);
+            string getMini = Api + "TWS_GetMiniParameter?parameterName=" + parameter.Name + "&domainGuid=" + user.DomainGuid + "&guidToken=";
+            Assert.Equal("again", (await m_service.PostJson<CMiniParameter>(getMini + token)).Value);
+            Assert.Null(await m_service.PostJson<CMiniParameter>(getMini + "unknown"));
             Assert.Equal("-1", await m_service.PostJson(Api + "TWS_SetParametersForUser?guidToken=unknown", new[] { new CMiniParameter { Name = parameter.Name, Value = "x" } }));
         }
 
