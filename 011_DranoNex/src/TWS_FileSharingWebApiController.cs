@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Net.Http;      // HttpContent
@@ -13,11 +14,13 @@ namespace DranoNex
     public class TWS_FileSharingWebApiController : ApiController 
     {
         [HttpPost]
-        public async Task<CResult> UploadFiles() {
+        public async Task<CResult> UploadFiles(string guidToken) {
 
             var result = new CResult();
 
             try {
+                if (!CContext.Controllers.Tokens.CheckToken(guidToken).Ok)
+                    throw new HttpResponseException(HttpStatusCode.Unauthorized);
                 if (Request.Content.IsMimeMultipartContent()) {
                     MultipartMemoryStreamProvider streamProvider = new MultipartMemoryStreamProvider();
                     Request.Content.ReadAsMultipartAsync(streamProvider).ContinueWith(async (tsk) => {

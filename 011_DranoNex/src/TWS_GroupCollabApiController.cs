@@ -96,7 +96,7 @@ namespace DranoNex
 
                 var gcController = CContext.Controllers.GroupCollab;
 
-                Task<CContactsList> trsk = gcController.SetCollaborative(guidContactsList);
+                Task<CContactsList> trsk = gcController.SetCollaborative(guidContactsList, user.Guid);
                 trsk.Wait();
 
                 return trsk.Result;

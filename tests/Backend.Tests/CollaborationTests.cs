@@ -99,6 +99,7 @@ namespace Backend.Tests
             Assert.Equal("null", await m_service.Post(GroupApi + "TWS_GetGroupCollab?guidToken=" + thirdToken + "&guidGC=" + duo.Guid));
 
             var list = CContext.Database.Save(new CContactsList { OwnerGuid = user.Guid, DomainGuid = user.DomainGuid, Name = "team", PeopleGuids = new List<string> { other.Guid } }).Result;
+            Assert.Equal("null", await m_service.Post(GroupApi + "TWS_SetContactListCollaborative?guidToken=" + thirdToken + "&guidContactsList=" + list.Guid));
             Assert.Equal("team", (await m_service.PostJson<CContactsList>(GroupApi + "TWS_SetContactListCollaborative?guidToken=" + token + "&guidContactsList=" + list.Guid)).Name);
             var mine = await m_service.PostJson<List<CContact>>(GroupApi + "TWS_GetMyGroupCollab?guidToken=" + token);
             Assert.Equal(new[] { duo.Guid, list.Guid }.OrderBy(g => g), mine.Select(c => c.Guid).OrderBy(g => g));
@@ -127,7 +128,9 @@ namespace Backend.Tests
             content.Add(note, "note");
             content.Add(file, "file", "upload.zip");
 
-            Assert.True(Newtonsoft.Json.JsonConvert.DeserializeObject<CResult>(await m_service.Post("api/TWS_FileSharingWebApi/UploadFiles", content)).Ok);
+            string upload = "api/TWS_FileSharingWebApi/UploadFiles?guidToken=";
+            Assert.False(Newtonsoft.Json.JsonConvert.DeserializeObject<CResult>(await m_service.Post(upload + "unknown", new MultipartFormDataContent())).Ok);
+            Assert.True(Newtonsoft.Json.JsonConvert.DeserializeObject<CResult>(await m_service.Post(upload + await m_service.Login(ServiceFixture.NewUser()), content)).Ok);
             Assert.Equal(new byte[] { 80, 75, 3, 4, 1, 2 }, File.ReadAllBytes(Path.Combine(CContext.DataPath, "files", "upload.zip")));
             Assert.Equal(Convert.ToBase64String(new byte[] { 80, 75, 3, 4, 1, 2 }),
                 (await m_service.PostJson<CResult<string>>("api/TWS_UserWebApi/TWS_GetFile?guid=upload.zip")).Result);

@@ -26,11 +26,11 @@ namespace TWS_Context.Controllers
         }
 
         /// <summary>
-        /// Makes the contacts list a group collaboration (of the same guid) of its owner and the users among its people.
+        /// Makes the owner's contacts list a group collaboration (of the same guid) of its owner and the users among its people.
         /// </summary>
-        public async Task<CContactsList> SetCollaborative(string guidContactsList)
+        public async Task<CContactsList> SetCollaborative(string guidContactsList, string ownerGuid)
         {
-            CContactsList list = await CContext.Database.Collection<CContactsList>().Find(l => l.Guid == guidContactsList).FirstOrDefaultAsync();
+            CContactsList list = await CContext.Database.Collection<CContactsList>().Find(l => l.Guid == guidContactsList && l.OwnerGuid == ownerGuid).FirstOrDefaultAsync();
             if (list == null)
                 return null;
             var people = list.PeopleGuids ?? new List<string>();
