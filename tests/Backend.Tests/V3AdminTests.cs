@@ -36,13 +36,22 @@ namespace Backend.Tests
         {
             if (!login)
                 return;
-            m_admin = "admin" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            CContext.Database.Save(new CAdminUser { Username = m_admin, Password = CTokensController.HashPassword("secret"), IsSuperUser = true });
-            Assert.Equal(m_admin, Call("TWS_CheckAdminUser", "<username>" + m_admin + "</username><password>secret</password>").Element(Tws + "Username")?.Value);
+            m_admin = LogIn(m_client, true);
             m_company = Call("TWS_CreateCompany", "<company><Name>Acme</Name></company>").Element(Tws + "Guid").Value;
             m_domain = Call("TWS_CreateDomain", "<domain><Name>Site</Name><Company><Guid>" + m_company + "</Guid></Company></domain><dialingPlanInternalLength>4</dialingPlanInternalLength>"
                 + "<dialingPlanLocalCountryPrefix>33</dialingPlanLocalCountryPrefix><dialingPlanExternalPrefix>0</dialingPlanExternalPrefix><dialingPlanInternationalPrefix>00</dialingPlanInternationalPrefix>")
                 .Element(Tws + "Guid").Value;
+        }
+
+        /// <summary>
+        /// A new administrator (a super user, or of a company of its own) logged in on the client's session; its name.
+        /// </summary>
+        public static string LogIn(HttpClient client, bool isSuperUser)
+        {
+            string admin = "admin" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CContext.Database.Save(new CAdminUser { Username = admin, Password = CTokensController.HashPassword("secret"), IsSuperUser = isSuperUser, CompaniesGuids = new List<string> { Guid.NewGuid().ToString() } });
+            Assert.Equal(admin, Soap(client, Url, Tws, "TWS_CheckAdminUser", "<username>" + admin + "</username><password>secret</password>").Element(Tws + "Username")?.Value);
+            return admin;
         }
 
         /// <summary>
@@ -148,6 +157,24 @@ namespace Backend.Tests
             Assert.Null(other.Call("TWS_CheckAdminUser", "<username>" + m_admin + "</username><password>wrong</password>"));
             Assert.Equal("-1", other.Call("TWS_KeepSessionAlive").Value);
             Assert.Equal("0", Call("TWS_KeepSessionAlive").Value);
+        }
+
+        [Fact]
+        public void AUserOrDomainIsRefusedWithoutLoginAndToTheAdministratorOfAnotherCompany()
+        {
+            var other = new V3AdminTests(false);
+            string user = ServiceFixture.NewUser(domainGuid: m_domain).Guid;
+            Assert.Equal("-1", other.Call("TWS_InitDefaultData", "<variant>None</variant>").Value);
+            foreach (bool login in new[] { false, true })
+            {
+                if (login)
+                    LogIn(other.m_client, false);
+                Assert.Null(other.Call("TWS_GetUser", "<guidUser>" + user + "</guidUser>"));
+                Assert.Null(other.Call("TWS_GetDomain", "<guidDomain>" + m_domain + "</guidDomain>"));
+                Assert.Equal("-10", other.Call("TWS_DeleteUser", "<guidUser>" + user + "</guidUser>").Value);
+                Assert.Null(other.Call("TWS_CreateDomain", "<domain><Name>x</Name><Company><Guid>" + m_company + "</Guid></Company></domain><dialingPlanInternalLength>4</dialingPlanInternalLength>"));
+            }
+            Assert.Equal(1, Stored("CContact", user));
         }
 
         [Fact]

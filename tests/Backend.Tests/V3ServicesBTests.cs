@@ -61,6 +61,9 @@ namespace Backend.Tests
             Assert.Equal("2", Call(GenericUrl, Generic, "TWS_ExportDialingPlanRules", Xml(("guidDomain", domain), ("type", "Call"))).Value);
             Assert.Equal("-23", Call(GenericUrl, Generic, "TWS_ExportDialingPlanRules", Xml(("guidDomain", domain), ("type", "Fax"))).Value);
 
+            Assert.Equal("-10", Call(GenericUrl, Generic, "TWS_SetValidUser", Xml(("username", "intruder"), ("password", "x".Crypt()))).Value);
+            Assert.NotEqual("intruder", CContext.Controllers.Parameters.GetValue("ImpersonateUserName", null));
+            V3AdminTests.LogIn(m_client, true);
             Call(GenericUrl, Generic, "TWS_SetValidUser", Xml(("username", "svc"), ("password", "secret".Crypt())));
             Assert.Equal("svc", CContext.Controllers.Parameters.GetValue("ImpersonateUserName", null));
             Assert.Equal(Dns.GetHostName(), CContext.Controllers.Parameters.GetValue("ImpersonateDomain", null));

@@ -153,6 +153,7 @@ namespace TWS_V3WebSvc
         {
             try
             {
+                checkAuthentication(true);
                 return CContext.Controllers.Admin.InitDefaultData(variant == "Aastra" ? ETwsVariant.Aastra : ETwsVariant.None);
             }
             catch (Exception exception)
@@ -381,6 +382,7 @@ namespace TWS_V3WebSvc
 
                 // Data converter
                 var user_V4 = _dataConverter.FromV3ToV4<CContact>(user, m7450);
+                checkAuthentication(user_V4.DomainGuid);
                 if (user_V4.DirectoryInfos == null) user_V4.DirectoryInfos = new CDirectoryInfos();
                 if (string.IsNullOrWhiteSpace(user_V4.DirectoryInfos.DirectoryGuid) && !string.IsNullOrWhiteSpace(user_V4.DomainGuid))
                 {
@@ -426,6 +428,7 @@ namespace TWS_V3WebSvc
                 CContact userV3 = CContext.Database.Queryable<CContact>()
                     .Where(c => c.Guid == guidUser)
                     .FirstOrDefault();
+                checkAuthentication(userV3?.DomainGuid);
                 return _dataConverter.FromV4ToV3<global::V3.CUser>(userV3);
             }
             catch (Exception e)
@@ -472,6 +475,7 @@ namespace TWS_V3WebSvc
             try
             {
                 checkAuthentication();
+                checkAuthentication(CContext.Database.Queryable<CContact>().Where(c => c.Guid == guidUser).Select(c => c.DomainGuid).FirstOrDefault());
                 return this._adminClient.TWS_DeleteUsers(new string[] { guidUser });
             }
             catch (Exception e)
@@ -487,6 +491,8 @@ namespace TWS_V3WebSvc
             try
             {
                 checkAuthentication();
+                foreach (string guidUser in guidsUsers)
+                    checkAuthentication(CContext.Database.Queryable<CContact>().Where(c => c.Guid == guidUser).Select(c => c.DomainGuid).FirstOrDefault());
                 return this._adminClient.TWS_DeleteUsers(guidsUsers);
             }
             catch (Exception e)
@@ -950,6 +956,7 @@ namespace TWS_V3WebSvc
 
                 // Data converter
                 var domain_V4 = _dataConverter.FromV3ToV4<CDomain>(domain);
+                checkAuthentication(domain_V4.CompanyGuid);
                 domain_V4 = _adminClient.TWS_CreateDomain(domain_V4, dialingPlanInternalLength, dialingPlanLocalCountryPrefix, dialingPlanExternalPrefix, dialingPlanInternationalPrefix);
 
                 // Retour du résultat
@@ -973,6 +980,8 @@ namespace TWS_V3WebSvc
 
                 // Data converter
                 var domain_V4 = _dataConverter.FromV3ToV4<CDomain>(domain, false);
+                checkAuthentication(domain_V4.Guid);
+                checkAuthentication(domain_V4.CompanyGuid);
                 domain_V4 = _adminClient.TWS_SaveDomain(domain_V4);
 
                 // Retour du résultat
@@ -992,6 +1001,7 @@ namespace TWS_V3WebSvc
         {
             try
             {
+                checkAuthentication(guidDomain);
                 CDomain domain_v4 = CContext.Database.Queryable<CDomain>().Where(d => d.Guid == guidDomain).FirstOrDefault();
                 return _dataConverter.FromV4ToV3<global::V3.CDomain>(domain_v4);
             }

@@ -209,11 +209,13 @@ namespace TWS_V3WebSvc
             }
         }
 
-        [WebMethod(Description = "TWS_Services - ")]
+        [WebMethod(Description = "TWS_Services - ", EnableSession = true)]
         public Int32 TWS_SetValidUser(string username, string password)
         {
             try
             {
+                if (!(((bool?)Session["AdminUserIsSuperUser"]) ?? false))
+                    throw new CAdminAuthenticationException("TWS Admin : Authentication : Admin user is not a super user");
                 CImpersonate.SetValidUser(username, password);
                 return 0;
             }
