@@ -109,12 +109,16 @@ namespace DranoNex
             return result;
         }
 
-        public CResult TWS_ImportContactsOutlook(string guidUser, List<CContactOutlook> contactsOutlook, bool isFirstCall, bool isLastCall)
+        public CResult TWS_ImportContactsOutlook(string guidToken, string guidUser, List<CContactOutlook> contactsOutlook, bool isFirstCall, bool isLastCall)
         {
             var result = new CResult();
 
             try
             {
+                if (CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != guidUser)
+                {
+                    throw (new CTwsException("user '" + guidUser + "' not authorized"));
+                }
 
                 var guidDomain = (from c in CContext.Database.Queryable<CContact>()
                                   where c.Guid == guidUser
@@ -150,11 +154,15 @@ namespace DranoNex
             return result;
         }
 
-        public CResult TWS_ImportContacts(string guidDirectory, string guidUser, List<object> contacts, bool isFirstCall, bool isLastCall)
+        public CResult TWS_ImportContacts(string guidToken, string guidDirectory, string guidUser, List<object> contacts, bool isFirstCall, bool isLastCall)
         {
             var result = new CResult();
             try
             {
+                if (!string.IsNullOrEmpty(guidUser) && CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != guidUser)
+                {
+                    throw (new CTwsException("user '" + guidUser + "' not authorized"));
+                }
                 result = CContext.Controllers.Contacts.ImportContacts(guidDirectory, guidUser, contacts, isFirstCall, isLastCall);
             }
             catch (Exception ex)

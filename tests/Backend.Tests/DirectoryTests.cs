@@ -126,7 +126,7 @@ namespace Backend.Tests
                 Firstname = "FirstName", Lastname = "LastName", DirectoryInfos = new CDirectoryInfos { ExternalKey = "EntryID" },
                 Phones = new List<CContactInfo> { new CContactInfo { Key = "002", Value = "MobileTelephoneNumber" } }
             });
-            string import = Api + "TWS_ImportContactsOutlook?guidUser=" + user.Guid;
+            string import = Api + "TWS_ImportContactsOutlook?guidToken=" + await m_service.Login(user) + "&guidUser=" + user.Guid;
             var ann = new CContactOutlook { EntryID = "e1", FirstName = "Ann", LastName = "Lee", MobileTelephoneNumber = "0611223344" };
             var bob = new CContactOutlook { EntryID = "e2", FirstName = "Bob", LastName = "Ray" };
             Assert.True((await m_service.PostJson<CResult>(import + "&isFirstCall=true&isLastCall=false", new[] { ann })).Ok);
@@ -140,12 +140,15 @@ namespace Backend.Tests
             Assert.Equal(new[] { 0, 1, 1 }, new[] { LastSync(outlook).Created, LastSync(outlook).Updated, LastSync(outlook).Deleted });
 
             var plain = NewDirectory(user.DomainGuid, EDirectoryServerType.GenericQuery, new CContact { Lastname = "name.last", DirectoryInfos = new CDirectoryInfos { ExternalKey = "key" } });
-            Assert.True((await m_service.PostJson<CResult>(Api + "TWS_ImportContacts?guidDirectory=" + plain.Guid + "&guidUser=&isFirstCall=true&isLastCall=true",
+            Assert.True((await m_service.PostJson<CResult>(Api + "TWS_ImportContacts?guidToken=&guidDirectory=" + plain.Guid + "&guidUser=&isFirstCall=true&isLastCall=true",
                 new[] { new { key = "k1", name = new { last = "Nguyen" } } })).Ok);
             var contact = ContactsOf(plain).Single();
             Assert.Equal("Nguyen", contact.Lastname);
             Assert.Null(contact.DirectoryInfos.OwnerGuid);
             Assert.False((await m_service.PostJson<CResult>(import.Replace(user.Guid, "unknown") + "&isFirstCall=true&isLastCall=true", new[] { bob })).Ok);
+            var other = ServiceFixture.NewUser(domainGuid: user.DomainGuid);
+            Assert.False((await m_service.PostJson<CResult>(Api + "TWS_ImportContactsOutlook?guidToken=" + await m_service.Login(other) + "&guidUser=" + user.Guid + "&isFirstCall=true&isLastCall=true", new[] { ann })).Ok);
+            Assert.Equal("Ray", ContactsOf(outlook).Single().Lastname);
         }
 
         [Fact]
