@@ -52,7 +52,10 @@ namespace Backend.Tests
             address.setAddressType(SipAddress.NAME_ADDR);
             address.setDisplayName("Alice");
             Assert.Equal("To:\"Alice\" <sip:alice@example.com:5070;transport=tcp>;tag=9fx;x=y\r\n", to.encode());
+            Assert.Equal(to.encode(), ((To)to.clone()).encode());
             Assert.Throws<ParseException>(() => to.setTag(" "));
+            Assert.True(hostPort.getHost().isHostname());
+            Assert.False(new Host("10.0.0.1").isHostname());
         }
 
         [Fact]

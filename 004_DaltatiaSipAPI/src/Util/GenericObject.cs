@@ -122,19 +122,14 @@ namespace Daltatia.SipAPI.Util {
         }
 
         /**
-         * Make a default clone of this GenericObject. This presumes that the
-         * GenericObject has a constructor which takes no parameters.
+         * Make a default clone of this GenericObject: a shallow copy of the
+         * same runtime type, with the same field values.
          */
         public virtual object clone() {
-            // The runtime type is created, so subclasses get an instance of their own type. That
-            // type needs a public parameterless constructor.
-            Type mycl = GetType();
-
             object retval = null;
             try {
-                // Only a fresh default instance is built here, and no field values are copied into
-                // it. Overrides such as Host.clone copy their own state.
-                retval = Activator.CreateInstance(mycl);
+                // Overrides such as Host.clone copy their own state.
+                retval = MemberwiseClone();
             } catch (Exception ex) {
                 InternalErrorHandler.handleException(ex);
             }

@@ -53,13 +53,15 @@ namespace Daltatia.SipAPI.Util {
 
             hostname = hostName;
 
-            // Any colon in the name marks it as IPv6. Everything else is stored as IPV4ADDRESS,
-            // not HOSTNAME, so no DNS lookup happens later. The value is stored without trimming
-            // or lowercasing.
+            // Any colon in the name marks it as IPv6, a dotted IPv4 literal as IPV4ADDRESS, and
+            // anything else as HOSTNAME, which getIpAddress resolves through DNS. The value is
+            // stored without trimming or lowercasing.
             if (inetIPv6Address(hostName)) {
                 addressType = IPV6ADDRESS;
-            } else {
+            } else if (Uri.CheckHostName(hostName) == UriHostNameType.IPv4) {
                 addressType = IPV4ADDRESS;
+            } else {
+                addressType = HOSTNAME;
             }
 
         }

@@ -24,10 +24,10 @@ namespace Daltatia.SipAPI.Util {
                 Console.Error.WriteLine("ERROR! please email support@sipparser.example: " + ex.Message);
                 Console.Error.WriteLine("STACK: ");
                 Console.Error.WriteLine(trace);
-                // Every platform except Windows CE exits the process with code 0. Callers that
+                // Every platform except Windows CE exits the process with code 1. Callers that
                 // check for a null return only reach that code on Windows CE.
                 if (Environment.OSVersion.Platform != PlatformID.WinCE)
-                    Environment.Exit(0);
+                    Environment.Exit(1);
             }
 
         }
@@ -45,7 +45,7 @@ namespace Daltatia.SipAPI.Util {
                 Console.Error.WriteLine(e.Message);
                 Console.Error.WriteLine(e.StackTrace);
                 if (Environment.OSVersion.Platform != PlatformID.WinCE)
-                    Environment.Exit(0);
+                    Environment.Exit(1);
             }
 
         }
