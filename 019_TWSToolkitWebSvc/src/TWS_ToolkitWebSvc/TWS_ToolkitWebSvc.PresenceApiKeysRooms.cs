@@ -58,11 +58,11 @@ namespace TWS_ToolkitWebSvc
                                 miniPresence.PresenceType = EPresenceType.SOCIAL_NETWORK;
                                 if (presenceInfo.StatusBusy == "busy")
                                 {
-                                    miniPresence.PresenceValue = 0;
+                                    miniPresence.PresenceValue = 1;
                                 }
                                 else
                                 {
-                                    miniPresence.PresenceValue = 1;
+                                    miniPresence.PresenceValue = 0;
                                 }
                                 miniPresence.PresenceLabel = presenceInfo.StatusBusy;
                             }
