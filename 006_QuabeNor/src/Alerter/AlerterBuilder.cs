@@ -1031,7 +1031,7 @@ namespace QuabeNor.Alerter
                     value = value.Trim();
 
                     if (_escapeCommandLineValues)
-                        value = escapeCommandLineValue(value);
+                        value = escapeCommandLineValue(value, text.IndexOf(".exe") == -1 && text.IndexOf(".bat") != -1);
 
                     text = Regex.Replace(text, pattern, value, RegexOptions.IgnoreCase);
 
@@ -1056,7 +1056,8 @@ namespace QuabeNor.Alerter
             }
         }
 
-        string escapeCommandLineValue(string value)
+        // A batch file runs through the command interpreter, whose metacharacters are escaped with a caret too.
+        string escapeCommandLineValue(string value, bool forBatchFile)
         {
             if (string.IsNullOrEmpty(value))
                 return value;
@@ -1088,7 +1089,7 @@ namespace QuabeNor.Alerter
 
             sb.Append('\\', backslashes * 2);
 
-            return sb.ToString();
+            return forBatchFile ? Regex.Replace(sb.ToString(), "[\\^&|<>()%!\"]", "^$0") : sb.ToString();
         }
 
         #endregion
