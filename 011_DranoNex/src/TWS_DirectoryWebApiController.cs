@@ -35,11 +35,15 @@ namespace DranoNex
             return result;
         }
 
-        public CResult TWS_SyncDirectoryByUser(CCollaborationInfos collaborationInfos)
+        public CResult TWS_SyncDirectoryByUser(string guidToken, CCollaborationInfos collaborationInfos)
         {
             var result = new CResult();
             try
             {
+                if (CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != collaborationInfos.UserGuid)
+                {
+                    throw (new CTwsException("user '" + collaborationInfos.UserGuid + "' not authorized"));
+                }
                 String[] directoriesGuids = CContext.Controllers.Authorizations.GetAuthorizedSomethingsGuidsByUser(collaborationInfos.UserGuid, EGuidType.DIRECTORY);
 
                 EDirectoryServerType serverType = (EDirectoryServerType)Enum.Parse(typeof(EDirectoryServerType), Enum.GetName(typeof(EServerType), collaborationInfos.ServerType));

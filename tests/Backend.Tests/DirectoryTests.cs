@@ -103,7 +103,9 @@ namespace Backend.Tests
             CContext.Database.Save(new CAuthorization { GuidWho = user.Guid, GuidWhat = directory.Guid, GuidWhatType = EGuidType.DIRECTORY });
             var collaboration = CContext.Database.Save(new CCollaborationInfos { UserGuid = user.Guid, DirectoryGuid = directory.Guid, ServerType = EServerType.Salesforce, Username = "me" }).Result;
 
-            Assert.StartsWith("No reader for the Salesforce directory", (await m_service.PostJson<CResult>(Api + "TWS_SyncDirectoryByUser", collaboration)).ErrorMessage);
+            string sync = Api + "TWS_SyncDirectoryByUser?guidToken=";
+            Assert.Contains("not authorized", (await m_service.PostJson<CResult>(sync + await m_service.Login(ServiceFixture.NewUser()), collaboration)).ErrorMessage);
+            Assert.StartsWith("No reader for the Salesforce directory", (await m_service.PostJson<CResult>(sync + token, collaboration)).ErrorMessage);
             Assert.Equal(EDirectoryUpdateStatus.CANCEL, (await m_service.PostJson<CResult<CSyncResult>>(Api + "TWS_GetLastSyncCollaboration", collaboration)).Result.Status);
             Assert.Equal(EDirectoryUpdateStatus.CANCEL, Assert.Single(await m_service.PostJson<CSyncResult[]>(Api + "TWS_GetSyncsByUserResults", collaboration)).Status);
             var byDirectory = await m_service.PostJson<CResult<CSyncResult>>(Api + "TWS_GetSyncsByDirectoryResults?guidToken=" + token + "&collaborationInfosGuid=" + directory.Guid);

@@ -83,7 +83,7 @@ namespace TWS_WebManager
     {
         public CDirectoryWebService() : base("TWS_DirectoryWebApi") { }
 
-        public Task<CResult> TWS_SyncDirectoryByUserAsync(CCollaborationInfos collaborationInfos) => Post<CResult>("TWS_SyncDirectoryByUser", collaborationInfos);
+        public Task<CResult> TWS_SyncDirectoryByUserAsync(CCollaborationInfos collaborationInfos) => Post<CResult>("TWS_SyncDirectoryByUser", collaborationInfos, Q("guidToken", DaldaLia.ViewModelLocator.CurrentUser.Token.Guid));
 
         public Task<CResult<CSyncResult>> TWS_GetSyncsByDirectoryResultsAsync(string guidToken, string collaborationInfosGuid) => Post<CResult<CSyncResult>>("TWS_GetSyncsByDirectoryResults", null, Q("guidToken", guidToken), Q("collaborationInfosGuid", collaborationInfosGuid));
 
