@@ -1282,8 +1282,11 @@ namespace DranoNex
             string userGuid = CContext.Controllers.Tokens.GetUserGuidByToken( guidToken , true );
             return string.IsNullOrEmpty( userGuid ) ? null : CContext.Controllers.Parameters.GetParameter( parameterName , userGuid , domainGuid );
         }
-        public string TWS_GetParameterValue( string parameterName, string defaultValue, string guidUserOrDomain, string appShortName )
+        public string TWS_GetParameterValue( string guidToken, string parameterName, string defaultValue, string guidUserOrDomain, string appShortName )
         {
+            CContact user = CContext.Controllers.Tokens.GetUserByToken( guidToken , true );
+            if ( user == null || ( !string.IsNullOrEmpty( guidUserOrDomain ) && guidUserOrDomain != user.Guid && guidUserOrDomain != user.DomainGuid ) )
+                return null;
             return CContext.Controllers.Parameters.GetValue( parameterName , defaultValue , guidUserOrDomain , appShortName );
         }
         public CResult TWS_SetMiniParameter( string guidToken , CMiniParameter miniParameter )

@@ -116,7 +116,7 @@ namespace Backend.Tests
             var user = ServiceFixture.NewUser();
             string token = await m_service.Login(user);
             var parameter = CContext.Database.Save(new CParameter { Name = "Ring" + user.Guid, Value = "default" }).Result;
-            string get = Api + "TWS_GetParameterValue?parameterName=" + parameter.Name + "&defaultValue=none&appShortName=&guidUserOrDomain=";
+            string get = Api + "TWS_GetParameterValue?guidToken=" + token + "&parameterName=" + parameter.Name + "&defaultValue=none&appShortName=&guidUserOrDomain=";
 
             Assert.Equal("\"default\"", await m_service.Post(get + user.Guid));
             CContext.Database.Save(new CTargetedParameter { ParameterGuid = parameter.Guid, GuidWho = user.DomainGuid, GuidWhoType = EGuidType.DOMAIN, Value = "domain" });
@@ -125,7 +125,8 @@ namespace Backend.Tests
             Assert.Equal("0", await m_service.PostJson(Api + "TWS_SetParametersForUser?guidToken=" + token, new[] { new CMiniParameter { Name = parameter.Name, Value = "mine" } }));
             Assert.Equal("\"mine\"", await m_service.Post(get + user.Guid));
             Assert.Equal("\"domain\"", await m_service.Post(get + user.DomainGuid));
-            Assert.Equal("\"none\"", await m_service.Post(Api + "TWS_GetParameterValue?parameterName=unknown&defaultValue=none&appShortName=&guidUserOrDomain=" + user.Guid));
+            Assert.Equal("\"none\"", await m_service.Post(get.Replace(parameter.Name, "unknown") + user.Guid));
+            Assert.Equal("null", await m_service.Post(get.Replace(token, await m_service.Login(ServiceFixture.NewUser())) + user.Guid));
 
             Assert.Equal("0", await m_service.PostJson(Api + "TWS_SetParametersForUserAndCaller?guidToken=" + token, new[] { new CMiniParameter { Name = "Other" + user.Guid, Value = "1" } }));
             Assert.True((await m_service.PostJson<CResult>(Api + "TWS_SetMiniParameter?guidToken=" + token, new CMiniParameter { Name = parameter.Name, Value = "again" })).Ok);
