@@ -475,7 +475,7 @@ namespace TWS_V3WebSvc
             try
             {
                 checkAuthentication();
-                checkAuthentication(CContext.Database.Queryable<CContact>().Where(c => c.Guid == guidUser).Select(c => c.DomainGuid).FirstOrDefault());
+                checkAuthentication(CContext.Database.QueriesUsers.GetDomainGuid(guidUser));
                 return this._adminClient.TWS_DeleteUsers(new string[] { guidUser });
             }
             catch (Exception e)
@@ -492,7 +492,7 @@ namespace TWS_V3WebSvc
             {
                 checkAuthentication();
                 foreach (string guidUser in guidsUsers)
-                    checkAuthentication(CContext.Database.Queryable<CContact>().Where(c => c.Guid == guidUser).Select(c => c.DomainGuid).FirstOrDefault());
+                    checkAuthentication(CContext.Database.QueriesUsers.GetDomainGuid(guidUser));
                 return this._adminClient.TWS_DeleteUsers(guidsUsers);
             }
             catch (Exception e)
