@@ -20,6 +20,17 @@ namespace DranoNex
             CFactory.Init();
         }
 
+        /// <summary>
+        /// Throws unless the token is the user's own.
+        /// </summary>
+        private static void checkUser(string guidToken, string guidUser)
+        {
+            if (CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != guidUser)
+            {
+                throw (new CTwsException("user '" + guidUser + "' not authorized"));
+            }
+        }
+
         public CResult TWS_SyncDirectory(string guidDirectory)
         {
             var result = new CResult();
@@ -40,10 +51,7 @@ namespace DranoNex
             var result = new CResult();
             try
             {
-                if (CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != collaborationInfos.UserGuid)
-                {
-                    throw (new CTwsException("user '" + collaborationInfos.UserGuid + "' not authorized"));
-                }
+                checkUser(guidToken, collaborationInfos.UserGuid);
                 String[] directoriesGuids = CContext.Controllers.Authorizations.GetAuthorizedSomethingsGuidsByUser(collaborationInfos.UserGuid, EGuidType.DIRECTORY);
 
                 EDirectoryServerType serverType = (EDirectoryServerType)Enum.Parse(typeof(EDirectoryServerType), Enum.GetName(typeof(EServerType), collaborationInfos.ServerType));
@@ -119,10 +127,7 @@ namespace DranoNex
 
             try
             {
-                if (CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != guidUser)
-                {
-                    throw (new CTwsException("user '" + guidUser + "' not authorized"));
-                }
+                checkUser(guidToken, guidUser);
 
                 var guidDomain = (from c in CContext.Database.Queryable<CContact>()
                                   where c.Guid == guidUser
@@ -163,10 +168,8 @@ namespace DranoNex
             var result = new CResult();
             try
             {
-                if (!string.IsNullOrEmpty(guidUser) && CContext.Controllers.Tokens.GetUserGuidByToken(guidToken, true) != guidUser)
-                {
-                    throw (new CTwsException("user '" + guidUser + "' not authorized"));
-                }
+                if (!string.IsNullOrEmpty(guidUser))
+                    checkUser(guidToken, guidUser);
                 result = CContext.Controllers.Contacts.ImportContacts(guidDirectory, guidUser, contacts, isFirstCall, isLastCall);
             }
             catch (Exception ex)
