@@ -513,15 +513,15 @@ namespace Telvirex.TWS.GenericClass
                                     callHistory.LastRedirectionDevice = genericConnexion.p_genericLastRedirectedSpeakerCallLog.m_publicUserNumber;
                                 }
                             }
-                            // The flag is set from the length alone: more than 9 characters sets
-                            // InternalCall to 1.
+                            // The flag is set from the length alone: a number of more than 9 characters
+                            // is external (InternalCall 0), a shorter one internal (1).
                             if ((callHistory.ContactPhoneNumber?.Length ?? 0) > 9)
                             {
-                                callHistory.InternalCall = 1;
+                                callHistory.InternalCall = 0;
                             }
                             else
                             {
-                                callHistory.InternalCall = 0;
+                                callHistory.InternalCall = 1;
                             }
 
                             CContext.Database.Save(callHistory);
@@ -567,9 +567,9 @@ namespace Telvirex.TWS.GenericClass
                     Task.Run(NotifyCompleteOngoingCall);
                 }
 
-                // An incoming call (IncomingCall == 0 here) that was not answered and is now
+                // An incoming call (IncomingCall == 1) that was not answered and is now
                 // closed counts as missed.
-                if (!genericConnexion.m_doc.IsOpen && genericConnexion.m_doc.Call.Success == 0 && genericConnexion.m_doc.Call.IncomingCall == 0)
+                if (!genericConnexion.m_doc.IsOpen && genericConnexion.m_doc.Call.Success == 0 && genericConnexion.m_doc.Call.IncomingCall == 1)
                 {
                     // There is one missed-call notification per owner. Parameter holds the count
                     // as a string, and the Summary mirrors it.
@@ -610,7 +610,7 @@ namespace Telvirex.TWS.GenericClass
 
                 ClTrace.WriteLine("DOC.IsOpen:" + genericConnexion.m_doc.IsOpen + ",Success : " + genericConnexion.m_doc.Call.Success + ", IncomingCall : " + genericConnexion.m_doc.Call.IncomingCall);
                 // If it is no answered external calls which will be redirect to voicemail, send email for the user if it's setting't enable
-                if (!genericConnexion.m_doc.IsOpen && genericConnexion.m_doc.Call.Success == 0 && genericConnexion.m_doc.Call.IncomingCall == 0)
+                if (!genericConnexion.m_doc.IsOpen && genericConnexion.m_doc.Call.Success == 0 && genericConnexion.m_doc.Call.IncomingCall == 1)
                 {
 
                     try

@@ -38,7 +38,8 @@ namespace Backend.Tests
             CGenericConnection.save(connection, false);
             Assert.False(CContext.Database.Queryable<CDocument>().First(d => d.Guid == connection.m_callLogId).IsOpen);
             var row = Assert.Single(CContext.Database.Queryable<CCallHistory>().Where(h => h.UserGuid == user.Guid).ToList());
-            Assert.Equal(("0612345678", "Doe", 1), (row.ContactPhoneNumber, row.ContactLastName, row.N));
+            // a long (external) number is no internal call
+            Assert.Equal(("0612345678", "Doe", 1, 0), (row.ContactPhoneNumber, row.ContactLastName, row.N, row.InternalCall));
         }
     }
 }

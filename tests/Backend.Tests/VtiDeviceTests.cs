@@ -25,6 +25,8 @@ namespace Backend.Tests
             Assert.Equal(("201", 0), (log.Call.Device, log.Call.Success));
             Assert.Equal("0612345678", Assert.Single(log.Call.Speakers).Phone);
             Assert.True(log.Call.TimeStart >= start.AddSeconds(-1) && log.Call.TimeEnd >= log.Call.TimeStart);
+            // the incoming call not answered is counted as missed
+            Assert.Equal("1", CContext.Controllers.Notifications.GetNotifications(user.Guid).Single(n => n.ActionType == TWS_Constants.EActionType.SCR).Parameter);
         }
     }
 }
