@@ -208,7 +208,7 @@ namespace DranoNex
                         case EActionType.webchat:
                         case EActionType.comptooltip:
                         case EActionType.recording:
-                            var contactOwner = CContext.Database.Queryable<CContact>().First(u => u.PersonGuid == personGuid && u.IsUser == true);
+                            var contactOwner = CContext.Database.Queryable<CContact>().FirstOrDefault(u => u.PersonGuid == personGuid && u.IsUser == true);
                             if (contactOwner != null)
                             {
                                 userPersonGuid = contactOwner.Guid;
@@ -274,10 +274,14 @@ namespace DranoNex
                         if (rootDoc.ChildDocuments == null)
                             rootDoc.ChildDocuments = new List<CDocument>();
 
+                        doc.Guid = Guid.NewGuid().ToString();
+                        doc.RootGuid = rootDoc.Guid;
                         rootDoc.ChildDocuments.Add(doc);
 
                         CContext.Database.Save(rootDoc);
                     }
+                    else
+                        doc = null;
                 }
             }
 
@@ -360,11 +364,13 @@ namespace DranoNex
                             var cNotification = CContext.Controllers.Notifications.CreateNotificationFromDocument(doc, rootGuid);
                             CContext.Controllers.Notifications.SendNotification(cNotification);
                         }
+                        else
+                            doc = null;
                     }
                 }
 
             }
-            catch (Exception e) { CLogger.Error(e); }
+            catch (Exception e) { CLogger.Error(e); doc = null; }
 
             return doc;
         }
@@ -384,7 +390,7 @@ namespace DranoNex
                     guids = CContext.Database.Queryable<CDocument>().Where(u => u.OwnerGuid == userGuid && u.ActionType == EActionType.call && u.Call != null && u.Call.IncomingCall == 1).Select(u => u.Guid).ToArray();
                     break;
                 case ECallLogType.missed:
-                    guids = CContext.Database.Queryable<CDocument>().Where(u => u.OwnerGuid == userGuid && u.ActionType == EActionType.call && u.Call != null && u.Call.IncomingCall == 0 && u.Call.Success == 0).Select(u => u.Guid).ToArray();
+                    guids = CContext.Database.Queryable<CDocument>().Where(u => u.OwnerGuid == userGuid && u.ActionType == EActionType.call && u.Call != null && u.Call.IncomingCall == 1 && u.Call.Success == 0).Select(u => u.Guid).ToArray();
                     break;
             }
 

@@ -72,6 +72,14 @@ namespace Backend.Tests
             Assert.Equal(child.Guid, (await m_service.PostJson<CDocument>(Api + "TWS_GetDocument?userGuid=&documentGuid=" + root.Guid)).ChildDocuments.Single().Guid);
             Assert.Equal("\"" + child.Guid + "\"", await m_service.Post(Api + "TWS_DeleteChildDocument?userGuid=" + user.Guid + "&documentGuid=" + root.Guid + "&childDocumentGuid=" + child.Guid));
             Assert.Empty((await m_service.PostJson<CDocument>(Api + "TWS_GetDocument?userGuid=&documentGuid=" + root.Guid)).ChildDocuments);
+            string note = Api + "TWS_CreateDocument?tokenGuid=" + await m_service.Login(user) + "&subject=n&text=t&rootGuid=";
+            var noteChild = await m_service.PostJson<CDocument>(note + root.Guid);
+            Assert.Equal(root.Guid, noteChild.RootGuid);
+            Assert.Equal(noteChild.Guid, (await m_service.PostJson<CDocument>(Api + "TWS_GetDocument?userGuid=&documentGuid=" + root.Guid)).ChildDocuments.Single().Guid);
+            // an unknown root or person: nothing is created
+            Assert.Equal("null", await m_service.Post(note + Guid.NewGuid()));
+            Assert.Equal("null", await m_service.PostJson(create + Guid.NewGuid(), acls));
+            Assert.Equal("null", await m_service.PostJson(create.Replace(other.Guid, Guid.NewGuid().ToString()), acls));
 
             string upload = Path.Combine(Path.GetTempPath(), "shared" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(upload, "file content");

@@ -45,6 +45,21 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void CallLogOfAPersonWhoIsNoUser_AndMissedCallsDeleted()
+        {
+            var user = ServiceFixture.NewUser();
+            string person = Guid.NewGuid().ToString();
+            CContext.Database.Save(new CAuthorization { GuidWho = user.Guid, GuidWhat = person });
+            Assert.Null(CDocumentManager.GetPersonDocumentsByTypeWithAcls(user.Guid, person, 1, 10, EActionType.call));
+
+            string Log(int incoming, int success) => CContext.Database.Save(new CDocument { OwnerGuid = user.Guid, ActionType = EActionType.call, Call = new CCall { IncomingCall = incoming, Success = success } }).Result.Guid;
+            string missed = Log(1, 0);
+            Log(0, 0);
+            Log(1, 1);
+            Assert.Equal(new[] { missed }, CDocumentManager.DeleteCallLog(user.Guid, ECallLogType.missed));
+        }
+
+        [Fact]
         public void PagesAreNewestFirst()
         {
             var user = ServiceFixture.NewUser();
