@@ -149,6 +149,16 @@ namespace Backend.Tests
         }
     
         [Fact]
+        public void PhoneQueuesByProtocolAreTheDomainsOwn()
+        {
+            string Queue(string domain) => CContext.Database.Save(new CPhoneQueue { DomainGuid = domain, Device = new CDevice { Number = "402", Protocole = TWS_Constants.EProtocol.Mitai } }).Result.Guid;
+            string own = Queue(m_domain);
+            Queue(Guid.NewGuid().ToString());
+            var queues = Call("TWS_GetPhoneQueuesByProtocol", "<guidDomain>" + m_domain + "</guidDomain><protocol>2</protocol>").Elements();
+            Assert.Equal(new[] { own }, queues.Select(q => q.Element(Tws + "Guid").Value));
+        }
+
+        [Fact]
         public void WithoutLoginOrWithAWrongPasswordTheMethodsAreRefused()
         {
             var other = new V3AdminTests(false);

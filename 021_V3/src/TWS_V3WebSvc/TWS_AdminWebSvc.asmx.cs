@@ -2422,7 +2422,7 @@ namespace TWS_V3WebSvc
                 if (protocol == 3) protocolEnum = EProtocol.Cisco;
 
                 CPhoneQueue[] phoneQueues = CContext.Database.Queryable<CPhoneQueue>()
-                    .Where(pq => pq.Device.Protocole == protocolEnum)
+                    .Where(pq => pq.DomainGuid == guidDomain && pq.Device.Protocole == protocolEnum)
                     .ToArray();
 
                 return _dataConverter.FromV4ToV3<global::V3.CPhoneQueue>(phoneQueues);
