@@ -2422,7 +2422,7 @@ namespace DranoNex
                 return ((int)CError.WS_INVALID_LOGIN);
 
             IGenericMonitor monitorTemp = this.m_objMon;
-            CContact[] usersFound = CContext.Controllers.Contacts.GetByPhoneNumber(szTo, m_user.DomainGuid);
+            CContact[] usersFound = m_user == null ? null : CContext.Controllers.Contacts.GetByPhoneNumber(szTo, m_user.DomainGuid);
 
             if (this.m_tokenAdmin != null)
             {
