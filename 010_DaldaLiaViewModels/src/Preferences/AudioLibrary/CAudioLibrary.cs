@@ -246,10 +246,10 @@ namespace DaldaLia.ViewModels.Preferences.AudioLibrary
         {
             get
             {
-                // Reading this property pushes a null greeting online and clears the selection
-                // whenever the stored guid is not among the non-reference announcements. So a
-                // getter call can start a web request.
-                if (!MyAnnouncementList
+                // Once the announcement list is built, reading this property pushes a null greeting
+                // online and clears the selection whenever the stored guid is not among the
+                // non-reference announcements. So a getter call can start a web request.
+                if (MyAnnouncementList.Count > 0 && !MyAnnouncementList
                     .Where(l => l.MediaReferenceGuid == null)
                     .Select(a => a.Guid)
                     .Contains(_selectedVoiceMailMediaGuid))
